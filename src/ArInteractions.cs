@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Diagnostics;
 using AR;
-using AR.Record;
 using LitJson;
 using Debug = UnityEngine.Debug;
 using Object = UnityEngine.Object;
@@ -117,7 +116,6 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
             androidToos.getInstance.updateAlbum(androidPath);
             Debug.Log("updata to  album complete");
         }
-        FileUtils.WriteAllBytes(path, bytes);
         Debug.Log("CaptureComplete");
     }
 	

@@ -665,6 +665,7 @@ public class CCharacter : MonoBehaviour
         if (result)
         {
             CurrentAnimation_face = _stateName;
+            characterData.mSelectFace = _stateName;
         }
         else
         {
@@ -681,6 +682,7 @@ public class CCharacter : MonoBehaviour
         if (result)
         {
             CurrentAnimation_pose = _stateName;
+            characterData.mSelectPose = _stateName;
             // bounds
             if (!isAlwaysUpdateBounds)
             {
@@ -1053,6 +1055,7 @@ public class CCharacter : MonoBehaviour
         lookTargetTrans.position = Camera.main.transform.position;
 
         targetRotTemp = targetRot;
+        ControlBarPos = new Vector2(0.5f, 0.5f);
     }
 
     public void SetLookPos(Vector3 screenPos, Vector2 _controlBarPos)
@@ -1075,6 +1078,7 @@ public class CCharacter : MonoBehaviour
     //finalik controlor look to point
     public void GetLookPlaneCorner(float x, float y)
     {
+        ControlBarPos = new Vector2(x, y);
         // The square is centred one unit in front of the head. Each corner lies one unit from that
         // centre along a local diagonal.
         Vector3 r_pos = head.transform.position + transform.forward * 1;
@@ -1213,8 +1217,8 @@ public class CCharacter : MonoBehaviour
 
         // MakeInScreen is re-initialised with the new depth before the centre is read, so only z
         // changes and the character keeps its x and y on screen.
-        target.GetComponent<MakeInScreen>().InitMakeInScreen(_initZ);
-        Vector3 _centerPos = target.GetComponent<MakeInScreen>().GetTargetPosCenter();
+        target.GetComponent<CCharacter>().makeInScreen.InitMakeInScreen(_initZ);
+        Vector3 _centerPos = target.GetComponent<CCharacter>().makeInScreen.GetTargetPosCenter();
         target.transform.position = new Vector3(target.transform.position.x, target.transform.position.y, _centerPos.z);
         // The corners are recomputed after the move because the bounds box is a separate object
         // that does not follow the depth change by itself.

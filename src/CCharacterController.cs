@@ -256,6 +256,28 @@ public class CCharacterController : MonoBehaviour
                 Debug.LogError("no ShadowControllerNew");
             }
 
+            // The serie's watermark is shown at once when already loaded, else loaded and shown by
+            // WaterMarkController.LoadImageComplete.
+            CharacterData wmData = CCharacter.CurrentControlled.characterData;
+            WaterMarkController wm = WaterMarkController.GetInstance;
+            if (wm != null && !string.IsNullOrEmpty(wmData.waterMarkPath))
+            {
+                if (wm.WaterMarkList.ContainsKey(wmData.mSerieID))
+                {
+                    wm.ShowWaterMark(wmData.mSerieID);
+                }
+                else
+                {
+                    AsyncGetImage getImage = wm.GetComponent<AsyncGetImage>();
+                    if (getImage == null)
+                    {
+                        getImage = wm.gameObject.AddComponent<AsyncGetImage>();
+                    }
+                    string url = wmData.waterMarkPath.Contains("://") ? wmData.waterMarkPath : "file://" + wmData.waterMarkPath;
+                    getImage.SetAsyncImage(url, wm.gameObject, new AsyncGetImage.Struct_WaterMark { serieID = wmData.mSerieID });
+                }
+            }
+
             bool hasLookFuc = CCharacter.CurrentControlled.hasLookCameraFunction;
             if (!hasLookFuc)
             {
@@ -289,6 +311,10 @@ public class CCharacterController : MonoBehaviour
         Debug.Log("Get the message of all  CCharacter deleted");
 
         GetInstance.currentSerieItem = null;
+        if (WaterMarkController.GetInstance != null)
+        {
+            WaterMarkController.GetInstance.RemoveWaterMark();
+        }
 
         PlantformInteractions.GetInstance.AllCharacterDeleted();
     }

@@ -5,8 +5,25 @@ using System.IO;
 using LitJson;
 
 
-public class CapturePoseUIManager : MonoBehaviour
+public class CapturePoseTool : MonoBehaviour
 {
+    public static CapturePoseTool GetInstance;
+    public GameObject pannel;
+
+    private void Awake()
+    {
+        GetInstance = this;
+        if (pannel == null)
+        {
+            pannel = transform.root.gameObject;
+        }
+    }
+
+    public void TriggerCapturePannel()
+    {
+        pannel.SetActive(!pannel.activeSelf);
+    }
+
     private string poseId = string.Empty;
     private GameObject clickedBtn = null;
     public UIInput uiInput;

@@ -339,6 +339,7 @@ public class CharacterBounds : MonoBehaviour
 			// The collider is 10% larger than the box, for an easier hit.
 			transform.GetComponent<BoxCollider> ().size = scale * 1.1f;
 			transform.position = center;
+			transform.rotation = RelativeCam.rotation;
 			maxScaleSide = Mathf.Max(new float[] { scale.x, scale.y, scale.z });
 	}
 	

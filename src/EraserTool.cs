@@ -280,6 +280,7 @@ public class EraserTool : MonoBehaviour
 
 				hasEditPhoto=true;
                 CheckPoint(_operationTrack[0], EraserTool._brashShape, this._opeartionMode, _brushSize);
+                OptionListAddItem(false, false, _operationTrack[0]);
 
 
                 if (_maxTrackStep >= directionMagnitude)
@@ -537,6 +538,8 @@ public class EraserTool : MonoBehaviour
                     _lastPosition = Input.mousePosition;
                     _lastAddPosition = Input.mousePosition;
                     isFirstMove = true;
+                    isTouchInSide = true;
+                    OptionListAddItem(true, false, Input.mousePosition);
                     _biggerCam.GetComponent<Bigger>().UpdateBiggerView(_lastAddPosition);
                 }
 
@@ -547,6 +550,8 @@ public class EraserTool : MonoBehaviour
             {
                 _operationTrack.Clear();
                 Debug.Log("GETMOUSEUP");
+                if (isTouchInSide) OptionListAddItem(false, true, Vector3.zero);
+                isTouchInSide = false;
 
                 SetBigger(false);
             }
@@ -604,6 +609,7 @@ public class EraserTool : MonoBehaviour
                                 _operationTrack.Add(_lastAddPosition);
                             }
                             isFirstMove = true;
+                            OptionListAddItem(true, false, pos);
                         }
                         _biggerCam.GetComponent<Bigger>().UpdateBiggerView(_lastAddPosition);
 
@@ -612,6 +618,7 @@ public class EraserTool : MonoBehaviour
                 }
                 if (Input.GetTouch(0).phase == TouchPhase.Ended)
                 {
+                    if (isTouchInSide) OptionListAddItem(false, true, Vector3.zero);
                     isTouchInSide = false;
                     _operationTrack.Clear();
                     SetBigger(false);
@@ -619,6 +626,7 @@ public class EraserTool : MonoBehaviour
                 }
                 if (Input.GetTouch(0).phase == TouchPhase.Canceled)
                 {
+                    if (isTouchInSide) OptionListAddItem(false, true, Vector3.zero);
                     isTouchInSide = false;
                     _operationTrack.Clear();
                     SetBigger(false);

@@ -34,6 +34,14 @@ public class EvenTouch : MonoBehaviour, MyTouch.IControlTarget {
 	public static EvenTouch GetInstance{
 		get{ return _instance;}
 	}
+
+	protected void SetEventTouchState(EventTouchState s){
+		if(s == currentEventState) return;
+		lastEventState = currentEventState;
+		currentEventState = s;
+		if(OnEventTouchStateChange != null) OnEventTouchStateChange(s, lastEventState);
+		if(OnTouchHint != null) OnTouchHint(s, lastEventState);
+	}
 	
 	public virtual void ChangeTarget(Transform newTarget){}
 	public virtual void MoveOptionObject(Vector3 touchPos, Vector3 offset){ }

@@ -244,8 +244,7 @@ public class ModelTestUIManager : MonoBehaviour {
 		PlantformInteractions.GetInstance.ChangeCharacterAnimation ("face"+faceIndex.ToString());
 
 
-		// Faces wrap on the pose count, so faces and poses are assumed to be equally many.
-		if (faceIndex < CCharacter.CurrentControlled.GetPoseCount) {
+		if (faceIndex < CCharacter.CurrentControlled.GetFaceCount) {
 			faceIndex++;
 		} else {
 			faceIndex = 1;

@@ -208,9 +208,7 @@ public class PasterObjectController : MonoBehaviour {
 			string[] colors = _color.Split('|');
 
 			if(colors.Length==4){
-				// Color takes 0–1 floats, so the default "255|255|255|255" yields components of
-				// 255, far above white.
-				co = new Color(float.Parse(colors[0]), float.Parse(colors[1]), float.Parse(colors[2]), float.Parse(colors[3]));
+				co = new Color(float.Parse(colors[0]) / 255f, float.Parse(colors[1]) / 255f, float.Parse(colors[2]) / 255f, float.Parse(colors[3]) / 255f);
 				Debug.Log("co = " + co.ToString());
 			} else {
 				Debug.LogError("wrong color: _color = " + _color);
@@ -295,7 +293,7 @@ public class PasterObjectController : MonoBehaviour {
 			GameObject[] foundPaster = GameObject.FindGameObjectsWithTag("PasterItem");
 			foreach (GameObject item in foundPaster){
 				if (item != null){
-					// Destroyed roots stay in LivePasterList.
+					LivePasterList.Remove(item);
 					Destroy (item);
 				}
 			}

@@ -72,6 +72,7 @@ public class ShadowControllerNew : MonoBehaviour
 
     public void InitShadowDirection(bool hasRealDir, float scale)
     {
+        shadowPlane_simple.GetComponent<RealDirectionShadow>().Init(parent, hasRealDir, scale);
     }
 
     public Texture GetShadowTexture()

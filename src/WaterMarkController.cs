@@ -126,10 +126,11 @@ public class WaterMarkController : MonoBehaviour
     }
 
 	/// <summary>
-	/// Async load callback. It stores the texture but does not show it.
+	/// Async load callback. It stores the texture and shows it.
 	/// </summary>
 	public void LoadImageComplete (AsyncGetImage.Struct_WaterMark _data)
 	{
 		AddNewWaterMark(_data.serieID,_data.waterMarkImage);
+		ShowWaterMark(_data.serieID);
 	}
 }

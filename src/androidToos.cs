@@ -86,10 +86,10 @@ public class androidToos : MonoBehaviour {
         whenChangeScene(true);
         Application.LoadLevel(0);
     }
-    public void showCharaControlPop(object[] obj){
+    public void showCharaControlPop(params object[] obj){
         jo.Call("showCharaControlPop",obj);
     }
-    public void showCharaEditPop(object[] obj){
+    public void showCharaEditPop(params object[] obj){
         jo.Call("showCharaEditPop",obj);
     }
     //滑动滚动条，使得光晕更模糊

@@ -1,0 +1,106 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays a frame sequence from Resources on this object's UITexture. Frame i is loaded from
+/// framePath + i (i from 0 to frameCount - 1). Frames are held only while used, so
+/// Resources.UnloadUnusedAssets can free them after EndToClear.
+/// </summary>
+public class PlayImages : MonoBehaviour
+{
+	public enum ImageArrayPlayMode
+	{
+		Once,
+		Loop,
+		PingPong
+	}
+
+	public string framePath;
+	public int frameCount;
+	public float fps = 15;
+	public ImageArrayPlayMode playMode = ImageArrayPlayMode.Once;
+
+	private UITexture uiTexture;
+	private Texture[] frames;
+	private bool isPlaying;
+	private float playTime;
+
+	void Awake()
+	{
+		uiTexture = GetComponent<UITexture>();
+	}
+
+	public void StartDefaultSettingAnimation()
+	{
+		LoadFrames();
+		playTime = 0;
+		isPlaying = true;
+		ShowFrame(0);
+	}
+
+	public void SetFrame(int index)
+	{
+		LoadFrames();
+		isPlaying = false;
+		ShowFrame(index);
+	}
+
+	public void EndToClear()
+	{
+		isPlaying = false;
+		uiTexture.mainTexture = null;
+		frames = null;
+	}
+
+	void Update()
+	{
+		if (!isPlaying || frameCount <= 0)
+		{
+			return;
+		}
+		playTime += Time.deltaTime;
+		int step = (int)(playTime * fps);
+		if (playMode == ImageArrayPlayMode.Once)
+		{
+			if (step >= frameCount)
+			{
+				ShowFrame(frameCount - 1);
+				isPlaying = false;
+				SendMessageUpwards("PlayOverMessage", playMode, SendMessageOptions.DontRequireReceiver);
+				return;
+			}
+			ShowFrame(step);
+		}
+		else if (playMode == ImageArrayPlayMode.Loop)
+		{
+			ShowFrame(step % frameCount);
+		}
+		else
+		{
+			// Forward then back without repeating the end frames: 0 1 2 1 0 1 2 ...
+			int period = Mathf.Max(1, frameCount * 2 - 2);
+			int p = step % period;
+			ShowFrame(p < frameCount ? p : period - p);
+		}
+	}
+
+	private void LoadFrames()
+	{
+		if (frames != null)
+		{
+			return;
+		}
+		frames = new Texture[frameCount];
+		for (int i = 0; i < frameCount; i++)
+		{
+			frames[i] = Resources.Load(framePath + i) as Texture;
+		}
+	}
+
+	private void ShowFrame(int index)
+	{
+		if (index >= 0 && index < frames.Length)
+		{
+			uiTexture.mainTexture = frames[index];
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Input.Touches' DragInfo: a drag event's position and movement this frame.
+using UnityEngine;
+
+public class DragInfo
+{
+    public Vector2 pos;
+    public Vector2 delta;
+    public int fingerCount = 1;
+}

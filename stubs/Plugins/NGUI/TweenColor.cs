@@ -1,0 +1,42 @@
+// Stand-in for NGUI's TweenColor: tweens the colour of the UIWidget on its object, or of its
+// Renderer's material when it has no widget (plain 3-D objects).
+using UnityEngine;
+
+public class TweenColor : UITweener
+{
+    public Color from = Color.white;
+    public Color to = Color.white;
+
+    public Color value
+    {
+        get
+        {
+            UIWidget w = GetComponent<UIWidget>();
+            if (w != null) return w.color;
+            Renderer r = GetComponent<Renderer>();
+            return r != null ? r.material.color : Color.white;
+        }
+        set
+        {
+            UIWidget w = GetComponent<UIWidget>();
+            if (w != null) { w.color = value; return; }
+            Renderer r = GetComponent<Renderer>();
+            if (r != null) r.material.color = value;
+        }
+    }
+
+    protected override void OnUpdate(float factor, bool isFinished)
+    {
+        value = new Color(from.r + (to.r - from.r) * factor, from.g + (to.g - from.g) * factor,
+            from.b + (to.b - from.b) * factor, from.a + (to.a - from.a) * factor);
+    }
+
+    public static TweenColor Begin(GameObject go, float duration, Color color)
+    {
+        TweenColor comp = UITweener.Begin<TweenColor>(go, duration);
+        comp.from = comp.value;
+        comp.to = color;
+        comp.FinishIfInstant();
+        return comp;
+    }
+}

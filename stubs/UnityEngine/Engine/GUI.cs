@@ -1,0 +1,285 @@
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, GUIUtility): draws nothing; buttons report the host's mouse click (button 0 up this frame) inside their rect.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class GUIContent
+    {
+        public string text = "";
+        public Texture image;
+        public string tooltip = "";
+        public static GUIContent none { get { return new GUIContent(""); } }
+
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text ?? ""; }
+        public GUIContent(Texture image) { this.image = image; }
+        public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
+        public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
+        public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
+    }
+
+    public class GUIStyleState
+    {
+        public Color textColor = Color.black;
+        public Texture2D background;
+    }
+
+    public class GUIStyle
+    {
+        public string name = "";
+        public GUIStyleState normal = new GUIStyleState();
+        public GUIStyleState hover = new GUIStyleState();
+        public GUIStyleState active = new GUIStyleState();
+        public GUIStyleState focused = new GUIStyleState();
+        public Font font;
+        public int fontSize;
+        public FontStyle fontStyle;
+        public bool wordWrap;
+        public bool richText = true;
+        public float fixedWidth, fixedHeight;
+        public static GUIStyle none { get { return new GUIStyle(); } }
+
+        public GUIStyle() { }
+
+        public GUIStyle(GUIStyle other)
+        {
+            if (other == null) return;
+            name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle;
+            wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
+            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
+            hover = new GUIStyleState { textColor = other.hover.textColor, background = other.hover.background };
+            active = new GUIStyleState { textColor = other.active.textColor, background = other.active.background };
+            focused = new GUIStyleState { textColor = other.focused.textColor, background = other.focused.background };
+        }
+
+        public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+    }
+
+    public class GUISkin : Object
+    {
+        public Font font;
+        public GUIStyle box = new GUIStyle { name = "box" };
+        public GUIStyle button = new GUIStyle { name = "button" };
+        public GUIStyle label = new GUIStyle { name = "label" };
+        public GUIStyle textField = new GUIStyle { name = "textfield" };
+        public GUIStyle textArea = new GUIStyle { name = "textarea" };
+        public GUIStyle toggle = new GUIStyle { name = "toggle" };
+        public GUIStyle window = new GUIStyle { name = "window" };
+    }
+
+    public static class GUI
+    {
+        public static Color color = Color.white;
+        public static Color backgroundColor = Color.white;
+        public static Color contentColor = Color.white;
+        public static Matrix4x4 matrix = Matrix4x4.identity;
+        public static int depth;
+        public static bool enabled = true;
+        public static bool changed;
+        public static string tooltip = "";
+        static GUISkin s_Skin;
+        static readonly Stack<Vector2> s_Groups = new Stack<Vector2>();
+        static Vector2 s_Offset;
+
+        public static GUISkin skin
+        {
+            get { if (s_Skin == null) s_Skin = new GUISkin { name = "GameSkin" }; return s_Skin; }
+            set { s_Skin = value; }
+        }
+
+        // The mouse in GUI space (y from the top), taken back through GUI.matrix and the open groups.
+        internal static Vector2 MouseInGUI()
+        {
+            Vector3 m = Input.mousePosition;
+            Vector3 p = matrix.inverse.MultiplyPoint3x4(new Vector3(m.x, Screen.height - m.y, 0));
+            return new Vector2(p.x - s_Offset.x, p.y - s_Offset.y);
+        }
+
+        internal static bool Clicked(Rect position)
+        {
+            return enabled && Input.GetMouseButtonUp(0) && position.Contains(MouseInGUI());
+        }
+
+        public static bool Button(Rect position, string text) { return Clicked(position); }
+        public static bool Button(Rect position, GUIContent content) { return Clicked(position); }
+        public static bool Button(Rect position, Texture image) { return Clicked(position); }
+        public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
+        public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Clicked(position); }
+
+        public static void Label(Rect position, string text) { }
+        public static void Label(Rect position, GUIContent content) { }
+        public static void Label(Rect position, Texture image) { }
+        public static void Label(Rect position, string text, GUIStyle style) { }
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
+
+        public static void Box(Rect position, string text) { }
+        public static void Box(Rect position, GUIContent content) { }
+        public static void Box(Rect position, Texture image) { }
+        public static void Box(Rect position, string text, GUIStyle style) { }
+        public static void Box(Rect position, GUIContent content, GUIStyle style) { }
+
+        public static void DrawTexture(Rect position, Texture image) { }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
+
+        public static void BeginGroup(Rect position)
+        {
+            s_Groups.Push(s_Offset);
+            s_Offset = new Vector2(s_Offset.x + position.x, s_Offset.y + position.y);
+        }
+
+        public static void EndGroup() { if (s_Groups.Count > 0) s_Offset = s_Groups.Pop(); }
+        public static void BeginClip(Rect position) { BeginGroup(position); }
+        public static void EndClip() { EndGroup(); }
+
+        /// <summary>Called at the start of each frame (and may be called before each OnGUI): matrix, groups and layout back to their start.</summary>
+        internal static void ResetState()
+        {
+            matrix = Matrix4x4.identity;
+            s_Groups.Clear();
+            s_Offset = Vector2.zero;
+            GUILayout.ResetLayout();
+        }
+
+        internal static void Reset()
+        {
+            ResetState();
+            color = backgroundColor = contentColor = Color.white;
+            depth = 0;
+            enabled = true;
+            changed = false;
+            s_Skin = null;
+        }
+    }
+
+    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+
+    public sealed class GUILayoutOption
+    {
+        internal enum Kind { Width, Height, MinWidth, MaxWidth, MinHeight, MaxHeight, ExpandWidth, ExpandHeight }
+        internal Kind kind;
+        internal float value;
+        internal GUILayoutOption(Kind k, float v) { kind = k; value = v; }
+    }
+
+    // Rows stack from the top-left; a row is its Height option or 20 px high, its Width option or the screen wide (100 px in a horizontal group).
+    public static class GUILayout
+    {
+        class Group { public bool horizontal; public float x0, y0, x, y, maxX, maxY, fixedHeight = -1; }
+
+        static readonly Stack<Group> s_Stack = new Stack<Group>();
+        static Group s_Current = new Group();
+
+        internal static void ResetLayout()
+        {
+            s_Stack.Clear();
+            s_Current = new Group();
+        }
+
+        static float Option(GUILayoutOption[] options, GUILayoutOption.Kind kind, float fallback)
+        {
+            if (options != null)
+                foreach (var o in options) if (o != null && o.kind == kind) return o.value;
+            return fallback;
+        }
+
+        static Rect Next(GUILayoutOption[] options)
+        {
+            Group g = s_Current;
+            float h = Option(options, GUILayoutOption.Kind.Height, 20f);
+            float w = Option(options, GUILayoutOption.Kind.Width, g.horizontal ? 100f : Mathf.Max(0, Screen.width - g.x));
+            var r = new Rect(g.x, g.y, w, h);
+            Advance(g, w, h);
+            return r;
+        }
+
+        static void Advance(Group g, float w, float h)
+        {
+            if (g.horizontal) { g.maxX = Mathf.Max(g.maxX, g.x + w); g.maxY = Mathf.Max(g.maxY, g.y + h); g.x += w; }
+            else { g.maxX = Mathf.Max(g.maxX, g.x + w); g.maxY = Mathf.Max(g.maxY, g.y + h); g.y += h; }
+        }
+
+        static void Begin(bool horizontal, float offsetX, float offsetY, GUILayoutOption[] options)
+        {
+            Group p = s_Current;
+            s_Stack.Push(p);
+            s_Current = new Group { horizontal = horizontal, x0 = p.x, y0 = p.y, x = p.x + offsetX, y = p.y + offsetY, maxX = p.x, maxY = p.y,
+                fixedHeight = Option(options, GUILayoutOption.Kind.Height, -1f) };
+        }
+
+        static void End()
+        {
+            if (s_Stack.Count == 0) return;
+            Group g = s_Current;
+            s_Current = s_Stack.Pop();
+            float h = g.fixedHeight >= 0 ? g.fixedHeight : Mathf.Max(0, g.maxY - g.y0);
+            Advance(s_Current, Mathf.Max(0, g.maxX - g.x0), h);
+        }
+
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
+        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
+        public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
+        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
+
+        public static void Label(string text, params GUILayoutOption[] options) { Next(options); }
+        public static void Label(GUIContent content, params GUILayoutOption[] options) { Next(options); }
+        public static void Label(Texture image, params GUILayoutOption[] options) { Next(options); }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Next(options); }
+        public static void Box(string text, params GUILayoutOption[] options) { Next(options); }
+
+        public static void Space(float pixels) { Advance(s_Current, s_Current.horizontal ? pixels : 0, s_Current.horizontal ? 0 : pixels); }
+        public static void FlexibleSpace() { }
+
+        public static void BeginHorizontal(params GUILayoutOption[] options) { Begin(true, 0, 0, options); }
+        public static void EndHorizontal() { End(); }
+        public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, 0, 0, options); }
+        public static void EndVertical() { End(); }
+
+        public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
+        {
+            Begin(false, -scrollPosition.x, -scrollPosition.y, options);
+            return scrollPosition;
+        }
+
+        public static void EndScrollView() { End(); }
+
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Kind.Width, width); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Kind.Height, height); }
+        public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption(GUILayoutOption.Kind.MinWidth, w); }
+        public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption(GUILayoutOption.Kind.MaxWidth, w); }
+        public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption(GUILayoutOption.Kind.MinHeight, h); }
+        public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption(GUILayoutOption.Kind.MaxHeight, h); }
+        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(GUILayoutOption.Kind.ExpandWidth, expand ? 1 : 0); }
+        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(GUILayoutOption.Kind.ExpandHeight, expand ? 1 : 0); }
+    }
+
+    public static class GUIUtility
+    {
+        public static int hotControl;
+        public static int keyboardControl;
+
+        public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
+        {
+            Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);
+            GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
+        }
+
+        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
+        {
+            Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);
+            GUI.matrix = Matrix4x4.TRS(p, Quaternion.identity, new Vector3(scale.x, scale.y, 1)) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
+        }
+
+        public static Vector2 GUIToScreenPoint(Vector2 guiPoint)
+        {
+            Vector3 p = GUI.matrix.MultiplyPoint3x4(new Vector3(guiPoint.x, guiPoint.y, 0));
+            return new Vector2(p.x, p.y);
+        }
+
+        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint)
+        {
+            Vector3 p = GUI.matrix.inverse.MultiplyPoint3x4(new Vector3(screenPoint.x, screenPoint.y, 0));
+            return new Vector2(p.x, p.y);
+        }
+    }
+}

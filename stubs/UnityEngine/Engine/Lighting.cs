@@ -1,0 +1,84 @@
+// Stand-in for Unity's Light, RenderSettings, DynamicGI and Projector: they hold the values the scripts set and read (no rendering).
+namespace UnityEngine
+{
+    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+
+    public class Light : Behaviour
+    {
+        public LightType type = LightType.Point;
+        public Color color = Color.white;
+        public float intensity = 1f;
+        public float bounceIntensity = 1f;
+        public float range = 10f;
+        public float spotAngle = 30f;
+        public LightShadows shadows = LightShadows.None;
+        public float shadowStrength = 1f;
+        public float shadowBias = 0.05f;
+        public int cullingMask = -1;
+    }
+
+    public static class RenderSettings
+    {
+        public static float ambientIntensity = 1f;
+        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static Color ambientSkyColor = new Color(0.2f, 0.2f, 0.2f, 1f);
+        public static float reflectionIntensity = 1f;
+        public static int defaultReflectionResolution = 128;
+        public static Cubemap customReflection;
+        public static bool fog;
+        public static Color fogColor = Color.gray;
+        static Material s_Skybox;
+        static bool s_SkyboxSet;
+
+        // The scene's skybox: by default a cubemap skybox material with _Exposure 1.
+        public static Material skybox
+        {
+            get
+            {
+                if (!s_SkyboxSet)
+                {
+                    s_SkyboxSet = true;
+                    s_Skybox = Host.BuildAsset(() => new Material(Shader.Find("Skybox/Cubemap")) { name = "Skybox" });
+                    s_Skybox.SetFloat("_Exposure", 1f);
+                    s_Skybox.SetFloat("_Rotation", 0f);
+                }
+                return s_Skybox;
+            }
+            set { s_Skybox = value; s_SkyboxSet = true; }
+        }
+
+        internal static void Reset()
+        {
+            ambientIntensity = 1f;
+            ambientLight = ambientSkyColor = new Color(0.2f, 0.2f, 0.2f, 1f);
+            reflectionIntensity = 1f;
+            defaultReflectionResolution = 128;
+            customReflection = null;
+            fog = false;
+            fogColor = Color.gray;
+            s_Skybox = null;
+            s_SkyboxSet = false;
+        }
+    }
+
+    public static class DynamicGI
+    {
+        /// <summary>Stand-in extra (not Unity's API): how many times UpdateEnvironment was called since the last reset.</summary>
+        public static int updateEnvironmentCount;
+
+        public static void UpdateEnvironment() { updateEnvironmentCount++; }
+    }
+
+    public class Projector : Behaviour
+    {
+        public Material material;
+        public bool orthographic;
+        public float orthographicSize = 10f;
+        public float nearClipPlane = 0.1f;
+        public float farClipPlane = 100f;
+        public float fieldOfView = 60f;
+        public float aspectRatio = 1f;
+        public int ignoreLayers;
+    }
+}
