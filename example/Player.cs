@@ -84,12 +84,13 @@ namespace Example
         {
             Action<string, string> output = Host.output;
             Host.Reset();
-            Host.output = output;
+            Host.output = OneLine(output);
             Host.platform = options.platform;
             Host.screenWidth = options.screenWidth;
             Host.screenHeight = options.screenHeight;
             Host.dataFolder = options.dataFolder;
             Host.androidActivity = activity.Call;
+            Host.gyroAttitude = UprightAttitude();
             Host.levelBuilder = Scenes.Build;
             Host.levelNames = new List<string>(Scenes.LevelNames);
             Prefabs.Register();
@@ -102,6 +103,30 @@ namespace Example
                 return;
             }
             Host.LoadLevel(index);
+        }
+
+        static Action<string, string> lastWrapper, lastInner;
+
+        /// <summary>Every output line on one line: line breaks inside a message become " | ".</summary>
+        static Action<string, string> OneLine(Action<string, string> inner)
+        {
+            if (inner == lastWrapper && lastInner != null)
+            {
+                inner = lastInner;
+            }
+            Action<string, string> wrapper = (kind, text) =>
+                inner(kind, text == null ? "null" : text.Replace("\r\n", "\n").TrimEnd('\n').Replace("\n", " | "));
+            lastInner = inner;
+            lastWrapper = wrapper;
+            return wrapper;
+        }
+
+        /// <summary>The gyroscope of a phone held upright in portrait, looking ahead: the attitude under
+        /// which the AR camera's gyro script (parent turned (90, 180, 0), attitude times (0, 0, 1, 0))
+        /// gives the camera no rotation.</summary>
+        public static Quaternion UprightAttitude()
+        {
+            return Quaternion.Inverse(Quaternion.Euler(90f, 180f, 0f)) * Quaternion.Inverse(new Quaternion(0, 0, 1, 0));
         }
 
         public static int LevelIndex(string level)
@@ -234,6 +259,10 @@ namespace Example
             }
             string where = e.TargetSite != null && e.TargetSite.DeclaringType != null
                 ? " (at " + e.TargetSite.DeclaringType.Name + "." + e.TargetSite.Name + ")" : string.Empty;
+            if (Environment.GetEnvironmentVariable("EXAMPLE_STACK") == "1" && e.StackTrace != null)
+            {
+                where = " " + e.StackTrace;
+            }
             return e.GetType().Name + ": " + e.Message + where;
         }
 

@@ -8,6 +8,9 @@ namespace Example
 {
     public static class Prefabs
     {
+        /// <summary>World scale of the NGUI roots (2 / 1334 virtual pixels).</summary>
+        const float UIScale = 2f / 1334f;
+
         public static void Register()
         {
             Host.prefabs["Paster"] = () => Paster(true);
@@ -37,6 +40,9 @@ namespace Example
             GameObject root = new GameObject(withImage ? "Paster" : "Paster_textOnly");
             root.layer = UILayer;
             root.tag = "PasterItem";
+            // Saved at the UI's world scale: PasterItemBtn.Init reparents the root keeping its world
+            // scale, so it lands under the UI root at local scale 1.
+            root.transform.localScale = Vector3.one * UIScale;
 
             GameObject tex = Child("PasterTex", root.transform, Vector3.zero);
             PasterItemBtn item = tex.AddComponent<PasterItemBtn>();
@@ -55,10 +61,6 @@ namespace Example
             item.ObjColor = Button("ObjColor", tex, new Vector3(-150, -150, 0), "OnClickColorBtn", "black");
             item.ObjColor.AddComponent<UIButton>().normalSprite = "black";
             item.ObjEdit = Button("ObjEdit", tex, new Vector3(0, -150, 0), "OnClickEditBtn", "edit");
-            if (!withImage)
-            {
-                item.currentType = "text";
-            }
             return root;
         }
 
@@ -80,6 +82,7 @@ namespace Example
         {
             GameObject go = new GameObject("PasterLabel");
             go.layer = UILayer;
+            go.transform.localScale = Vector3.one * UIScale;
             UILabel label = Widget<UILabel>(go, 240, 60, 5);
             label.text = "Hello";
             UIInput input = go.AddComponent<UIInput>();
@@ -135,7 +138,8 @@ namespace Example
         public static readonly string[] ClipNames = { "pose1", "pose2", "pose3", "face1", "face2", "face3", "special1" };
 
         /// <summary>A root with CCharacter and an Animator (clips pose1..3, face1..3, special1), a
-        /// box-shaped skinned body 0.6 × 1.8 × 0.4 standing on its origin, and the bones
+        /// box-shaped skinned body 0.25 × 0.6 × 0.2 standing on its origin (400 virtual pixels tall
+        /// under the edit scene's camera), and the bones
         /// spine1 → spine2 → neck → head with BodyPartIdentify.</summary>
         public static GameObject Character()
         {
@@ -146,7 +150,7 @@ namespace Example
 
             GameObject body = Child("body", root.transform, Vector3.zero);
             SkinnedMeshRenderer smr = body.AddComponent<SkinnedMeshRenderer>();
-            smr.sharedMesh = BoxMesh(new Vector3(0.6f, 1.8f, 0.4f), 0f);
+            smr.sharedMesh = BoxMesh(new Vector3(0.25f, 0.6f, 0.2f), 0f);
             Material skin = PlainMaterial(new Color(0.9f, 0.8f, 0.7f, 1f));
             skin.SetFloat("_Glossiness", 0.5f);
             smr.material = skin;
@@ -158,7 +162,7 @@ namespace Example
                 BodyPartIdentify.Struct_BodyPart.spine1, BodyPartIdentify.Struct_BodyPart.spine2,
                 BodyPartIdentify.Struct_BodyPart.neck, BodyPartIdentify.Struct_BodyPart.head,
             };
-            float[] heights = { 0.9f, 0.3f, 0.35f, 0.15f };
+            float[] heights = { 0.3f, 0.1f, 0.12f, 0.05f };
             for (int i = 0; i < parts.Length; i++)
             {
                 GameObject bone = Child(parts[i].ToString(), parent, new Vector3(0, heights[i], 0));
@@ -173,8 +177,7 @@ namespace Example
             AnimationClip[] clips = new AnimationClip[ClipNames.Length];
             for (int i = 0; i < clips.Length; i++)
             {
-                clips[i] = new AnimationClip();
-                clips[i].name = ClipNames[i];
+                clips[i] = new AnimationClip(ClipNames[i], 1f);
             }
             return new RuntimeAnimatorController(clips);
         }

@@ -105,21 +105,36 @@ namespace Example
             return m;
         }
 
-        /// <summary>A box of the given size, its base centred on the origin (y from 0 to size.y) plus yOffset.</summary>
+        /// <summary>A box of the given size standing on y = yBase, built as 11 rings of its 4 side
+        /// corners (44 vertices): CharacterBounds samples every 10th vertex of a baked mesh, and this
+        /// order makes those samples reach both opposite corners, the bottom and the top.</summary>
         public static Mesh BoxMesh(Vector3 size, float yBase)
         {
-            float x = size.x * 0.5f, z = size.z * 0.5f, y0 = yBase, y1 = yBase + size.y;
+            const int rings = 11;
+            float x = size.x * 0.5f, z = size.z * 0.5f;
+            Vector3[] vertices = new Vector3[rings * 4];
+            for (int r = 0; r < rings; r++)
+            {
+                float y = yBase + size.y * r / (rings - 1);
+                vertices[r * 4 + 0] = new Vector3(-x, y, -z);
+                vertices[r * 4 + 1] = new Vector3(x, y, -z);
+                vertices[r * 4 + 2] = new Vector3(x, y, z);
+                vertices[r * 4 + 3] = new Vector3(-x, y, z);
+            }
+            List<int> triangles = new List<int>();
+            for (int r = 0; r < rings - 1; r++)
+            {
+                for (int side = 0; side < 4; side++)
+                {
+                    int a = r * 4 + side, b = r * 4 + (side + 1) % 4, c = a + 4, d = b + 4;
+                    triangles.AddRange(new int[] { a, c, b, b, c, d });
+                }
+            }
+            int top = (rings - 1) * 4;
+            triangles.AddRange(new int[] { 0, 1, 2, 0, 2, 3, top, top + 2, top + 1, top, top + 3, top + 2 });
             Mesh mesh = new Mesh();
-            mesh.vertices = new Vector3[]
-            {
-                new Vector3(-x, y0, -z), new Vector3(x, y0, -z), new Vector3(x, y1, -z), new Vector3(-x, y1, -z),
-                new Vector3(-x, y0, z), new Vector3(x, y0, z), new Vector3(x, y1, z), new Vector3(-x, y1, z),
-            };
-            mesh.triangles = new int[]
-            {
-                0, 2, 1, 0, 3, 2, 4, 5, 6, 4, 6, 7, 0, 1, 5, 0, 5, 4,
-                3, 6, 2, 3, 7, 6, 0, 4, 7, 0, 7, 3, 1, 2, 6, 1, 6, 5,
-            };
+            mesh.vertices = vertices;
+            mesh.triangles = triangles.ToArray();
             return mesh;
         }
 

@@ -59,12 +59,17 @@ namespace Example
 
         // ---------------- shared parts ----------------
 
-        static Camera MainCamera()
+        /// <summary>The scene camera. The edit scene's is orthographic with the UI camera's size and
+        /// place: UICtrlCharacterManager puts the corner buttons at the bounds' world corners seen
+        /// through the UI camera, and CCharacter.SetCharacterPosZ changes a character's depth "so it
+        /// keeps its x and y on screen" — both hold only then. The AR camera is perspective.</summary>
+        static Camera MainCamera(bool orthographic)
         {
             GameObject go = Root("Main Camera");
             go.tag = "MainCamera";
             Camera cam = Add<Camera>(go);
-            cam.orthographic = false;
+            cam.orthographic = orthographic;
+            cam.orthographicSize = 1f;
             cam.fieldOfView = 60f;
             cam.nearClipPlane = 0.3f;
             cam.farClipPlane = 1000f;
@@ -155,7 +160,7 @@ namespace Example
             Vector3 photoCentre = new Vector3(0, 158, 0);
             const int photoSize = 750;
 
-            Camera mainCam = MainCamera();
+            Camera mainCam = MainCamera(true);
             MainLight(null);
 
             // NGUI: the main UI root with the camera, the photo layers, the eraser, magnifier and buttons.
@@ -355,7 +360,7 @@ namespace Example
             Add<MeshFilter>(webCam).mesh = QuadMesh();
             Add<MeshRenderer>(webCam).material = PlainMaterial(Color.white);
 
-            Camera mainCam = MainCamera();
+            Camera mainCam = MainCamera(false);
             mainCam.clearFlags = CameraClearFlags.Depth;
             mainCam.cullingMask = ~((1 << UILayer) | (1 << 4));
             Add<NewGyroscope>(mainCam.gameObject);
@@ -421,6 +426,7 @@ namespace Example
         {
             CharacterData data = new CharacterData();
             data.mPath = string.Empty;
+            data.waterMarkPath = string.Empty;
             data.mSerieID = "test";
             data.mCharacterID = "test";
             data.mSelectPose = "pose1";
@@ -428,10 +434,15 @@ namespace Example
             data.mPoseList.AddRange(new string[] { "pose1", "pose2", "pose3" });
             data.mFaceList.AddRange(new string[] { "face1", "face2", "face3" });
             data.maxNumLimit = "5";
-            data.pasterTypeLimit = new PartFunctionLimit("no");
-            data.filterLimit = new PartFunctionLimit("no");
-            data.otherSeriesLimit = new PartFunctionLimit("no");
+            // As Unity serializes them: no null strings or arrays.
+            data.pasterTypeLimit = new PartFunctionLimit("no", new string[0]);
+            data.filterLimit = new PartFunctionLimit("no", new string[0]);
+            data.otherSeriesLimit = new PartFunctionLimit("no", new string[0]);
             data.eraseLimit = new FunctionLimit();
+            data.pasterTypeLimit.functionName = string.Empty;
+            data.filterLimit.functionName = string.Empty;
+            data.otherSeriesLimit.functionName = string.Empty;
+            data.eraseLimit.functionName = string.Empty;
             return data;
         }
     }

@@ -248,6 +248,7 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
         if (webCam.Equals("front"))
         {
             WebCam.GetInstance.OpenCamera_Front();
+            NewGyroscope.IsBackCamera = false;
             gyr.enabled = false;
 
             gyr.transform.localPosition = Vector3.zero;
@@ -262,8 +263,6 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
         else
         {
             WebCam.GetInstance.OpenCamera_Back();
-            // Switching to the front camera does not set NewGyroscope.IsBackCamera back to false
-            // here.
             NewGyroscope.IsBackCamera = true;
             gyr.enabled = true;
 

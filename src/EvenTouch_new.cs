@@ -16,7 +16,23 @@ public class EvenTouch_new : EvenTouch, IUICtrlBtnHandler
 		get { return instance; }
 	}
 
-	public static Rect cameraViewRect { get; set; }
+	private static Rect _cameraViewRect;
+
+	/// <summary>
+	/// Where touches count; also handed to the live GetInputEvent.
+	/// </summary>
+	public static Rect cameraViewRect
+	{
+		get { return _cameraViewRect; }
+		set
+		{
+			_cameraViewRect = value;
+			if (instance != null)
+			{
+				instance.inputEvent.cameraViewRect = value;
+			}
+		}
+	}
 
 	private GetInputEvent inputEvent;
 	private Dictionary<Transform, Vector3> originScales = new Dictionary<Transform, Vector3>();
@@ -31,6 +47,15 @@ public class EvenTouch_new : EvenTouch, IUICtrlBtnHandler
 		instance = this;
 		inputEvent = GetComponent<GetInputEvent>();
 		inputEvent.InitInputEvent(Camera.main, typeof(CCharacter), this);
+	}
+
+	void Start()
+	{
+		// GetInputEvent.Start sets its default rect; the scene rect, once given, wins.
+		if (_cameraViewRect.width > 0)
+		{
+			inputEvent.cameraViewRect = _cameraViewRect;
+		}
 	}
 
 	public Transform optionObj

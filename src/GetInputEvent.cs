@@ -26,7 +26,7 @@ public class GetInputEvent : MonoBehaviour
     /// <summary>
     /// The camera view rect.
     /// </summary>
-    private Rect cameraViewRect;
+    public Rect cameraViewRect;
     /// <summary>
     /// The is one finger touched abound.
     /// </summary>

@@ -19,15 +19,9 @@ public class PlayImages : MonoBehaviour
 	public float fps = 15;
 	public ImageArrayPlayMode playMode = ImageArrayPlayMode.Once;
 
-	private UITexture uiTexture;
 	private Texture[] frames;
 	private bool isPlaying;
 	private float playTime;
-
-	void Awake()
-	{
-		uiTexture = GetComponent<UITexture>();
-	}
 
 	public void StartDefaultSettingAnimation()
 	{
@@ -47,7 +41,7 @@ public class PlayImages : MonoBehaviour
 	public void EndToClear()
 	{
 		isPlaying = false;
-		uiTexture.mainTexture = null;
+		GetComponent<UITexture>().mainTexture = null;
 		frames = null;
 	}
 
@@ -100,7 +94,7 @@ public class PlayImages : MonoBehaviour
 	{
 		if (index >= 0 && index < frames.Length)
 		{
-			uiTexture.mainTexture = frames[index];
+			GetComponent<UITexture>().mainTexture = frames[index];
 		}
 	}
 }

@@ -49,7 +49,7 @@ namespace UnityEngine
         static Gyroscope gyroscope = new Gyroscope();
 
         public static bool multiTouchEnabled = true;
-        public static bool simulateMouseWithTouches = false;
+        public static bool simulateMouseWithTouches = true;
         public static bool touchSupported { get { return true; } }
         public static bool mousePresent { get { return true; } }
         public static string inputString { get { return ""; } }
@@ -193,6 +193,18 @@ namespace UnityEngine
                 else { buttonUp[0] = true; buttonHeld[0] = false; }
             }
 
+            // As on a device, the first touch also drives mouse button 0.
+            if (simulateMouseWithTouches && touchList.Count > 0)
+            {
+                Touch t = touchList[0];
+                mouseDelta = t.deltaPosition;
+                mousePos = new Vector3(t.position.x, t.position.y, 0);
+                bool up = t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled;
+                buttonDown[0] = t.phase == TouchPhase.Began;
+                buttonUp[0] = up;
+                buttonHeld[0] = !up;
+            }
+
             foreach (var k in pendingKeys) keysDown.Add(k);
             pendingKeys.Clear();
             scroll = pendingScroll;
@@ -223,7 +235,7 @@ namespace UnityEngine
             pendingScroll = scroll = 0;
             gyroscope = new Gyroscope();
             multiTouchEnabled = true;
-            simulateMouseWithTouches = false;
+            simulateMouseWithTouches = true;
         }
     }
 }
