@@ -9,7 +9,7 @@ namespace Example
 {
     public static class Scenes
     {
-        public static readonly string[] LevelNames = { "Home", "PhotoEdit", "AR" };
+        public static readonly string[] LevelNames = { "Home", "PhotoEdit", "AR", "ModelTest", "CapturePose", "TestPaster", "testFilter", "TestWebCamera", "tester", "testCharacterData", "Components" };
 
         static readonly List<GameObject> roots = new List<GameObject>();
 
@@ -35,6 +35,12 @@ namespace Example
                 case 2:
                     AR();
                     break;
+                case 10:
+                    ComponentsScene.Build();
+                    break;
+                case 3: case 4: case 5: case 6: case 7: case 8: case 9:
+                    ToolScenes.Build(LevelNames[index]);
+                    break;
                 default:
                     Debug.LogError("the example has no scene for level " + index);
                     return;
@@ -42,7 +48,7 @@ namespace Example
             Activate();
         }
 
-        static GameObject Root(string name)
+        internal static GameObject Root(string name)
         {
             GameObject go = New(name);
             roots.Add(go);
@@ -150,7 +156,7 @@ namespace Example
 
         // ---------------- level 1: photo edit ----------------
 
-        static void PhotoEdit()
+        internal static void PhotoEdit()
         {
             RegisterSpriteSizes();
             Skybox();
@@ -342,7 +348,7 @@ namespace Example
 
         // ---------------- level 2: AR ----------------
 
-        static void AR()
+        internal static void AR()
         {
             Skybox();
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm: file:// URLs read from disk, http(s) through HttpClient with hosts mapped by Host.hostMap; runs on a Task.
+// Stand-in for Unity's WWW and WWWForm: file:// URLs read from disk, http(s) through HttpClient with hosts mapped by Host.hostMap; runs on a Task, which the frame that first asks for the result waits for (so runs are repeatable).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,11 +30,15 @@ namespace UnityEngine
         {
             m_Url = url;
             var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
-            Task.Run(() => Fetch(url, postData, h));
+            m_Task = Task.Run(() => Fetch(url, postData, h));
         }
 
-        public override bool keepWaiting { get { return !m_Done; } }
-        public bool isDone { get { return m_Done; } }
+        readonly Task m_Task;
+
+        bool Finished() { m_Task.Wait(10000); return m_Done; }
+
+        public override bool keepWaiting { get { return !Finished(); } }
+        public bool isDone { get { return Finished(); } }
         public string url { get { return m_Url; } }
         public float progress { get { return m_Done ? 1f : 0f; } }
         public float uploadProgress { get { return m_Done ? 1f : m_UploadProgress; } }
