@@ -102,6 +102,12 @@ namespace Example
                 Host.output("error", "no level " + options.level + " (levels: 0 .. " + (Scenes.LevelNames.Length - 1) + ", " + string.Join(", ", Scenes.LevelNames) + ")");
                 return;
             }
+            if (options.platform == RuntimePlatform.Android && index != 0)
+            {
+                // On the device every run passes home first, whose androidToos.getInstance links the
+                // androidToos messages (they call the static activity object) to the activity.
+                androidToos unused = androidToos.getInstance;
+            }
             Host.LoadLevel(index);
         }
 
@@ -209,6 +215,10 @@ namespace Example
                         break;
                     case "key":
                         Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest.Trim(), true));
+                        Frames(1);
+                        break;
+                    case "scroll":
+                        Host.Scroll(ParseFloat(rest));
                         Frames(1);
                         break;
                     case "click":

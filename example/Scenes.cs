@@ -190,6 +190,7 @@ namespace Example
             UIDragObject drag = Add<UIDragObject>(eraserGo);
             drag.target = eraserGo.transform;
             drag.enabled = false;
+            Collider(eraserGo, photoSize, photoSize);
             Add<ScaleToFullScreen>(eraserGo).fatherCam = uiCam;
 
             GameObject front = New("PhotoContainerTransformFront", uiRoot.transform, photoCentre);
@@ -208,6 +209,7 @@ namespace Example
             // against and the two corner places it moves between; its camera follows the finger.
             GameObject magnifier = New("UIPanel", uiRoot.transform);
             UIPanel magnifierPanel = Add<UIPanel>(magnifier);
+            magnifierPanel.enabled = false;
             GameObject surface = New("TextureSurface", magnifier.transform, photoCentre);
             Widget<UIWidget>(surface, photoSize, photoSize, 0);
             Add<ScaleToFullScreen>(surface).fatherCam = uiCam;
@@ -428,7 +430,7 @@ namespace Example
         }
 
         /// <summary>The character data the AR scene's inspector holds for its debug button.</summary>
-        static CharacterData DefaultCharacterData()
+        internal static CharacterData DefaultCharacterData()
         {
             CharacterData data = new CharacterData();
             data.mPath = string.Empty;

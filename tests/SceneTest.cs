@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,11 @@ public abstract class SceneTest : IDisposable
     protected readonly List<string> lines = new List<string>();
     protected readonly string data = Path.Combine(Path.GetTempPath(), "scenetest-" + Guid.NewGuid().ToString("N"));
     protected Player player;
+
+    // The engine finds ProjectSettings and src/Resources from the working folder: the repo.
+    static SceneTest() { Directory.SetCurrentDirectory(Repo()); }
+
+    static string Repo([CallerFilePath] string file = "") { return Path.GetDirectoryName(Path.GetDirectoryName(file)); }
 
     protected void Start(string level, params string[] args)
     {
@@ -53,6 +59,12 @@ public abstract class SceneTest : IDisposable
     protected void AddCharacter(string id, string serie = "s1", string extra = null)
     {
         Run("send PlantformInteractions OnClickTabBtn 3D角色", "send PlantformInteractions OnClickACharacter " + CharacterJson(id, serie, extra), "frames 10");
+    }
+
+    /// <summary>What a send printed as [return].</summary>
+    protected string Return(string command)
+    {
+        return Run(command).Last(l => l.StartsWith("[return]")).Substring(9);
     }
 
     protected bool Saw(string text)

@@ -110,9 +110,12 @@ namespace UnityEngine
             finally { Lifecycle.assetScope--; }
         }
 
-        /// <summary>Destroys every object without messages, clears all engine state and sets the Host fields back to their defaults.</summary>
+        /// <summary>Unloads the scene as a level change does (OnDisable/OnDestroy, so the scripts leave the
+        /// project's static events), destroys the rest without messages, clears all engine state and sets
+        /// the Host fields back to their defaults.</summary>
         public static void Reset()
         {
+            Lifecycle.UnloadScene();
             Lifecycle.Clear();
             Coroutines.Clear();
             Invokes.Clear();

@@ -1,0 +1,150 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CaptureTests : SceneTest
+{
+    const string Save = "send PlantformInteractions OnClickConfirmToCaptureImage";
+
+    /// <summary>The path and the list of each ToUploadEventActivity call among the lines.</summary>
+    static string[][] Uploads(System.Collections.Generic.IEnumerable<string> seen)
+    {
+        const string call = "[android] ToUploadEventActivity(";
+        return seen.Where(l => l.StartsWith(call)).Select(l => l.Substring(call.Length, l.Length - call.Length - 1))
+            .Select(s => new[] { s.Substring(0, s.LastIndexOf(".jpg:") + 4), s.Substring(s.LastIndexOf(".jpg:") + 5) }).ToArray();
+    }
+
+    static int[] SizeOf(string file)
+    {
+        Texture2D t = new Texture2D(2, 2);
+        Assert.True(t.LoadImage(File.ReadAllBytes(file)));
+        return new[] { t.width, t.height };
+    }
+
+    static int[] CaptureSize(int less)
+    {
+        Rect r = RectCtr.Instance.GetCaptureRect();
+        return new[] { Mathf.FloorToInt(r.width) - less, Mathf.FloorToInt(r.height) - less };
+    }
+
+    [Fact]
+    public void SaveOnAndroidUploadsWithTheCharacters()
+    {
+        StartEdit();
+        AddCharacter("c1");
+        AddCharacter("c2");
+        Run("send PlantformInteractions OnClickTabBtn 擦除", "send PlantformInteractions ShowEraseRect true",
+            "send PlantformInteractions OnClickTabBtn 滤镜", "send PlantformInteractions OnSelectFilter Vibrance");
+        UIWidget mark = Find<UITexture>("WaterMarkController");
+
+        Run(Save);
+        Assert.Equal(StateCtr.State.none, StateCtr.GetInstance._state);
+        Assert.False(Find("btnClose").activeSelf);
+        Assert.Equal(0f, mark.alpha);
+        Assert.False(EraserTool.GetInstance.IsShowEraseRect);
+        var seen = Run("frames 5");
+        Assert.Equal(1f, mark.alpha);
+        Assert.True(EraserTool.GetInstance.IsShowEraseRect);
+        Assert.Contains("[android] saveImagePath(CharacterCamera)", seen);
+        string[] upload = Uploads(seen).Single();
+        Assert.Equal("c1|c2", upload[1]);
+        Assert.StartsWith(Path.GetFullPath(data), upload[0]);
+        // The texture is one pixel smaller than the floored capture rect (CaptureScreen.StartInit).
+        Assert.Equal(CaptureSize(1), SizeOf(upload[0]));
+
+        Run("send PlantformInteractions DeleteAllCharacters", "frames 2", "send PlantformInteractions ResultCaptureImage x");
+        string[] second = Uploads(Run("frames 5")).Single();
+        Assert.Equal("", second[1]);
+        Assert.NotEqual(upload[0], second[0]);
+        Assert.True(File.Exists(second[0]));
+    }
+
+    [Fact]
+    public void SaveInTheEditorWritesScreenshotUnderDataPath()
+    {
+        Start("1", "--platform", "OSXEditor");
+        Run("frames 5");
+        Assert.Equal(640, Find<UITexture>("PhotoContainer").mainTexture.width);
+        var seen = Run(Save, "frames 5");
+        Assert.DoesNotContain(seen, l => l.StartsWith("[android]") || l.StartsWith("[error]"));
+        Assert.Equal(CaptureSize(1), SizeOf(Application.dataPath + "/screenshot.jpg"));
+    }
+
+    [Fact]
+    public void SpecialChipCapturesThroughAScreenshot()
+    {
+        StartEdit();
+        try
+        {
+            Run("send PlantformInteractions SpecialCpu mt6000");
+            Assert.False(CaptureScreen.isMZ);
+            Run("send PlantformInteractions SpecialCpu mt6795", Save, "frames 10");
+            Assert.True(CaptureScreen.isMZ);
+            Assert.False(File.Exists(Application.persistentDataPath + "/ssss.png"));
+            // ScaleTextureCutOut crops the floored capture rect.
+            Assert.Equal(CaptureSize(0), SizeOf(Uploads(lines).Single()[0]));
+        }
+        finally
+        {
+            CaptureScreen.isMZ = false;
+        }
+    }
+
+    [Fact]
+    public void SecondSaveWhileOneRunsLogsAndResetsTheFlag()
+    {
+        StartEdit();
+        var seen = Run(Save, Save, "frames 5");
+        Assert.Single(seen, "[error] capture failed");
+        Assert.Single(Uploads(seen));
+        Assert.Single(Uploads(Run(Save, "frames 5")));
+    }
+
+    [Fact]
+    public void NativeQueriesEmptyAndWithCharacters()
+    {
+        StartEdit();
+        Assert.Equal("", Return("send PlantformInteractions GetCurrentCharacterJson"));
+        Assert.Equal("", Return("send PlantformInteractions GetAllCharacterList"));
+        Assert.Equal("{\"hasFunction\":\"false\",\"xPos\":\"0\",\"yPos\":\"0\"}", Return("send PlantformInteractions GetCharacterLookCameraState"));
+        Assert.Equal("false", Return("send PlantformInteractions IsCharacterHasLookCameraFunction"));
+        Assert.Equal("0.5", Return("send PlantformInteractions GetSliderValue_LightIntensity"));
+        Assert.Equal("0.0|-0.2", Return("send PlantformInteractions GetSliderValue_LightDirection"));
+        Assert.DoesNotContain(Run("send PlantformInteractions GetCurrentCharactersSerieID"), l => l.StartsWith("[return]") || l.StartsWith("[error]"));
+
+        AddCharacter("c1");
+        AddCharacter("c2");
+        Run("send PlantformInteractions ChangeCharacterAnimation pose2", "send PlantformInteractions ChangeCharacterAnimation face2",
+            "send PlantformInteractions OnSliderChangeLightIntensity 0.3", "send PlantformInteractions ChangeShadowIntensity 0.7",
+            "send PlantformInteractions ShadowPickerValueChanged 0.5|0.5");
+        string json = Return("send PlantformInteractions GetCurrentCharacterJson");
+        Assert.Contains("\"mCharacterID\":\"c2\"", json);
+        Assert.Contains("\"mSelectPose\":\"pose2\",\"mSelectFace\":\"face2\"", json);
+        Assert.Equal("c1|c2", Return("send PlantformInteractions GetAllCharacterList"));
+        Assert.StartsWith("{\"hasFunction\":\"true\"", Return("send PlantformInteractions GetCharacterLookCameraState"));
+        Assert.Equal("true", Return("send PlantformInteractions IsCharacterHasLookCameraFunction"));
+        Assert.Equal("0.3", Return("send PlantformInteractions GetSliderValue_LightIntensity"));
+        Assert.Equal("0.7", Return("send PlantformInteractions GetSliderValue_ShadowIntensity"));
+        Assert.Equal("0.5|0.5", Return("send PlantformInteractions GetSliderValue_LightDirection"));
+    }
+
+    [Fact]
+    public void NativePanelsAndRefusals()
+    {
+        StartEdit();
+        AddCharacter("c1");
+        Run("send PlantformInteractions OnSliderChangeLightIntensity 0.4", "send PlantformInteractions ChangeShadowIntensity 0.6");
+        Assert.Contains("[android] showCharaControlPop(0.4, 0.6)", Run("click btnLight"));
+        string json = Return("send PlantformInteractions GetCurrentCharacterJson");
+        string look = Return("send PlantformInteractions IsCharacterHasLookCameraFunction");
+        Assert.Contains("[android] showCharaEditPop(" + json + ", " + look + ")", Run("click btnEdit"));
+        Assert.DoesNotContain(Run("send PlantformInteractions CallLightControl", "send PlantformInteractions CallAnimationControl",
+            "send PlantformInteractions NativeInitModelOptions"), l => l.StartsWith("[error]") || l.StartsWith("[android]"));
+
+        Assert.Equal(new[] { "[android] addCharaMore()", "[android] loadSceneDialog(false)" },
+            Run("send PlantformInteractions CanNotAddMoreCharacter").Where(l => l.StartsWith("[android]")));
+        Assert.Equal(new[] { "[android] addDifferentSeriesTip()", "[android] loadSceneDialog(false)" },
+            Run("send PlantformInteractions CanNotAddDiffrentSerieCharacter").Where(l => l.StartsWith("[android]")));
+    }
+}

@@ -1,0 +1,165 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LightTests : SceneTest
+{
+    const string P = "send PlantformInteractions ";
+    const string Limits = "{\"environmentMin\":\"0.1\",\"environmentMax\":\"0.9\",\"mainLightMin\":\"0\",\"mainLightMax\":\"0.4\",\"hdrAdd\":\"1.2\",\"addThread\":\"0.5\",\"reflectionMax\":\"1\"}";
+
+    static LightAndShadowController Hub { get { return LightAndShadowController.GetInstance; } }
+    static float Exposure { get { return RenderSettings.skybox.GetFloat("_Exposure"); } }
+
+    void StartWithCharacter(string realDirection = "true")
+    {
+        StartEdit();
+        Run(P + "SetUseRealDirectionShadow " + realDirection);
+        AddCharacter("c1");
+        Run(P + "SetLightData " + Limits);
+    }
+
+    string Returned(string command)
+    {
+        return Run(command).Last(l => l.StartsWith("[return]")).Substring(9);
+    }
+
+    [Fact]
+    public void SetLightDataStoresLimitsAndKeepsThemOnBadJson()
+    {
+        StartEdit();
+        Run(P + "SetLightData " + Limits);
+        Assert.True(Saw("_data.environmentMin=0.1") && Saw("_data.reflectionMax=1"));
+        Assert.Equal(0.9f, Hub.lightLimits.environmentMax);
+        Run(P + "SetLightData {\"mainLightMax\":\"0.8\"}");
+        Assert.Equal(0.8f, Hub.lightLimits.mainLightMax);
+        Assert.Equal(1f, Hub.lightLimits.environmentMax);
+        Run(P + "SetLightData not json");
+        Assert.True(Saw("[error] SetLightData: _value = not json"));
+        Assert.Equal(0.8f, Hub.lightLimits.mainLightMax);
+    }
+
+    [Fact]
+    public void SliderSetsAmbientMainLightAndExposure()
+    {
+        StartWithCharacter();
+        Run(P + "OnSliderChangeLightIntensity 0.25");
+        Assert.Equal(0.5f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.1f, Hub.mainLight.intensity, 4);
+        Assert.Equal(1.3f, Exposure, 4);
+        Run(P + "OnSliderChangeLightIntensity 0.8");
+        Assert.Equal(0.9f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.32f, Hub.mainLight.intensity, 4);
+        Assert.Equal(1.3f + 0.3f / 0.5f * 1.2f, Exposure, 4);
+        Assert.Equal("0.8", Returned(P + "GetSliderValue_LightIntensity"));
+
+        Run(P + "ChangeLightIntensity {\"environment\":\"0.5\",\"mainLight\":\"0.2\"}");
+        Assert.Equal(0.5f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.2f, Hub.mainLight.intensity, 4);
+        Run(P + "ChangeLightIntensity bad");
+        Assert.Equal(0.7f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.1f, Hub.mainLight.intensity, 4);
+    }
+
+    [Fact]
+    public void IntensityFormulaAtTheThresholds()
+    {
+        StartEdit();
+        Run(P + "SetLightData " + Limits, P + "OnSliderChangeLightIntensity 0.5");
+        Assert.Equal(0.9f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.2f, Hub.mainLight.intensity, 4);
+        Assert.Equal(1.3f, Exposure, 4);
+        Run(P + "OnSliderChangeLightIntensity 1");
+        Assert.Equal(0.9f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.4f, Hub.mainLight.intensity, 4);
+        Assert.Equal(2.5f, Exposure, 4);
+        Assert.Equal(1f, RenderSettings.reflectionIntensity, 4);
+    }
+
+    [Fact]
+    public void PickerTurnsTheLightAndTheProjectorFollows()
+    {
+        StartWithCharacter();
+        Transform projector = Hub.currentShadowController.GetShadowProjector.transform;
+        Run(P + "ShadowPickerValueChanged 0.5|0.5", "frames 2");
+        Assert.Equal(45f, Hub.transform.eulerAngles.y, 2);
+        Assert.Equal(90f - 75f * Mathf.Sqrt(0.5f), Hub.transform.eulerAngles.x, 2);
+        Assert.True(Vector3.Angle(Hub.transform.forward, projector.forward) < 0.1f);
+        Run(P + "ShadowPickerValueChanged -0.5|-0.5", "frames 2");
+        Assert.Equal(225f, Hub.transform.eulerAngles.y, 2);
+        Assert.True(Vector3.Angle(Hub.transform.forward, projector.forward) < 0.1f);
+        Assert.Equal("-0.5|-0.5", Returned(P + "GetSliderValue_LightDirection"));
+        Quaternion before = Hub.transform.rotation;
+        Run(P + "ShadowPickerValueChanged 0.5");
+        Assert.True(Saw("[error] _value error: 0.5"));
+        Assert.Equal(before, Hub.transform.rotation);
+    }
+
+    [Fact]
+    public void DirectionMaths()
+    {
+        StartEdit();
+        // Azimuth counter-clockwise from +x (picker y is world z), elevation 90 at the centre
+        // falling toward the rim; the light travels toward the azimuth.
+        Run(P + "ShadowPickerValueChanged 0|0");
+        Assert.True(Vector3.Angle(Vector3.down, Hub.transform.forward) < 0.1f);
+        Run(P + "ShadowPickerValueChanged 0|1");
+        Vector3 f = Hub.transform.forward;
+        Assert.True(f.z > 0.9f && f.y < 0 && Mathf.Abs(f.x) < 0.001f);
+        Run(P + "ShadowPickerValueChanged -0.6|0");
+        f = Hub.transform.forward;
+        Assert.True(f.x < 0 && Mathf.Abs(f.z) < 0.001f);
+        Assert.Equal(90f - 75f * 0.6f, Vector3.Angle(new Vector3(f.x, 0, f.z), f), 2);
+    }
+
+    [Fact]
+    public void ShadowStrengthSetsColourAndSoftness()
+    {
+        StartWithCharacter();
+        DynamicShadowProjector.ShadowTextureRenderer shadow = Hub.currentShadowController.GetShadowProjector.GetComponent<DynamicShadowProjector.ShadowTextureRenderer>();
+        Projector projector = shadow.GetComponent<Projector>();
+        float size = projector.orthographicSize;
+        Run(P + "ChangeShadowIntensity 0.6");
+        Assert.Equal(0.1f, shadow.shadowColor.r, 4);
+        Assert.Equal(2.4f, shadow.blurSize, 4);
+        Assert.NotEqual(size, projector.orthographicSize);
+        Assert.Equal("0.6", Returned(P + "GetSliderValue_ShadowIntensity"));
+        Run(P + "ChangeShadowIntensity abc");
+        Assert.True(Saw("[error] value error, _shadowStrength = abc"));
+        Assert.Equal("0.5", Returned(P + "GetSliderValue_ShadowIntensity"));
+        Assert.Equal(3f, shadow.blurSize, 4);
+    }
+
+    [Fact]
+    public void ExposureAndPhotoReachTheSkybox()
+    {
+        StartEdit();
+        Cubemap sky = (Cubemap)RenderSettings.skybox.GetTexture("_Tex");
+        Color front = sky.GetPixel(CubemapFace.PositiveZ, 10, 10);
+        Assert.True(Mathf.Abs(front.r - 0.5f) < 0.01f && Mathf.Abs(front.g - 0.6f) < 0.01f && Mathf.Abs(front.b - 0.7f) < 0.01f);
+        Assert.Equal(front, sky.GetPixel(CubemapFace.PositiveY, 50, 50));
+        Run(P + "SetEnvironmentExposure 1.5");
+        Assert.Equal(1.5f, Exposure);
+    }
+
+    [Fact]
+    public void RealDirectionShadowStretchesWithElevation()
+    {
+        StartWithCharacter();
+        RealDirectionShadow real = Hub.currentShadowController.shadowPlane_simple.GetComponent<RealDirectionShadow>();
+        Mesh mesh = real.GetComponent<MeshFilter>().mesh;
+        Run(P + "ShadowPickerValueChanged 0.1|0.1", "frames 2");
+        float high = mesh.vertices[5].x;
+        Run(P + "ShadowPickerValueChanged -0.7|-0.7", "frames 2");
+        Assert.True(Mathf.Abs(mesh.vertices[5].x) > Mathf.Abs(high) + 1f);
+    }
+
+    [Fact]
+    public void WithoutRealDirectionTheShadowStaysPlain()
+    {
+        StartWithCharacter("false");
+        Mesh mesh = Hub.currentShadowController.shadowPlane_simple.GetComponent<MeshFilter>().mesh;
+        Vector3[] before = mesh.vertices;
+        Run(P + "ShadowPickerValueChanged -0.7|-0.7", "frames 2", P + "SetUseRealDirectionShadow true");
+        Assert.Equal(before, mesh.vertices);
+    }
+}
