@@ -105,14 +105,7 @@ namespace UnityEngine
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
-            if (colors == null || colors.Length < blockWidth * blockHeight) throw new ArgumentException("Array size must be at least width*height");
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    int px = x + i, py = y + j;
-                    if (px < 0 || py < 0 || px >= m_Width || py >= m_Height) continue;
-                    m_Pixels[py * m_Width + px] = Store(colors[j * blockWidth + i]);
-                }
+            SetPixels32(x, y, blockWidth, blockHeight, colors == null ? null : Array.ConvertAll(colors, c => (Color32)c));
         }
 
         public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
