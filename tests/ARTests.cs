@@ -1,18 +1,10 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class ARTests : SceneTest
 {
-    public ARTests()
-    {
-        // The app starts on the back camera; these statics outlive a scene as in the app.
-        NewGyroscope.IsBackCamera = true;
-        typeof(androidToos).GetField("curCamera", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "back");
-    }
-
     static readonly string[] Nudge = { "touch 375 500", "touch 376 500", "release" };
     Transform Target { get { return Find<EvenTouch_AR>("_characterController").target; } }
     static bool Btn() { return UICtrlCharacterManagerAR.GetInstance.btns[0].alpha > 0.99f; }

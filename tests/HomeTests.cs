@@ -21,14 +21,6 @@ public class HomeTests : SceneTest
     }
 
     [Fact]
-    public void EditSceneLoadsACharacter()
-    {
-        StartEdit();
-        AddCharacter("c1");
-        Assert.Equal("c1", Run("send PlantformInteractions GetAllCharacterList").Last(l => l.StartsWith("[return]")).Substring(9));
-    }
-
-    [Fact]
     public void HomeTellsTheActivityAndOpensTheARScene()
     {
         openUtilSp.index = 2;

@@ -6,7 +6,6 @@ namespace RootMotion
     [System.Serializable]
     public class BipedReferences
     {
-        public Transform root;
         public Transform head;
     }
 }

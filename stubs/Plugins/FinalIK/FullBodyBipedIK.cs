@@ -10,7 +10,6 @@ namespace RootMotion.FinalIK
         public void AutoDetectReferences()
         {
             references = new BipedReferences();
-            references.root = transform;
             references.head = FindByName(transform, "head");
         }
 

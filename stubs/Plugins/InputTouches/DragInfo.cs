@@ -3,7 +3,5 @@ using UnityEngine;
 
 public class DragInfo
 {
-    public Vector2 pos;
     public Vector2 delta;
-    public int fingerCount = 1;
 }

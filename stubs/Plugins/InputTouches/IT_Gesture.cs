@@ -27,7 +27,7 @@ public class IT_Gesture : MonoBehaviour
         if (count == 1)
         {
             Vector2 pos = Input.GetTouch(0).position;
-            if (lastTouchCount == 1 && pos != lastSingle) RaiseDrag(pos, pos - lastSingle, 1);
+            if (lastTouchCount == 1 && pos != lastSingle) RaiseDrag(pos - lastSingle);
             lastSingle = pos;
         }
         else if (count >= 2)
@@ -38,8 +38,6 @@ public class IT_Gesture : MonoBehaviour
             {
                 PinchInfo info = new PinchInfo();
                 info.magnitude = dist - lastPinchDistance;
-                info.pos1 = p0;
-                info.pos2 = p1;
                 onPinchE(info);
             }
             lastPinchDistance = dist;
@@ -49,7 +47,7 @@ public class IT_Gesture : MonoBehaviour
         if (count == 0 && Input.GetMouseButton(0))
         {
             Vector2 mouse = Input.mousePosition;
-            if (mouseDragging && mouse != lastMouse) RaiseDrag(mouse, mouse - lastMouse, 1);
+            if (mouseDragging && mouse != lastMouse) RaiseDrag(mouse - lastMouse);
             mouseDragging = true;
             lastMouse = mouse;
         }
@@ -59,13 +57,11 @@ public class IT_Gesture : MonoBehaviour
         }
     }
 
-    static void RaiseDrag(Vector2 pos, Vector2 delta, int fingerCount)
+    static void RaiseDrag(Vector2 delta)
     {
         if (onDraggingE == null) return;
         DragInfo info = new DragInfo();
-        info.pos = pos;
         info.delta = delta;
-        info.fingerCount = fingerCount;
         onDraggingE(info);
     }
 }

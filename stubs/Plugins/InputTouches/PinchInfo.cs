@@ -4,6 +4,4 @@ using UnityEngine;
 public class PinchInfo
 {
     public float magnitude;
-    public Vector2 pos1;
-    public Vector2 pos2;
 }

@@ -10,12 +10,6 @@ public class EventDelegate
 
     MonoBehaviour mTarget;
     string mMethodName;
-    Callback mCallback;
-    public bool oneShot;
-
-    public EventDelegate() { }
-
-    public EventDelegate(Callback call) { mCallback = call; }
 
     public EventDelegate(MonoBehaviour target, string methodName)
     {
@@ -23,17 +17,8 @@ public class EventDelegate
         mMethodName = methodName;
     }
 
-    public MonoBehaviour target { get { return mTarget; } }
-    public string methodName { get { return mMethodName; } }
-
-    public bool isValid
-    {
-        get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-    }
-
     Callback Resolve()
     {
-        if (mCallback != null) return mCallback;
         if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return null;
         for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
         {
@@ -51,7 +36,7 @@ public class EventDelegate
 
     public bool Execute()
     {
-        if (mCallback == null && (object)mTarget != null && mTarget == null) return false; // destroyed target
+        if ((object)mTarget != null && mTarget == null) return false; // destroyed target
         Callback cb = Resolve();
         if (cb == null) return false;
         cb();
@@ -60,10 +45,8 @@ public class EventDelegate
 
     public override bool Equals(object obj)
     {
-        if (obj is Callback) return mCallback != null && mCallback.Equals(obj);
         EventDelegate d = obj as EventDelegate;
         if (d == null) return false;
-        if (mCallback != null || d.mCallback != null) return mCallback != null && mCallback.Equals(d.mCallback);
         return ReferenceEquals(mTarget, d.mTarget) && mMethodName == d.mMethodName;
     }
 
@@ -77,40 +60,15 @@ public class EventDelegate
         {
             if (d == null) continue;
             d.Execute();
-            if (d.oneShot) list.Remove(d);
         }
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-    {
-        return Add(list, new EventDelegate(callback), oneShot);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, EventDelegate ev) { return Add(list, ev, ev != null && ev.oneShot); }
-
-    public static EventDelegate Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, EventDelegate ev)
     {
         if (list == null || ev == null) return null;
         foreach (EventDelegate d in list)
             if (d != null && d.Equals(ev)) return d;
-        ev.oneShot = oneShot;
         list.Add(ev);
         return ev;
-    }
-
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return;
-        list.Clear();
-        list.Add(new EventDelegate(callback));
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null) return;
-        list.Clear();
-        if (ev != null) list.Add(ev);
     }
 }

@@ -11,11 +11,6 @@ public static class Localization
     static bool mLoaded;
     static string mLanguage;
 
-    public static string[] knownLanguages
-    {
-        get { Load(); return mLanguages; }
-    }
-
     /// <summary>The current language; the first one in the file until set.</summary>
     public static string language
     {

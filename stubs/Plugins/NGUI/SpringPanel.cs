@@ -4,11 +4,8 @@ using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     protected virtual void Update()
     {
@@ -26,11 +23,7 @@ public class SpringPanel : MonoBehaviour
             panel.clipOffset = new Vector2(panel.clipOffset.x - moved.x, panel.clipOffset.y - moved.y);
         }
 
-        if (done)
-        {
-            enabled = false;
-            if (onFinished != null) onFinished();
-        }
+        if (done) enabled = false;
     }
 
     public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -39,7 +32,6 @@ public class SpringPanel : MonoBehaviour
         if (sp == null) sp = go.AddComponent<SpringPanel>();
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.enabled = true;
         return sp;
     }

@@ -1,18 +1,16 @@
-// Stand-in for NGUI's UIButton: a button's colours (tinted on its tween target's widget while
-// pressed or disabled) and its normal sprite.
+// Stand-in for NGUI's UIButton: a button's colours (tinted on its widget while pressed) and its
+// normal sprite.
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
 {
-    public GameObject tweenTarget;
     public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
-    public Color disabledColor = Color.grey;
 
     [SerializeField] protected string mNormalSprite;
     [SerializeField] protected Color mDefaultColor = Color.white;
     [SerializeField] protected bool mColorSet;
 
-    GameObject Target { get { return tweenTarget != null ? tweenTarget : gameObject; } }
+    GameObject Target { get { return gameObject; } }
     UIWidget TargetWidget { get { return Target.GetComponent<UIWidget>(); } }
 
     /// <summary>The widget's colour when the button is idle (read from the widget until set).</summary>
@@ -64,14 +62,6 @@ public class UIButton : MonoBehaviour
             if (!enabled) return false;
             Collider c = GetComponent<Collider>();
             return c == null || c.enabled;
-        }
-        set
-        {
-            Color idle = defaultColor;
-            Collider c = GetComponent<Collider>();
-            if (c != null) c.enabled = value;
-            UIWidget w = TargetWidget;
-            if (w != null) w.color = value ? idle : disabledColor;
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIButtonMessage: on its trigger, sends functionName with its own GameObject
-// as the argument to the target (and optionally the target's children); how prefabs wire buttons.
+// as the argument to the target; how prefabs wire buttons.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -9,7 +9,6 @@ public class UIButtonMessage : MonoBehaviour
     public GameObject target;
     public string functionName;
     public Trigger trigger = Trigger.OnClick;
-    public bool includeChildren = false;
 
     void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
     void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Send(); }
@@ -23,11 +22,6 @@ public class UIButtonMessage : MonoBehaviour
     {
         if (string.IsNullOrEmpty(functionName)) return;
         GameObject t = target != null ? target : gameObject;
-        if (includeChildren)
-        {
-            foreach (Transform child in t.GetComponentsInChildren<Transform>(true))
-                child.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-        }
-        else t.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+        t.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -11,7 +11,6 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
         public Vector2 delta;
         public Vector2 totalDelta;
         public GameObject pressed;
@@ -19,7 +18,6 @@ public class UICamera : MonoBehaviour
         public GameObject dragged;
         public Camera pressedCam;
         public bool dragStarted;
-        public float pressTime;
         public float clickTime;
         internal GameObject clicked;
         internal bool down;
@@ -40,9 +38,6 @@ public class UICamera : MonoBehaviour
 
     public static Camera currentCamera;
     public static MouseOrTouch currentTouch;
-    public static int currentTouchID = -100;
-    public static GameObject hoveredObject;
-    public static bool isDragging;
 
     /// <summary>The ray through the current touch from the camera that handles it.</summary>
     public static Ray currentRay
@@ -80,8 +75,6 @@ public class UICamera : MonoBehaviour
 
     /// <summary>Layers that receive events; intersected with the camera's culling mask.</summary>
     public LayerMask eventReceiverMask = -1;
-    public bool useMouse = true;
-    public bool useTouch = true;
     public float mouseDragThreshold = 4f;
     public float touchDragThreshold = 10f;
 
@@ -102,7 +95,7 @@ public class UICamera : MonoBehaviour
             if (c.enabled && c.gameObject.activeInHierarchy) { handler = c; break; }
         if (handler != this) return;
 
-        if (useTouch && Input.touchCount > 0)
+        if (Input.touchCount > 0)
         {
             for (int i = 0; i < Input.touchCount; i++)
             {
@@ -116,22 +109,21 @@ public class UICamera : MonoBehaviour
                 bool began = touch.phase == TouchPhase.Began;
                 bool ended = touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled;
                 if (began || t.down)
-                    ProcessTouch(touch.fingerId, t, touch.position, began, ended, touchDragThreshold);
+                    ProcessTouch(t, touch.position, began, ended, touchDragThreshold);
             }
         }
-        else if (useMouse)
+        else
         {
             Vector3 mp = Input.mousePosition;
             bool down = Input.GetMouseButtonDown(0);
             bool up = Input.GetMouseButtonUp(0);
             if (down || (mMouse.down && (up || Input.GetMouseButton(0))))
-                ProcessTouch(-1, mMouse, new Vector2(mp.x, mp.y), down, up, mouseDragThreshold);
+                ProcessTouch(mMouse, new Vector2(mp.x, mp.y), down, up, mouseDragThreshold);
         }
     }
 
-    static void ProcessTouch(int id, MouseOrTouch t, Vector2 pos, bool pressed, bool released, float threshold)
+    static void ProcessTouch(MouseOrTouch t, Vector2 pos, bool pressed, bool released, float threshold)
     {
-        currentTouchID = id;
         currentTouch = t;
         Camera cam;
         GameObject hit = Raycast(pos, out cam);
@@ -140,7 +132,6 @@ public class UICamera : MonoBehaviour
         {
             t.down = true;
             t.pos = pos;
-            t.lastPos = pos;
             t.delta = Vector2.zero;
             t.totalDelta = Vector2.zero;
             t.dragStarted = false;
@@ -148,20 +139,16 @@ public class UICamera : MonoBehaviour
             t.pressed = hit;
             t.current = hit;
             t.pressedCam = cam;
-            t.pressTime = Time.time;
             currentCamera = cam;
-            hoveredObject = hit;
             if (hit != null) Notify(hit, "OnPress", true);
             selectedObject = hit;
         }
         else
         {
-            t.lastPos = t.pos;
             t.delta = pos - t.pos;
             t.pos = pos;
             t.totalDelta += t.delta;
             t.current = hit;
-            hoveredObject = hit;
             currentCamera = t.pressedCam != null ? t.pressedCam : cam;
             if (t.pressed != null && t.delta != Vector2.zero)
             {
@@ -169,7 +156,6 @@ public class UICamera : MonoBehaviour
                 {
                     t.dragStarted = true;
                     t.dragged = t.pressed;
-                    isDragging = true;
                     Notify(t.dragged, "OnDragStart", null);
                     // The first OnDrag carries all the movement since the press.
                     t.delta = t.totalDelta;
@@ -202,13 +188,12 @@ public class UICamera : MonoBehaviour
             t.pressed = null;
             t.dragged = null;
             t.dragStarted = false;
-            isDragging = false;
         }
     }
 
     /// <summary>
     /// The object under a screen point: cameras by depth (highest first), colliders on the camera's
-    /// culling mask and event mask, hidden widgets skipped; the highest panel/widget depth wins, then
+    /// culling mask and event mask, hidden widgets skipped; the highest widget depth wins, then
     /// the nearest hit.
     /// </summary>
     public static GameObject Raycast(Vector2 pos, out Camera cam)
@@ -259,11 +244,6 @@ public class UICamera : MonoBehaviour
     {
         if (w == null) w = go.GetComponentInChildren<UIWidget>();
         int depth = w != null ? w.depth : 0;
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            UIPanel p = t.GetComponent<UIPanel>();
-            if (p != null) return p.depth * 1000 + depth;
-        }
         return depth;
     }
 

@@ -5,8 +5,6 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-    public static UIInput current;
-
     [SerializeField] protected UILabel mLabel;
     [SerializeField] protected string mValue = "";
     protected bool mSelected;
@@ -34,17 +32,13 @@ public class UIInput : MonoBehaviour
             if (mValue == value) return;
             mValue = value;
             if (label != null) label.text = value;
-            UIInput prev = current;
-            current = this;
-            try { EventDelegate.Execute(onChange); }
-            finally { current = prev; }
+            EventDelegate.Execute(onChange);
         }
     }
 
     public bool isSelected
     {
         get { return mSelected; }
-        set { SetSelect(value); }
     }
 
     /// <summary>Selects or deselects the field (it becomes or stops being UICamera.selectedObject).</summary>

@@ -36,17 +36,6 @@ public class UILabel : UIWidget
         set { mTrueTypeFont = value; ProcessText(); }
     }
 
-    /// <summary>Estimated size of the text as drawn (clamped to the widget unless it resizes freely).</summary>
-    public Vector2 printedSize
-    {
-        get
-        {
-            if (mOverflow == Overflow.ResizeFreely) return Estimate(0);
-            Vector2 s = Estimate(mWidth);
-            return new Vector2(Mathf.Min(s.x, mWidth), mOverflow == Overflow.ResizeHeight ? s.y : Mathf.Min(s.y, mHeight));
-        }
-    }
-
     // wrapWidth 0: no wrapping.
     Vector2 Estimate(int wrapWidth)
     {
@@ -69,12 +58,10 @@ public class UILabel : UIWidget
             Vector2 s = Estimate(0);
             mWidth = Mathf.Max(2, Mathf.CeilToInt(s.x));
             mHeight = Mathf.Max(2, Mathf.CeilToInt(s.y));
-            OnSizeChanged();
         }
         else if (mOverflow == Overflow.ResizeHeight)
         {
             mHeight = Mathf.Max(2, Mathf.CeilToInt(Estimate(mWidth).y));
-            OnSizeChanged();
         }
     }
 }

@@ -19,7 +19,6 @@ public class UISprite : UIBasicSprite
     public UISpriteData GetAtlasSprite()
     {
         UISpriteData d = new UISpriteData();
-        d.name = mSpriteName;
         Vector2 size;
         if (mSpriteName != null && spriteSizes.TryGetValue(mSpriteName, out size))
         {

@@ -1,7 +1,6 @@
 // Stand-in for NGUI's UISpriteData: a sprite's name and pixel size in its atlas.
 public class UISpriteData
 {
-    public string name = "Sprite";
     public int width = 0;
     public int height = 0;
 }

@@ -8,9 +8,6 @@ public abstract class UITweener : MonoBehaviour
 {
     public enum Style { Once, Loop, PingPong }
 
-    /// <summary>The tween raising onFinished right now.</summary>
-    public static UITweener current;
-
     public AnimationCurve animationCurve = DefaultCurve();
     public Style style = Style.Once;
     public float delay = 0f;
@@ -41,12 +38,6 @@ public abstract class UITweener : MonoBehaviour
             }
             return mAmountPerDelta;
         }
-    }
-
-    public float tweenFactor
-    {
-        get { return mFactor; }
-        set { mFactor = Mathf.Clamp01(value); Sample(mFactor, false); }
     }
 
     protected virtual void Update()
@@ -84,10 +75,7 @@ public abstract class UITweener : MonoBehaviour
     {
         Sample(mFactor, true);
         enabled = false;
-        UITweener prev = current;
-        current = this;
-        try { EventDelegate.Execute(onFinished); }
-        finally { current = prev; }
+        EventDelegate.Execute(onFinished);
     }
 
     public void Sample(float factor, bool isFinished)
@@ -100,27 +88,6 @@ public abstract class UITweener : MonoBehaviour
     protected abstract void OnUpdate(float factor, bool isFinished);
 
     public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
-    public void SetOnFinished(EventDelegate.Callback del) { EventDelegate.Set(onFinished, del); }
-
-    public void Play(bool forward)
-    {
-        float a = Mathf.Abs(amountPerDelta);
-        mAmountPerDelta = forward ? a : -a;
-        enabled = true;
-    }
-
-    public void PlayForward() { Play(true); }
-    public void PlayReverse() { Play(false); }
-
-    /// <summary>Back to the start of the current direction; the delay counts again.</summary>
-    public void ResetToBeginning()
-    {
-        mStarted = false;
-        mFactor = amountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor, false);
-    }
 
     /// <summary>The tween of type T on go (added if missing), set up to play once forward from 0.</summary>
     public static T Begin<T>(GameObject go, float duration) where T : UITweener

@@ -12,9 +12,6 @@ public class UIWidget : UIRect
     [SerializeField] protected int mHeight = 100;
     [SerializeField] protected int mDepth = 0;
 
-    /// <summary>When set, a BoxCollider on the object is kept matching the rectangle.</summary>
-    public bool autoResizeBoxCollider = false;
-
     public Color color
     {
         get { return mColor; }
@@ -36,13 +33,13 @@ public class UIWidget : UIRect
     public int width
     {
         get { return mWidth; }
-        set { if (value < 0) value = 0; if (mWidth != value) { mWidth = value; OnSizeChanged(); } }
+        set { if (value < 0) value = 0; mWidth = value; }
     }
 
     public int height
     {
         get { return mHeight; }
-        set { if (value < 0) value = 0; if (mHeight != value) { mHeight = value; OnSizeChanged(); } }
+        set { if (value < 0) value = 0; mHeight = value; }
     }
 
     /// <summary>Changing the pivot keeps the rectangle where it is on screen: the transform moves (x, y).</summary>
@@ -59,7 +56,6 @@ public class UIWidget : UIRect
             pos.x += before.x - after.x;
             pos.y += before.y - after.y;
             transform.position = pos;
-            OnSizeChanged();
         }
     }
 
@@ -82,8 +78,6 @@ public class UIWidget : UIRect
             return new Vector2(x, y);
         }
     }
-
-    public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
     /// <summary>Bottom-left, top-left, top-right, bottom-right in local space.</summary>
     public Vector3[] localCorners
@@ -151,28 +145,5 @@ public class UIWidget : UIRect
         Bounds b = new Bounds(c[0], Vector3.zero);
         for (int i = 1; i < 4; i++) b.Encapsulate(c[i]);
         return b;
-    }
-
-    public void MarkAsChanged() { }
-
-    /// <summary>Sets the BoxCollider on this object (if any) to the rectangle, keeping its depth.</summary>
-    public void ResizeCollider()
-    {
-        BoxCollider box = GetComponent<BoxCollider>();
-        if (box == null) return;
-        Vector3 c = localCenter;
-        c.z = box.center.z;
-        box.center = c;
-        box.size = new Vector3(mWidth, mHeight, box.size.z);
-    }
-
-    protected virtual void OnSizeChanged()
-    {
-        if (autoResizeBoxCollider) ResizeCollider();
-    }
-
-    protected virtual void Start()
-    {
-        if (autoResizeBoxCollider) ResizeCollider();
     }
 }

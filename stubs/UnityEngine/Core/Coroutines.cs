@@ -43,9 +43,6 @@ namespace UnityEngine
     {
         internal bool m_isDone = true;
         public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
         public override bool keepWaiting { get { return !isDone; } }
     }
 

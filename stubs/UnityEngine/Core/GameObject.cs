@@ -9,7 +9,6 @@ namespace UnityEngine
         internal readonly List<Component> m_components = new List<Component>();
         internal Transform m_transform;
         internal bool m_activeSelf = true;
-        internal bool m_dontDestroy;
         internal string m_tag = "Untagged";
         internal int m_layer;
 
@@ -25,13 +24,7 @@ namespace UnityEngine
             Lifecycle.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
-
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return m_activeSelf; } }
 
@@ -64,12 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            if (!TagManager.IsTag(tag)) { Debug.LogError("Tag: " + tag + " is not defined."); return false; }
-            return m_tag == tag;
-        }
-
         public int layer
         {
             get { return m_layer; }
@@ -81,7 +68,6 @@ namespace UnityEngine
         }
 
         public T AddComponent<T>() where T : Component { return (T)Lifecycle.AddComponent(this, typeof(T)); }
-        public Component AddComponent(Type componentType) { return Lifecycle.AddComponent(this, componentType); }
 
         static void CheckType(Type type)
         {
@@ -102,21 +88,6 @@ namespace UnityEngine
             foreach (var c in m_components)
                 if (!c.m_destroyed && c is T t) return t;
             return default(T);
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_components)
-                if (!c.m_destroyed && (c.GetType().Name == type || c.GetType().FullName == type)) return c;
-            return null;
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            var list = new List<Component>();
-            foreach (var c in m_components)
-                if (!c.m_destroyed && type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
         }
 
         public T[] GetComponents<T>()
@@ -147,28 +118,12 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : default(T);
         }
 
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            CollectInChildren(list, includeInactive, false);
-            return list.Find(c => type.IsInstanceOfType(c));
-        }
-
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();
             CollectInChildren(list, includeInactive, false);
             return list.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            var list = new List<Component>();
-            CollectInChildren(list, includeInactive, false);
-            return list.FindAll(c => type.IsInstanceOfType(c)).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -182,40 +137,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (var t = m_transform; t is not null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.activeInHierarchy) continue;
-                var c = t.m_gameObject.GetComponent(type);
-                if (!(c is null)) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var list = new List<T>();
-            for (var t = m_transform; t is not null; t = t.m_parent)
-                if (includeInactive || t.m_gameObject.activeInHierarchy) list.AddRange(t.m_gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName) { Lifecycle.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver, 0); }
         public void SendMessage(string methodName, object value) { Lifecycle.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver, 0); }
         public void SendMessage(string methodName, SendMessageOptions options) { Lifecycle.SendMessage(this, methodName, null, false, options, 0); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Lifecycle.SendMessage(this, methodName, value, true, options, 0); }
 
-        public void SendMessageUpwards(string methodName) { Lifecycle.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver, 1); }
-        public void SendMessageUpwards(string methodName, object value) { Lifecycle.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver, 1); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { Lifecycle.SendMessage(this, methodName, null, false, options, 1); }
         public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { Lifecycle.SendMessage(this, methodName, value, true, options, 1); }
-
-        public void BroadcastMessage(string methodName) { Lifecycle.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver, 2); }
-        public void BroadcastMessage(string methodName, object parameter) { Lifecycle.SendMessage(this, methodName, parameter, true, SendMessageOptions.RequireReceiver, 2); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { Lifecycle.SendMessage(this, methodName, null, false, options, 2); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Lifecycle.SendMessage(this, methodName, parameter, true, options, 2); }
 
         public static GameObject Find(string name)
         {
@@ -250,14 +176,6 @@ namespace UnityEngine
                 if (!go.m_destroyed && go.m_tag == tag && go.activeInHierarchy) list.Add(go);
             return list.ToArray();
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            var all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {

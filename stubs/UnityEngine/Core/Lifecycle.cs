@@ -84,8 +84,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static bool HasMessage(MonoBehaviour mb, string message) { return FindMethod(mb.GetType(), message, 0) != null; }
-
         // ---- activation ----
 
         internal static void Activate(MonoBehaviour mb)
@@ -153,7 +151,7 @@ namespace UnityEngine
             }
             if (type == typeof(Transform)) return go.m_transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (var rt in new[] { rc.m_Type0 })
                     if (rt != null && go.GetComponent(rt) is null) AddComponent(go, rt);
             var comp = CreateComponent(go, type);
             if (comp is MonoBehaviour mb && !go.m_isAsset && go.activeInHierarchy) Activate(mb);
@@ -278,7 +276,7 @@ namespace UnityEngine
         internal static void UnloadScene()
         {
             foreach (var go in sceneObjects.ToArray())
-                if (!go.m_destroyed && go.m_transform.m_parent is null && !go.m_dontDestroy) DestroyGameObject(go);
+                if (!go.m_destroyed && go.m_transform.m_parent is null) DestroyGameObject(go);
             pendingDestroy.RemoveAll(o => o.m_destroyed);
             behaviours.RemoveAll(b => b.m_destroyed);
         }

@@ -51,10 +51,7 @@ namespace UnityEngine
         internal object ShallowCopy() { return MemberwiseClone(); }
 
         public static void Destroy(Object obj) { Lifecycle.Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { Lifecycle.Destroy(obj, t); }
         public static void DestroyObject(Object obj) { Lifecycle.Destroy(obj, 0f); }
-        public static void DestroyObject(Object obj, float t) { Lifecycle.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Lifecycle.DestroyImmediate(obj, false); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Lifecycle.DestroyImmediate(obj, allowDestroyingAssets); }
 
         public static Object Instantiate(Object original) { return Lifecycle.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
@@ -78,14 +75,6 @@ namespace UnityEngine
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject;
-            if (go is null && target is Component c) go = c.m_gameObject;
-            if (IsNull(go)) return;
-            go.m_transform.root.gameObject.m_dontDestroy = true;
-        }
     }
 
     [Flags]

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal byte[] m_bytes = new byte[0];
 
         public TextAsset() { }
-        public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 
         public string text
         {
@@ -23,7 +22,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return m_bytes; } }
         public override string ToString() { return text; }
     }
 
@@ -51,12 +49,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            var o = Load(path);
-            return o is not null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
-        }
 
         static Object LoadFile(string path)
         {

@@ -76,12 +76,6 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(name)) return -1;
             return Array.IndexOf(s_layers, name);
         }
-
-        internal static string LayerToName(int layer)
-        {
-            Load();
-            return layer < 0 || layer > 31 ? "" : s_layers[layer] ?? "";
-        }
     }
 
     public struct LayerMask
@@ -90,21 +84,8 @@ namespace UnityEngine
 
         public int value { get { return m_Mask; } set { m_Mask = value; } }
 
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
         public static int NameToLayer(string layerName) { return TagManager.NameToLayer(layerName); }
-        public static string LayerToName(int layer) { return TagManager.LayerToName(layer); }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
-        }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
         public static float time { get { return (float)(s_inFixedUpdate ? s_fixedTime : s_time); } }
         public static float deltaTime { get { return s_inFixedUpdate ? fixedDeltaTime : s_deltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return (float)s_fixedTime; } }
-        public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
-        public static float unscaledTime { get { return (float)s_unscaledTime; } }
-        public static float realtimeSinceStartup { get { return (float)s_unscaledTime; } }
-        public static int frameCount { get { return s_frameCount; } }
         public static float timeScale { get; set; } = 1f;
     }
 }

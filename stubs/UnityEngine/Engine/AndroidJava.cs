@@ -22,11 +22,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args) { Forward(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return As<T>(Forward(methodName, args)); }
-        public void CallStatic(string methodName, params object[] args) { Forward(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return As<T>(Forward(methodName, args)); }
-
-        public T Get<T>(string fieldName) { return default(T); }
-        public void Set<T>(string fieldName, T val) { }
 
         // GetStatic<AndroidJavaObject>("currentActivity") is the activity; other fields read as default.
         public T GetStatic<T>(string fieldName)
@@ -34,8 +29,6 @@ namespace UnityEngine
             if (typeof(T) == typeof(AndroidJavaObject) && fieldName == "currentActivity") return (T)(object)new AndroidJavaObject("android.app.Activity");
             return default(T);
         }
-
-        public void SetStatic<T>(string fieldName, T val) { }
 
         public void Dispose() { }
     }

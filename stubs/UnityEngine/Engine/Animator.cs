@@ -7,9 +7,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length = 1f;
-        public float frameRate = 30f;
-
-        public AnimationClip() { }
 
         /// <summary>Stand-in extra for the host: a clip with this name and length.</summary>
         public AnimationClip(string name, float length) { this.name = name; this.length = length; }
@@ -18,8 +15,6 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         AnimationClip[] m_Clips = new AnimationClip[0];
-
-        public RuntimeAnimatorController() { }
 
         /// <summary>Stand-in extra for the host: a controller whose states are these clips.</summary>
         public RuntimeAnimatorController(params AnimationClip[] clips) { animationClips = clips; }
@@ -38,32 +33,13 @@ namespace UnityEngine
         }
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string m_Name;
-        internal float m_Length;
-        internal float m_NormalizedTime;
-        public int shortNameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
-        public int fullPathHash { get { return shortNameHash; } }
-        public int nameHash { get { return shortNameHash; } }
-        public float length { get { return m_Length; } }
-        public float normalizedTime { get { return m_NormalizedTime; } }
-        public bool loop { get { return false; } }
-        public bool IsName(string name) { return m_Name != null && (name == m_Name || name.EndsWith("." + m_Name)); }
-    }
-
     public class Animator : Behaviour
     {
         public RuntimeAnimatorController runtimeAnimatorController;
-        public float speed = 1f;
-        public bool applyRootMotion;
 
         /// <summary>Stand-in extra: the state playing on each layer (index = layer; null when none).</summary>
         public string[] layerStates = new string[2];
         float[] m_StartTimes = new float[2];
-
-        public int layerCount { get { return layerStates.Length; } }
-        public bool isInitialized { get { return runtimeAnimatorController != null; } }
 
         public static int StringToHash(string name)
         {
@@ -102,28 +78,6 @@ namespace UnityEngine
         }
 
         public void CrossFade(string stateName, float transitionDuration) { CrossFade(StringToHash(stateName), transitionDuration, -1); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { CrossFade(StringToHash(stateName), transitionDuration, layer); }
-        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) { CrossFade(StringToHash(stateName), transitionDuration, layer); }
-        public void CrossFade(int stateNameHash, float transitionDuration) { CrossFade(stateNameHash, transitionDuration, -1); }
         public void CrossFade(int stateNameHash, float transitionDuration, int layer) { SetState(stateNameHash, layer); }
-        public void CrossFade(int stateNameHash, float transitionDuration, int layer, float normalizedTime) { SetState(stateNameHash, layer); }
-
-        public void Play(string stateName) { SetState(StringToHash(stateName), -1); }
-        public void Play(string stateName, int layer) { SetState(StringToHash(stateName), layer); }
-        public void Play(string stateName, int layer, float normalizedTime) { SetState(StringToHash(stateName), layer); }
-        public void Play(int stateNameHash) { SetState(stateNameHash, -1); }
-        public void Play(int stateNameHash, int layer) { SetState(stateNameHash, layer); }
-        public void Play(int stateNameHash, int layer, float normalizedTime) { SetState(stateNameHash, layer); }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            var info = new AnimatorStateInfo();
-            if (layerIndex < 0 || layerIndex >= layerStates.Length || layerStates[layerIndex] == null) return info;
-            info.m_Name = layerStates[layerIndex];
-            var clip = Clip(StringToHash(info.m_Name));
-            info.m_Length = clip != null ? clip.length : 0f;
-            info.m_NormalizedTime = info.m_Length > 0 ? (Time.time - m_StartTimes[layerIndex]) * speed / info.m_Length : 0f;
-            return info;
-        }
     }
 }

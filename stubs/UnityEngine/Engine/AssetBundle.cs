@@ -30,14 +30,6 @@ namespace UnityEngine
 
         internal static void Clear() { s_Loaded.Clear(); }
 
-        public static AssetBundle LoadFromFile(string path)
-        {
-            if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
-            return Open(path);
-        }
-
-        public Object mainAsset { get { return m_Assets.Length > 0 ? m_Assets[0] : null; } }
-
         static string Stem(string n)
         {
             if (n == null) return "";
@@ -57,16 +49,7 @@ namespace UnityEngine
             return null;
         }
 
-        public bool Contains(string name)
-        {
-            if (m_Unloaded) return false;
-            foreach (var o in m_Assets)
-                if (o != null && string.Equals(o.name, Stem(name), StringComparison.OrdinalIgnoreCase)) return true;
-            return false;
-        }
-
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 
         public Object LoadAsset(string name, Type type)
         {
@@ -79,11 +62,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public Object Load(string name) { return LoadAsset(name); }
-        public Object Load(string name, Type type) { return LoadAsset(name, type); }
-
-        public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
 
         public T[] LoadAllAssets<T>() where T : Object
         {
@@ -104,13 +82,6 @@ namespace UnityEngine
             var arr = Array.CreateInstance(type, list.Count);
             for (int i = 0; i < list.Count; i++) arr.SetValue(list[i], i);
             return (Object[])arr;
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            var names = new List<string>();
-            foreach (var o in m_Assets) if (o != null) names.Add("assets/" + o.name.ToLowerInvariant() + ".prefab");
-            return names.ToArray();
         }
 
         public void Unload(bool unloadAllLoadedObjects)

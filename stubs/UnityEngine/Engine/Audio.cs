@@ -7,7 +7,6 @@ namespace UnityEngine
         public float length = 1f;
         public int channels = 1;
         public int frequency = 44100;
-        public int samples { get { return (int)(length * frequency); } }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
@@ -18,11 +17,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         bool m_Playing;
         float m_Until;
 
@@ -36,20 +31,5 @@ namespace UnityEngine
             m_Playing = true;
             m_Until = Time.time + (clip != null ? clip.length : 0f);
         }
-
-        public void Play(ulong delay) { Play(); }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null) return;
-            float until = Time.time + clip.length;
-            if (!isPlaying || until > m_Until) m_Until = until;
-            m_Playing = true;
-        }
-
-        public void Stop() { m_Playing = false; }
-        public void Pause() { m_Playing = false; }
     }
 }

@@ -14,21 +14,15 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         public float depth;
         public int cullingMask = -1;
-        public int eventMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         [SerializeField] Rect m_Rect = new Rect(0, 0, 1, 1);
         [SerializeField] float m_Aspect = -1f;
-
-        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
 
         public float aspect
         {
             get { if (m_Aspect > 0) return m_Aspect; Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 1f; }
             set { m_Aspect = value; }
         }
-
-        public void ResetAspect() { m_Aspect = -1f; }
 
         public Rect pixelRect
         {
@@ -46,9 +40,6 @@ namespace UnityEngine
             }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
         public static Camera main
         {
             get
@@ -58,20 +49,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public static Camera current { get { return null; } }
-
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var list = Live();
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount { get { return Live().Count; } }
 
         static List<Camera> Live()
         {
@@ -129,24 +106,5 @@ namespace UnityEngine
         }
 
         public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-        public Matrix4x4 worldToCameraMatrix
-        {
-            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
-        }
-
-        public Matrix4x4 cameraToWorldMatrix { get { return worldToCameraMatrix.inverse; } }
-
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (!orthographic) return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-                float h = orthographicSize, w = h * aspect;
-                return Matrix4x4.Ortho(-w, w, -h, h, nearClipPlane, farClipPlane);
-            }
-        }
-
-        public void Render() { }
     }
 }

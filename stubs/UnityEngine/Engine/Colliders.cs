@@ -7,7 +7,6 @@ namespace UnityEngine
         public bool isTrigger;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -99,9 +98,6 @@ namespace UnityEngine
         [SerializeField] Vector3 m_Center = Vector3.zero;
         [SerializeField] float m_Radius = 0.5f;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-
         float WorldRadius()
         {
             Vector3 s = transform.lossyScale;
@@ -137,11 +133,6 @@ namespace UnityEngine
         [SerializeField] float m_Height = 2f;
         [SerializeField] int m_Direction = 1;
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public float radius { get { return m_Radius; } set { m_Radius = value; } }
-        public float height { get { return m_Height; } set { m_Height = value; } }
-        public int direction { get { return m_Direction; } set { m_Direction = value; } }
-
         // Approximated by its bounding box.
         Vector3 BoxSize()
         {
@@ -158,19 +149,8 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-
     public class Rigidbody : Component
     {
-        public float mass = 1f;
-        public float drag;
-        public float angularDrag = 0.05f;
-        public bool useGravity = true;
-        public bool isKinematic;
         public bool freezeRotation;
-        public bool detectCollisions = true;
-        public RigidbodyConstraints constraints;
-        public Vector3 velocity;
-        public Vector3 angularVelocity;
     }
 }

@@ -14,9 +14,6 @@ namespace UnityEngine
         public int advance;
         public int minX, maxX, minY, maxY;
         public Vector2 uvBottomLeft, uvBottomRight, uvTopLeft, uvTopRight;
-        public int glyphWidth { get { return maxX - minX; } }
-        public int glyphHeight { get { return maxY - minY; } }
-        public int bearing { get { return minX; } }
     }
 
     public class Font : Object
@@ -28,14 +25,11 @@ namespace UnityEngine
         Material m_Material;
         readonly HashSet<char> m_Requested = new HashSet<char>();
 
-        public Font() { }
         public Font(string name) { this.name = name; }
 
         public string[] fontNames { get; set; }
         public bool dynamic { get; internal set; }
         public int fontSize { get; internal set; }
-        public int lineHeight { get { return Mathf.RoundToInt((fontSize > 0 ? fontSize : 16) * 1.2f); } }
-        public int ascent { get { return Mathf.RoundToInt((fontSize > 0 ? fontSize : 16) * 0.8f); } }
 
         public Material material
         {
@@ -58,16 +52,7 @@ namespace UnityEngine
             return new Font(fontname) { fontNames = new[] { fontname }, dynamic = true, fontSize = size };
         }
 
-        public static Font CreateDynamicFontFromOSFont(string[] fontnames, int size)
-        {
-            string n = fontnames != null && fontnames.Length > 0 ? fontnames[0] : "";
-            return new Font(n) { fontNames = fontnames, dynamic = true, fontSize = size };
-        }
-
-        public bool HasCharacter(char c) { return c >= ' '; }
-
         public void RequestCharactersInTexture(string characters) { RequestCharactersInTexture(characters, 0, FontStyle.Normal); }
-        public void RequestCharactersInTexture(string characters, int size) { RequestCharactersInTexture(characters, size, FontStyle.Normal); }
         public void RequestCharactersInTexture(string characters, int size, FontStyle style)
         {
             if (characters == null) return;
@@ -75,7 +60,6 @@ namespace UnityEngine
         }
 
         public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, 0, FontStyle.Normal); }
-        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
 
         // Plain metrics: every glyph is a 0.6 em wide, 0.7 em high box on the baseline; UVs are a cell of a 16x16 grid.
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)

@@ -3,68 +3,21 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class GUIContent
-    {
-        public string text = "";
-        public Texture image;
-        public string tooltip = "";
-        public static GUIContent none { get { return new GUIContent(""); } }
-
-        public GUIContent() { }
-        public GUIContent(string text) { this.text = text ?? ""; }
-        public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text ?? ""; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text ?? ""; this.tooltip = tooltip ?? ""; }
-        public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
-    }
-
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture2D background;
     }
 
     public class GUIStyle
     {
-        public string name = "";
         public GUIStyleState normal = new GUIStyleState();
-        public GUIStyleState hover = new GUIStyleState();
-        public GUIStyleState active = new GUIStyleState();
-        public GUIStyleState focused = new GUIStyleState();
-        public Font font;
-        public int fontSize;
-        public FontStyle fontStyle;
-        public bool wordWrap;
-        public bool richText = true;
-        public float fixedWidth, fixedHeight;
-        public static GUIStyle none { get { return new GUIStyle(); } }
 
         public GUIStyle() { }
-
-        public GUIStyle(GUIStyle other)
-        {
-            if (other == null) return;
-            name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle;
-            wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-            hover = new GUIStyleState { textColor = other.hover.textColor, background = other.hover.background };
-            active = new GUIStyleState { textColor = other.active.textColor, background = other.active.background };
-            focused = new GUIStyleState { textColor = other.focused.textColor, background = other.focused.background };
-        }
-
-        public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
     }
 
     public class GUISkin : Object
     {
         public Font font;
-        public GUIStyle box = new GUIStyle { name = "box" };
-        public GUIStyle button = new GUIStyle { name = "button" };
-        public GUIStyle label = new GUIStyle { name = "label" };
-        public GUIStyle textField = new GUIStyle { name = "textfield" };
-        public GUIStyle textArea = new GUIStyle { name = "textarea" };
-        public GUIStyle toggle = new GUIStyle { name = "toggle" };
-        public GUIStyle window = new GUIStyle { name = "window" };
     }
 
     public static class GUI
@@ -76,7 +29,6 @@ namespace UnityEngine
         public static int depth;
         public static bool enabled = true;
         public static bool changed;
-        public static string tooltip = "";
         static GUISkin s_Skin;
         static readonly Stack<Vector2> s_Groups = new Stack<Vector2>();
         static Vector2 s_Offset;
@@ -101,26 +53,13 @@ namespace UnityEngine
         }
 
         public static bool Button(Rect position, string text) { return Clicked(position); }
-        public static bool Button(Rect position, GUIContent content) { return Clicked(position); }
-        public static bool Button(Rect position, Texture image) { return Clicked(position); }
-        public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
-        public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Clicked(position); }
 
         public static void Label(Rect position, string text) { }
-        public static void Label(Rect position, GUIContent content) { }
-        public static void Label(Rect position, Texture image) { }
-        public static void Label(Rect position, string text, GUIStyle style) { }
-        public static void Label(Rect position, GUIContent content, GUIStyle style) { }
 
         public static void Box(Rect position, string text) { }
-        public static void Box(Rect position, GUIContent content) { }
-        public static void Box(Rect position, Texture image) { }
         public static void Box(Rect position, string text, GUIStyle style) { }
-        public static void Box(Rect position, GUIContent content, GUIStyle style) { }
 
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
 
         public static void BeginGroup(Rect position)
         {
@@ -129,8 +68,6 @@ namespace UnityEngine
         }
 
         public static void EndGroup() { if (s_Groups.Count > 0) s_Offset = s_Groups.Pop(); }
-        public static void BeginClip(Rect position) { BeginGroup(position); }
-        public static void EndClip() { EndGroup(); }
 
         /// <summary>Called at the start of each frame (and may be called before each OnGUI): matrix, groups and layout back to their start.</summary>
         internal static void ResetState()
@@ -151,8 +88,6 @@ namespace UnityEngine
             s_Skin = null;
         }
     }
-
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
 
     public sealed class GUILayoutOption
     {
@@ -217,23 +152,6 @@ namespace UnityEngine
         }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
-        public static bool Button(Texture image, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(Next(options)); }
-
-        public static void Label(string text, params GUILayoutOption[] options) { Next(options); }
-        public static void Label(GUIContent content, params GUILayoutOption[] options) { Next(options); }
-        public static void Label(Texture image, params GUILayoutOption[] options) { Next(options); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Next(options); }
-        public static void Box(string text, params GUILayoutOption[] options) { Next(options); }
-
-        public static void Space(float pixels) { Advance(s_Current, s_Current.horizontal ? pixels : 0, s_Current.horizontal ? 0 : pixels); }
-        public static void FlexibleSpace() { }
-
-        public static void BeginHorizontal(params GUILayoutOption[] options) { Begin(true, 0, 0, options); }
-        public static void EndHorizontal() { End(); }
-        public static void BeginVertical(params GUILayoutOption[] options) { Begin(false, 0, 0, options); }
-        public static void EndVertical() { End(); }
 
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
         {
@@ -243,14 +161,7 @@ namespace UnityEngine
 
         public static void EndScrollView() { End(); }
 
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption(GUILayoutOption.Kind.Width, width); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(GUILayoutOption.Kind.Height, height); }
-        public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption(GUILayoutOption.Kind.MinWidth, w); }
-        public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption(GUILayoutOption.Kind.MaxWidth, w); }
-        public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption(GUILayoutOption.Kind.MinHeight, h); }
-        public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption(GUILayoutOption.Kind.MaxHeight, h); }
-        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(GUILayoutOption.Kind.ExpandWidth, expand ? 1 : 0); }
-        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(GUILayoutOption.Kind.ExpandHeight, expand ? 1 : 0); }
     }
 
     public static class GUIUtility
@@ -262,24 +173,6 @@ namespace UnityEngine
         {
             Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);
             GUI.matrix = Matrix4x4.TRS(p, Quaternion.Euler(0, 0, angle), Vector3.one) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
-        }
-
-        public static void ScaleAroundPivot(Vector2 scale, Vector2 pivotPoint)
-        {
-            Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);
-            GUI.matrix = Matrix4x4.TRS(p, Quaternion.identity, new Vector3(scale.x, scale.y, 1)) * Matrix4x4.TRS(-p, Quaternion.identity, Vector3.one) * GUI.matrix;
-        }
-
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint)
-        {
-            Vector3 p = GUI.matrix.MultiplyPoint3x4(new Vector3(guiPoint.x, guiPoint.y, 0));
-            return new Vector2(p.x, p.y);
-        }
-
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint)
-        {
-            Vector3 p = GUI.matrix.inverse.MultiplyPoint3x4(new Vector3(screenPoint.x, screenPoint.y, 0));
-            return new Vector2(p.x, p.y);
         }
     }
 }

@@ -20,11 +20,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; }
         public Quaternion attitude { get { return Host.gyroAttitude; } }
-        public Vector3 gravity { get { return new Vector3(0, -1, 0); } }
-        public Vector3 rotationRate { get { return Vector3.zero; } }
-        public Vector3 rotationRateUnbiased { get { return Vector3.zero; } }
-        public Vector3 userAcceleration { get { return Vector3.zero; } }
-        public float updateInterval { get; set; }
     }
 
     public static class Input
@@ -50,11 +45,6 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled = true;
         public static bool simulateMouseWithTouches = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool mousePresent { get { return true; } }
-        public static string inputString { get { return ""; } }
-        public static string compositionString { get { return ""; } }
-        public static Vector3 acceleration { get { return new Vector3(0, -1, 0); } }
         public static Gyroscope gyro { get { return gyroscope; } }
 
         public static int touchCount { get { return touchList.Count; } }
@@ -62,7 +52,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index) { return touchList[index]; }
 
         public static Vector3 mousePosition { get { return mousePos; } }
-        public static Vector2 mouseScrollDelta { get { return new Vector2(0, scroll); } }
 
         public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && buttonHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && buttonDown[button]; }
@@ -80,15 +69,6 @@ namespace UnityEngine
             return b >= 0 ? GetMouseButtonDown(b) : keysDown.Contains(key);
         }
 
-        public static bool GetKeyUp(KeyCode key)
-        {
-            int b = MouseButtonOf(key);
-            return b >= 0 ? GetMouseButtonUp(b) : keysUp.Contains(key);
-        }
-
-        public static bool anyKey { get { return keysDown.Count > 0 || buttonHeld[0] || buttonHeld[1] || buttonHeld[2]; } }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || buttonDown[0] || buttonDown[1] || buttonDown[2]; } }
-
         public static float GetAxis(string axisName)
         {
             switch (axisName)
@@ -99,8 +79,6 @@ namespace UnityEngine
                 default: return 0f;
             }
         }
-
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 
         static int MouseButtonOf(KeyCode key)
         {

@@ -2,20 +2,11 @@
 namespace UnityEngine
 {
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
 
     public class Light : Behaviour
     {
         public LightType type = LightType.Point;
-        public Color color = Color.white;
         public float intensity = 1f;
-        public float bounceIntensity = 1f;
-        public float range = 10f;
-        public float spotAngle = 30f;
-        public LightShadows shadows = LightShadows.None;
-        public float shadowStrength = 1f;
-        public float shadowBias = 0.05f;
-        public int cullingMask = -1;
     }
 
     public static class RenderSettings
@@ -73,12 +64,6 @@ namespace UnityEngine
     public class Projector : Behaviour
     {
         public Material material;
-        public bool orthographic;
         public float orthographicSize = 10f;
-        public float nearClipPlane = 0.1f;
-        public float farClipPlane = 100f;
-        public float fieldOfView = 60f;
-        public float aspectRatio = 1f;
-        public int ignoreLayers;
     }
 }

@@ -42,11 +42,7 @@ namespace UnityEngine
         public Color[] colors { get { return Copy(m_Colors); } set { m_Colors = Copy(value); } }
         public int[] triangles { get { return Copy(m_Triangles); } set { m_Triangles = Copy(value); } }
         public int vertexCount { get { return m_Vertices.Length; } }
-        public int subMeshCount { get { return 1; } set { } }
         public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
-
-        public void SetTriangles(int[] triangles, int submesh) { this.triangles = triangles; }
-        public int[] GetTriangles(int submesh) { return triangles; }
 
         public void Clear() { Clear(true); }
 
@@ -64,22 +60,5 @@ namespace UnityEngine
             foreach (var v in m_Vertices) { min = Vector3.Min(min, v); max = Vector3.Max(max, v); }
             m_Bounds = new Bounds((min + max) * 0.5f, max - min);
         }
-
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[m_Vertices.Length];
-            for (int i = 0; i + 2 < m_Triangles.Length; i += 3)
-            {
-                int a = m_Triangles[i], b = m_Triangles[i + 1], c = m_Triangles[i + 2];
-                if (a >= n.Length || b >= n.Length || c >= n.Length) continue;
-                Vector3 f = Vector3.Cross(m_Vertices[b] - m_Vertices[a], m_Vertices[c] - m_Vertices[a]);
-                n[a] += f; n[b] += f; n[c] += f;
-            }
-            for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-            m_Normals = n;
-        }
-
-        public void MarkDynamic() { }
-        public void UploadMeshData(bool markNoLogerReadable) { }
     }
 }

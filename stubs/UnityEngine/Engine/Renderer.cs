@@ -1,41 +1,13 @@
 // Stand-in for Unity's Renderer, MeshRenderer, SkinnedMeshRenderer and MeshFilter: they hold their materials and meshes; bounds follow the mesh through the transform.
 namespace UnityEngine
 {
-    namespace Rendering
-    {
-        public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
-    }
-
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] Material[] m_Materials = new Material[0];
         int[] m_Owner = new int[0]; // instance id of the renderer that made each instance material
-        public bool receiveShadows = true;
-        public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
-        public int sortingOrder;
-        public int sortingLayerID;
-        public string sortingLayerName = "Default";
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
-
-        public Material sharedMaterial
-        {
-            get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
-            set
-            {
-                if (m_Materials.Length == 0) m_Materials = new Material[1];
-                m_Materials[0] = value;
-                Owned(0, false);
-            }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])m_Materials.Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); m_Owner = new int[m_Materials.Length]; }
-        }
 
         void Owned(int i, bool v)
         {
@@ -123,9 +95,7 @@ namespace UnityEngine
     public class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        public Transform[] bones = new Transform[0];
         public Transform rootBone;
-        public bool updateWhenOffscreen;
         [SerializeField] Bounds m_LocalBounds;
         [SerializeField] bool m_HasLocalBounds;
 

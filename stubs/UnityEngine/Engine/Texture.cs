@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RHalf = 15, RGHalf = 16, RGBAHalf = 17, RFloat = 18, RGFloat = 19, RGBAFloat = 20, PVRTC_RGB2 = 30, PVRTC_RGBA2 = 31, PVRTC_RGB4 = 32, PVRTC_RGBA4 = 33, ETC_RGB4 = 34, ETC2_RGB = 45, ETC2_RGBA8 = 47 }
     public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
     public enum CubemapFace { Unknown = -1, PositiveX = 0, NegativeX = 1, PositiveY = 2, NegativeY = 3, PositiveZ = 4, NegativeZ = 5 }
 
     public class Texture : Object
@@ -15,9 +14,6 @@ namespace UnityEngine
         public virtual int width { get { return m_Width; } set { m_Width = value; } }
         public virtual int height { get { return m_Height; } set { m_Height = value; } }
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public int anisoLevel = 1;
-        public float mipMapBias;
     }
 
     public class Texture2D : Texture
@@ -34,9 +30,6 @@ namespace UnityEngine
             m_Mipmap = mipmap;
             Allocate(width, height);
         }
-
-        public TextureFormat format { get { return m_Format; } }
-        public int mipmapCount { get { return m_Mipmap ? 1 + (int)Math.Floor(Math.Log(Math.Max(1, Math.Max(m_Width, m_Height)), 2)) : 1; } }
 
         void Allocate(int w, int h)
         {
@@ -59,11 +52,6 @@ namespace UnityEngine
             return v < 0 ? v + size : v;
         }
 
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); t.Fill(new Color32(255, 255, 255, 255)); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4); t.Fill(new Color32(0, 0, 0, 255)); return t; } }
-
-        void Fill(Color32 c) { for (int i = 0; i < m_Pixels.Length; i++) m_Pixels[i] = c; }
-
         public Color GetPixel(int x, int y)
         {
             if (m_Pixels.Length == 0) return Color.clear;
@@ -76,18 +64,7 @@ namespace UnityEngine
             m_Pixels[y * m_Width + x] = Store(color);
         }
 
-        public Color GetPixelBilinear(float u, float v)
-        {
-            float fx = u * m_Width - 0.5f, fy = v * m_Height - 0.5f;
-            int x0 = (int)Math.Floor(fx), y0 = (int)Math.Floor(fy);
-            float tx = fx - x0, ty = fy - y0;
-            Color a = Color.Lerp(GetPixel(x0, y0), GetPixel(x0 + 1, y0), tx);
-            Color b = Color.Lerp(GetPixel(x0, y0 + 1), GetPixel(x0 + 1, y0 + 1), tx);
-            return Color.Lerp(a, b, ty);
-        }
-
         public Color[] GetPixels() { return GetPixels(0, 0, m_Width, m_Height); }
-        public Color[] GetPixels(int miplevel) { return GetPixels(); }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -101,7 +78,6 @@ namespace UnityEngine
         }
 
         public void SetPixels(Color[] colors) { SetPixels(0, 0, m_Width, m_Height, colors); }
-        public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
         {
@@ -109,10 +85,8 @@ namespace UnityEngine
         }
 
         public Color32[] GetPixels32() { return (Color32[])m_Pixels.Clone(); }
-        public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
 
         public void SetPixels32(Color32[] colors) { SetPixels32(0, 0, m_Width, m_Height, colors); }
-        public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
 
         public void SetPixels32(int x, int y, int blockWidth, int blockHeight, Color32[] colors)
         {
@@ -127,11 +101,8 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         public bool Resize(int width, int height) { Allocate(width, height); return true; }
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { m_Format = format; m_Mipmap = hasMipMap; Allocate(width, height); return true; }
 
         // The screen is blank: the block read is opaque black.
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
@@ -220,8 +191,6 @@ namespace UnityEngine
             for (int i = 0; i < 6; i++) m_Faces[i] = new Color[size * size];
         }
 
-        public TextureFormat format { get { return m_Format; } }
-
         Color[] Face(CubemapFace face)
         {
             if (face < CubemapFace.PositiveX || face > CubemapFace.NegativeZ) throw new ArgumentException("Invalid cubemap face");
@@ -238,13 +207,6 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels(CubemapFace face) { return (Color[])Face(face).Clone(); }
-        public Color[] GetPixels(CubemapFace face, int miplevel) { return GetPixels(face); }
-
-        public void SetPixel(CubemapFace face, int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-            Face(face)[y * m_Width + x] = color;
-        }
 
         public Color GetPixel(CubemapFace face, int x, int y)
         {
@@ -253,7 +215,5 @@ namespace UnityEngine
         }
 
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
     }
 }

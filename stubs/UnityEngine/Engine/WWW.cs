@@ -17,14 +17,11 @@ namespace UnityEngine
         volatile float m_UploadProgress;
         byte[] m_Bytes = new byte[0];
         string m_Error;
-        Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
-        Texture2D m_Texture;
         AssetBundle m_Bundle;
         bool m_BundleMade;
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
 
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -39,13 +36,10 @@ namespace UnityEngine
 
         public override bool keepWaiting { get { return !Finished(); } }
         public bool isDone { get { return Finished(); } }
-        public string url { get { return m_Url; } }
         public float progress { get { return m_Done ? 1f : 0f; } }
         public float uploadProgress { get { return m_Done ? 1f : m_UploadProgress; } }
-        public int bytesDownloaded { get { return m_Done ? m_Bytes.Length : 0; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
-        public Dictionary<string, string> responseHeaders { get { return m_Done ? m_ResponseHeaders : new Dictionary<string, string>(); } }
 
         public string text
         {
@@ -74,10 +68,6 @@ namespace UnityEngine
             }
         }
 
-        public Texture2D textureNonReadable { get { return texture; } }
-
-        public void LoadImageIntoTexture(Texture2D tex) { if (tex != null) tex.LoadImage(bytes); }
-
         public AssetBundle assetBundle
         {
             get
@@ -100,9 +90,6 @@ namespace UnityEngine
         }
 
         public void Dispose() { }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
 
         void Fetch(string url, byte[] postData, Dictionary<string, string> headers)
         {
@@ -158,11 +145,6 @@ namespace UnityEngine
             using (var resp = s_client.SendAsync(req).GetAwaiter().GetResult())
             {
                 m_Bytes = resp.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
-                var rh = new Dictionary<string, string>();
-                rh["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-                foreach (var h in resp.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                foreach (var h in resp.Content.Headers) rh[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                m_ResponseHeaders = rh;
                 if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
             }
         }
@@ -178,10 +160,8 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) { AddField(fieldName, value, Encoding.UTF8); }
         public void AddField(string fieldName, string value, Encoding e) { m_Fields.Add(new Field { name = fieldName, data = e.GetBytes(value ?? ""), mime = "text/plain; charset=\"utf-8\"" }); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
         public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, null, null); }
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, null); }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
         {

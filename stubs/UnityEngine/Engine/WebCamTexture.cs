@@ -25,11 +25,6 @@ namespace UnityEngine
 
         bool m_Playing;
 
-        public WebCamTexture() : this("", 640, 480, 30) { }
-        public WebCamTexture(string deviceName) : this(deviceName, 640, 480, 30) { }
-        public WebCamTexture(int requestedWidth, int requestedHeight) : this("", requestedWidth, requestedHeight, 30) { }
-        public WebCamTexture(int requestedWidth, int requestedHeight, int requestedFPS) : this("", requestedWidth, requestedHeight, requestedFPS) { }
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) : this(deviceName, requestedWidth, requestedHeight, 30) { }
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
             this.deviceName = string.IsNullOrEmpty(deviceName) ? devices[0].name : deviceName;
@@ -45,13 +40,10 @@ namespace UnityEngine
         public int requestedHeight { get; set; }
         public float requestedFPS { get; set; }
         public bool isPlaying { get { return m_Playing; } }
-        public bool isReadable { get { return true; } }
         public bool didUpdateThisFrame { get { return m_Playing; } }
         public int videoRotationAngle { get { return 0; } }
-        public bool videoVerticallyMirrored { get { return false; } }
 
         public void Play() { m_Playing = true; }
-        public void Pause() { m_Playing = false; }
         public void Stop() { m_Playing = false; }
 
         public Color32[] GetPixels32() { return GetPixels32(null); }
@@ -63,14 +55,5 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) colors[i] = new Color32(0, 0, 0, 255);
             return colors;
         }
-
-        public Color[] GetPixels()
-        {
-            var c = new Color[m_Width * m_Height];
-            for (int i = 0; i < c.Length; i++) c[i] = Color.black;
-            return c;
-        }
-
-        public Color GetPixel(int x, int y) { return Color.black; }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         {
             if (keys != null) this.keys = keys;
         }
-        public AnimationCurve() { }
 
         public Keyframe[] keys
         {
@@ -24,9 +23,6 @@ namespace UnityEngine
                 m_Keys.Sort((a, b) => a.time.CompareTo(b.time));
             }
         }
-
-        public int length { get { return m_Keys.Count; } }
-        public Keyframe this[int index] { get { return m_Keys[index]; } }
 
         public float Evaluate(float time)
         {
@@ -47,51 +43,6 @@ namespace UnityEngine
             float h01 = -2f * s3 + 3f * s2;
             float h11 = s3 - s2;
             return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            for (int i = 0; i < m_Keys.Count; i++)
-                if (m_Keys[i].time == key.time) return -1;
-            int idx = 0;
-            while (idx < m_Keys.Count && m_Keys[idx].time < key.time) idx++;
-            m_Keys.Insert(idx, key);
-            return idx;
-        }
-
-        // Adds a key whose tangents follow the slope between its neighbours.
-        public int AddKey(float time, float value)
-        {
-            int idx = AddKey(new Keyframe(time, value));
-            if (idx < 0) return idx;
-            Keyframe prev = m_Keys[Math.Max(0, idx - 1)], next = m_Keys[Math.Min(m_Keys.Count - 1, idx + 1)];
-            float slope = next.time != prev.time ? (next.value - prev.value) / (next.time - prev.time) : 0f;
-            m_Keys[idx] = new Keyframe(time, value, slope, slope);
-            return idx;
-        }
-
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float t = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, t), new Keyframe(timeEnd, valueEnd, t, 0f));
-        }
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-        {
-            return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
         }
     }
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         float m_Time, m_Value, m_InTangent, m_OutTangent;
 
-        public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; }
         public Keyframe(float time, float value, float inTangent, float outTangent)
         {
             m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent;
