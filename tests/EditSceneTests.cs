@@ -5,16 +5,6 @@ using Xunit;
 
 public class EditSceneTests : SceneTest
 {
-    string Photo(string name, int w, int h, Color c)
-    {
-        Texture2D t = new Texture2D(w, h);
-        t.SetPixels(Enumerable.Repeat(c, w * h).ToArray());
-        t.Apply();
-        string path = Path.Combine(data, name);
-        File.WriteAllBytes(path, name.EndsWith(".png") ? t.EncodeToPNG() : t.EncodeToJPG());
-        return path;
-    }
-
     static void Shown(int w, int h)
     {
         foreach (string name in new[] { "PhotoContainer", "PhotoContainerTransformFront", "EraserTool" })
@@ -76,8 +66,8 @@ public class EditSceneTests : SceneTest
     public void BackgroundPhoto()
     {
         StartEdit();
-        string png = Photo("a.png", 800, 600, Color.red);
-        string jpg = Photo("b.jpg", 1024, 768, Color.green);
+        string png = Image("a.png", 800, 600, Color.red);
+        string jpg = Image("b.jpg", 1024, 768, Color.green);
 
         Run("send PlantformInteractions SelectAPicture file://" + png, "frames 3");
         Shown(800, 600);

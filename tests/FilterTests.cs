@@ -18,10 +18,7 @@ public class FilterTests : SceneTest
 
     string WaterMark(string name, int width, int height)
     {
-        Texture2D tex = new Texture2D(width, height);
-        string path = Path.Combine(data, name);
-        File.WriteAllBytes(path, tex.EncodeToPNG());
-        return "\"waterMarkPath\":\"" + path + "\"";
+        return "\"waterMarkPath\":\"" + Image(name, width, height, Color.white) + "\"";
     }
 
     [Fact]
@@ -119,7 +116,7 @@ public class FilterTests : SceneTest
         AddCharacter("c1", "s1", WaterMark("wm1.png", 120, 40));
         AddCharacter("c2", "s2", "\"waterMarkPath\":\"file://" + Path.Combine(data, "wm2.png") + "\"");
         Assert.Equal(120, Mark.width);
-        File.WriteAllBytes(Path.Combine(data, "wm2.png"), new Texture2D(90, 30).EncodeToPNG());
+        Image("wm2.png", 90, 30, Color.white);
         AddCharacter("c3", "s2", "\"waterMarkPath\":\"file://" + Path.Combine(data, "wm2.png") + "\"");
         Assert.Equal(90, Mark.width);
         Assert.Equal(30, Mark.height);

@@ -62,6 +62,16 @@ public abstract class SceneTest : IDisposable
         Run("send PlantformInteractions OnClickTabBtn 3D角色", "send PlantformInteractions OnClickACharacter " + CharacterJson(id, serie, extra), "frames 10");
     }
 
+    /// <summary>Writes an image of one colour into the data folder (JPG by the name, else PNG); its path.</summary>
+    protected string Image(string name, int width, int height, Color color)
+    {
+        Texture2D t = new Texture2D(width, height);
+        t.SetPixels(Enumerable.Repeat(color, width * height).ToArray());
+        string path = Path.Combine(data, name);
+        File.WriteAllBytes(path, name.EndsWith(".jpg") ? t.EncodeToJPG() : t.EncodeToPNG());
+        return path;
+    }
+
     /// <summary>What a send printed as [return].</summary>
     protected string Return(string command)
     {

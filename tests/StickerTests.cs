@@ -13,9 +13,7 @@ public class StickerTests : SceneTest
     string StartStickers()
     {
         StartEdit();
-        Texture2D small = new Texture2D(64, 128);
-        string path = Path.Combine(data, "small.png");
-        File.WriteAllBytes(path, small.EncodeToPNG());
+        string path = Image("small.png", 64, 128, Color.white);
         Run(P + "OnClickTabBtn 贴纸");
         return path;
     }
