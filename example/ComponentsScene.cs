@@ -19,21 +19,8 @@ namespace Example
             mainCam.farClipPlane = 1000f;
             mainCam.cullingMask = ~(1 << UILayer);
 
-            GameObject uiRoot = Scenes.Root("UIRoot");
-            uiRoot.layer = UILayer;
-            UIRoot root = Add<UIRoot>(uiRoot);
-            root.scalingStyle = UIRoot.Scaling.Constrained;
-            root.manualHeight = 1334;
-            uiRoot.transform.localScale = Vector3.one * (2f / 1334f);
-            GameObject uiCamGo = New("uiCamera", uiRoot.transform);
-            Camera uiCam = Add<Camera>(uiCamGo);
-            uiCam.orthographic = true;
-            uiCam.orthographicSize = 1f;
-            uiCam.nearClipPlane = -10f;
-            uiCam.farClipPlane = 10f;
-            uiCam.depth = 1;
-            uiCam.cullingMask = 1 << UILayer;
-            Add<UICamera>(uiCamGo).eventReceiverMask = 1 << UILayer;
+            GameObject uiRoot = Scenes.UIRootObject("UIRoot");
+            Camera uiCam = Scenes.UICameraObject(uiRoot.transform);
             Transform ui = uiRoot.transform;
 
             ColorCtr colors = Add<ColorCtr>(Scenes.Root("ColorCtr"));

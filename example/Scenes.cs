@@ -106,7 +106,7 @@ namespace Example
         }
 
         /// <summary>An NGUI root of 1334 virtual pixels in height.</summary>
-        static GameObject UIRootObject(string name)
+        internal static GameObject UIRootObject(string name)
         {
             GameObject go = Root(name);
             go.layer = UILayer;
@@ -118,7 +118,7 @@ namespace Example
         }
 
         /// <summary>The NGUI camera "uiCamera" (orthographic, size 1, UICamera) under a UI root.</summary>
-        static Camera UICameraObject(Transform root)
+        internal static Camera UICameraObject(Transform root)
         {
             GameObject go = New("uiCamera", root);
             Camera cam = Add<Camera>(go);
