@@ -260,7 +260,7 @@ public class CCharacterController : MonoBehaviour
             // WaterMarkController.LoadImageComplete.
             CharacterData wmData = CCharacter.CurrentControlled.characterData;
             WaterMarkController wm = WaterMarkController.GetInstance;
-            if (wm != null && !string.IsNullOrEmpty(wmData.waterMarkPath))
+            if (!string.IsNullOrEmpty(wmData.waterMarkPath))
             {
                 if (wm.WaterMarkList.ContainsKey(wmData.mSerieID))
                 {
@@ -311,10 +311,7 @@ public class CCharacterController : MonoBehaviour
         Debug.Log("Get the message of all  CCharacter deleted");
 
         GetInstance.currentSerieItem = null;
-        if (WaterMarkController.GetInstance != null)
-        {
-            WaterMarkController.GetInstance.RemoveWaterMark();
-        }
+        WaterMarkController.GetInstance.RemoveWaterMark();
 
         PlantformInteractions.GetInstance.AllCharacterDeleted();
     }
