@@ -99,19 +99,9 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             var next = new List<Touch>();
-            if (pendingRelease)
-            {
-                foreach (var t in touchList)
-                {
-                    if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) continue;
-                    var e = t;
-                    e.phase = TouchPhase.Ended;
-                    e.deltaPosition = Vector2.zero;
-                    e.deltaTime = dt;
-                    next.Add(e);
-                }
-            }
-            else if (pendingTouch != null)
+            // A release is a touch with no fingers: every live finger ends.
+            if (pendingRelease) pendingTouch = new Vector2[0];
+            if (pendingTouch != null)
             {
                 for (int i = 0; i < pendingTouch.Length; i++)
                 {
