@@ -152,28 +152,25 @@ namespace Example
             return -1;
         }
 
-        /// <summary>The data folder holds the placeholder bundle and photo the code reads by path.</summary>
+        /// <summary>What a placeholder asset-bundle file holds.</summary>
+        public const string BundleText = "placeholder asset bundle: loading it yields the placeholder character\n";
+
+        /// <summary>The data folder holds the placeholder bundle and photo the code reads by path,
+        /// and the image cache folder that AsyncGetImage writes to in the editor.</summary>
         void PrepareDataFolder()
         {
             string streaming = Application.streamingAssetsPath;
             Directory.CreateDirectory(streaming);
+            Directory.CreateDirectory(Path.Combine(Application.dataPath, "ImageCache"));
             string bundle = Path.Combine(streaming, "asset_u3d.assetbundle");
             if (!File.Exists(bundle))
             {
-                File.WriteAllText(bundle, "placeholder asset bundle: loading it yields the placeholder character\n");
+                File.WriteAllText(bundle, BundleText);
             }
             string photo = Path.Combine(Application.dataPath, "1.png");
             if (!File.Exists(photo))
             {
-                Texture2D tex = new Texture2D(640, 480);
-                Color[] pixels = new Color[640 * 480];
-                for (int i = 0; i < pixels.Length; i++)
-                {
-                    pixels[i] = new Color(0.5f, 0.6f, 0.7f, 1f);
-                }
-                tex.SetPixels(pixels);
-                tex.Apply();
-                File.WriteAllBytes(photo, tex.EncodeToPNG());
+                File.WriteAllBytes(photo, SceneKit.BlankTexture(640, 480, new Color(0.5f, 0.6f, 0.7f, 1f)).EncodeToPNG());
             }
         }
 

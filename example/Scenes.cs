@@ -253,6 +253,7 @@ namespace Example
 
             GameObject waterMark = New("WaterMarkController", uiRoot.transform, photoCentre + new Vector3(250, -300, 0));
             Add<WaterMarkController>(waterMark);
+            Add<AsyncGetImage>(waterMark);
             Widget<UITexture>(waterMark, 200, 80, 15);
 
             GameObject notice = New("NoticeUICtr", uiRoot.transform, new Vector3(0, 560, 0));

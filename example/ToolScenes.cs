@@ -85,7 +85,7 @@ namespace Example
         {
             string root = Path.Combine(Host.dataFolder, "servers");
             byte[] photo = File.ReadAllBytes(Path.Combine(Application.dataPath, "1.png"));
-            byte[] bundle = Encoding("placeholder asset bundle: loading it yields the placeholder character\n");
+            byte[] bundle = Encoding(Player.BundleText);
             ServerFile(root, "www.demo-assets.example/test/modelTest/1.png", photo);
             ServerFile(root, "www.demo-assets.example/test/modelTest/lightXML/testLight.xml", Encoding(LightJson));
             ServerFile(root, "www.demo-assets.example/test/modelTest/asset_ios.assetbundle", bundle);

@@ -80,8 +80,8 @@ public class ActiveEffect : MonoBehaviour {
 			Destroy(getTweenColor);
 		}
 		if (oldMaterial) {			
-			// Restores the colour after the tween stops.
-			newMaterial.color = oldMaterial.color;
+			// Restores the colour captured at init after the tween stops.
+			newMaterial.color = oldColer;
 		}
 	}
 	public void ChangeColorIntensity(float _intensity){

@@ -256,26 +256,19 @@ public class CCharacterController : MonoBehaviour
                 Debug.LogError("no ShadowControllerNew");
             }
 
-            // The serie's watermark is shown at once when already loaded, else loaded and shown by
-            // WaterMarkController.LoadImageComplete.
+            // Only the current character's serie watermark shows: at once when already loaded,
+            // else when WaterMarkController.LoadImageComplete gets it; none without a path.
             CharacterData wmData = CCharacter.CurrentControlled.characterData;
             WaterMarkController wm = WaterMarkController.GetInstance;
-            if (!string.IsNullOrEmpty(wmData.waterMarkPath))
+            wm.RemoveWaterMark();
+            if (wm.WaterMarkList.ContainsKey(wmData.mSerieID))
             {
-                if (wm.WaterMarkList.ContainsKey(wmData.mSerieID))
-                {
-                    wm.ShowWaterMark(wmData.mSerieID);
-                }
-                else
-                {
-                    AsyncGetImage getImage = wm.GetComponent<AsyncGetImage>();
-                    if (getImage == null)
-                    {
-                        getImage = wm.gameObject.AddComponent<AsyncGetImage>();
-                    }
-                    string url = wmData.waterMarkPath.Contains("://") ? wmData.waterMarkPath : "file://" + wmData.waterMarkPath;
-                    getImage.SetAsyncImage(url, wm.gameObject, new AsyncGetImage.Struct_WaterMark { serieID = wmData.mSerieID });
-                }
+                wm.ShowWaterMark(wmData.mSerieID);
+            }
+            else if (!string.IsNullOrEmpty(wmData.waterMarkPath))
+            {
+                string url = wmData.waterMarkPath.Contains("://") ? wmData.waterMarkPath : "file://" + wmData.waterMarkPath;
+                wm.GetComponent<AsyncGetImage>().SetAsyncImage(url, wm.gameObject, new AsyncGetImage.Struct_WaterMark { serieID = wmData.mSerieID });
             }
 
             bool hasLookFuc = CCharacter.CurrentControlled.hasLookCameraFunction;

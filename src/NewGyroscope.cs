@@ -7,4 +7,9 @@ using UnityEngine;
 public class NewGyroscope : UsetGyroscope
 {
     public static bool IsBackCamera = true;
+
+    void Awake()
+    {
+        IsBackCamera = true;
+    }
 }

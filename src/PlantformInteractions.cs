@@ -1164,6 +1164,11 @@ public class PlantformInteractions : MonoBehaviour
 	}
 	public void HandleOnErrorOccor(string _error)
 	{
+		//云端 				关闭当前进度条
+		if(Application.platform == RuntimePlatform.Android)
+		{
+			androidToos.getInstance.loaddingDialog(false);
+		}
 	}
 	
 	public string GetCurrentCharacterJson()

@@ -278,9 +278,11 @@ public class TouchCtrlUI : MonoBehaviour
                         IsFirstFrameOfTwoFingersScale = false;
                         isFirstFrameOfTwoFingersRotate = true;
 
-                        // Needs a UILabel child even for non-text items. Without one this line
-                        // throws.
-                        mFontSize = optionObj.GetComponentInChildren<UILabel>().fontSize;
+                        // Only text items scale by font size and hold a UILabel.
+                        if (isTextBased)
+                        {
+                            mFontSize = optionObj.GetComponentInChildren<UILabel>().fontSize;
+                        }
                         mLocalPos_optionObj = optionObj.localPosition;
                     }
                     isScaling = true;

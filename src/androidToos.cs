@@ -38,6 +38,12 @@ public class androidToos : MonoBehaviour {
         }
     }
 
+    void Awake()
+    {
+        // The AR scene starts on the back camera each time it loads.
+        curCamera = BACK_CAMERA;
+    }
+
     void Start()
     {
     }

@@ -70,6 +70,7 @@ public class CharacterTests : SceneTest
         string missing = CharacterJson("c1").Replace("asset_u3d.assetbundle", "none.assetbundle");
         Run(Send + "OnClickTabBtn 3D角色", Send + "OnClickACharacter " + missing, "frames 10");
         Assert.True(Saw("[error] load character failed"));
+        Assert.Equal("[android] loadSceneDialog(false)", lines.Last(l => l.Contains("loadSceneDialog")));
         Assert.Empty(CCharacter.AllCharacterList);
         Assert.Null(Current);
     }

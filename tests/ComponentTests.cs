@@ -137,7 +137,7 @@ public class ComponentTests : SceneTest
     {
         Components();
         Renderer r = Find<Renderer>("ActiveEffect");
-        Run("send ActiveEffect ShowEffect", "wait 0.1");
+        Run("send ActiveEffect ShowEffect", "wait 0.1", "send ActiveEffect ShowEffect");
         Assert.True(r.material.color.r > 0.55f);
         Run("wait 1.3");
         Assert.Null(r.GetComponent<TweenColor>());

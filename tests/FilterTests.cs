@@ -112,7 +112,7 @@ public class FilterTests : SceneTest
     [Fact]
     public void WatermarkIsFetchedOncePerSeries()
     {
-        StartEdit();
+        StartEdit("--platform", "OSXEditor");
         AddCharacter("c1", "s1", WaterMark("wm1.png", 120, 40));
         AddCharacter("c2", "s2", "\"waterMarkPath\":\"file://" + Path.Combine(data, "wm2.png") + "\"");
         Assert.Equal(120, Mark.width);
@@ -124,5 +124,7 @@ public class FilterTests : SceneTest
         AddCharacter("c4", "s1", WaterMark("wm1.png", 120, 40));
         Assert.Equal(120, Mark.width);
         Assert.Equal(fetches, lines.Count(l => l.Contains("No such image file!")));
+        AddCharacter("c5", "s3");
+        Assert.False(Mark.enabled);
     }
 }

@@ -47,9 +47,14 @@ public class HomeTests : SceneTest
         Assert.Contains("[android] openActivityPage(1)", lines);
         Run("send openUtilSp openCamera 1", "frames 10", "send PlantformInteractions CallHomeScene", "frames 3");
         Assert.Equal("[android] openActivityPage(0)", lines.Last(l => l.Contains("openActivityPage")));
-        Run("send openUtilSp openARCamera 1", "frames 5", "send ArInteractions liveArToBack 1", "frames 3");
+        Run("send openUtilSp openARCamera 1", "frames 5", "send ArInteractions liveArCameraToChange 1", "frames 5", "send ArInteractions liveArToBack 1", "frames 3");
         Assert.Equal("[android] openActivityPage(1)", lines.Last(l => l.Contains("openActivityPage")));
         Assert.NotNull(Find("openUtilSp"));
+        // Back in AR, the scene is on the back camera again.
+        Run("send openUtilSp openARCamera 1", "frames 5", "send ArInteractions ShowArChara " + CharacterJson("c1"), "frames 20");
+        Assert.Equal(new Vector3(0, -1, 3), Find<EvenTouch_AR>("_characterController").target.position);
+        Run("send ArInteractions liveArCameraToChange 1", "frames 5");
+        Assert.Equal("Front Camera", Find<WebCam>("WebCam").deviceName);
         Assert.DoesNotContain(lines, l => l.StartsWith("[error]"));
     }
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using Example;
 using UnityEngine;
@@ -97,9 +96,6 @@ public abstract class SceneTest : IDisposable
     {
         Host.Reset();
         Localization.language = "English";
-        // Each test is a new run of the app, which starts on the back camera.
-        NewGyroscope.IsBackCamera = true;
-        typeof(androidToos).GetField("curCamera", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "back");
         try { Directory.Delete(data, true); } catch (IOException) { }
     }
 }

@@ -95,6 +95,7 @@ public class StickerTests : SceneTest
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z, 0)) < 1f);
         Run("touch " + At(a.ObjScale), "touch " + At(a.ObjScale, 12, 0), "touch " + At(a.ObjScale, 150, 50), "release");
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z, 0)) > 10f);
+        Assert.DoesNotContain(lines, l => l.StartsWith("[error]"));
     }
 
     [Fact]
