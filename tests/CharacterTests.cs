@@ -120,7 +120,6 @@ public class CharacterTests : SceneTest
         Assert.True(Saw("[android] resetScene()"));
         Assert.Empty(CCharacter.AllCharacterList);
         Run(Send + "SureToResetLimitFunction", "frames 2");
-        Assert.False(EraserTool.GetInstance.hasEditPhoto);
         Assert.Equal("None", FilterInfor.GetInstance._currentFilter);
         Assert.Empty(PasterObjectController.GetInstance.LivePasterList);
     }

@@ -141,7 +141,7 @@ public class EraserTests : SceneTest
     }
 
     [Fact]
-    public void OpacityAndEraseAreaHideDuringCapture()
+    public void OpacityAndEraseAreaToggleAndTheAreaTintHidesDuringCapture()
     {
         StartErase();
         UITexture front = Find<UITexture>("PhotoContainerTransformFront");

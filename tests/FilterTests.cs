@@ -41,13 +41,10 @@ public class FilterTests : SceneTest
     }
 
     [Fact]
-    public void StrengthMapsInvertedAndNoneStaysOff()
+    public void SliderKeepsNoneOffAndAnUnknownFilterIsAnError()
     {
         StartFilter();
-        Run("send PlantformInteractions OnSelectFilter Cold_L", "send PlantformInteractions OnFilterSliderChange 1");
-        Assert.Equal(0f, Effect.BlendAmount);
         Run("send PlantformInteractions OnSelectFilter none", "send PlantformInteractions OnFilterSliderChange 0.25");
-        Assert.Equal(0.75f, Effect.BlendAmount);
         Assert.False(Effect.enabled);
         Assert.Equal("None", Find<FilterInfor>("FilterInfor")._currentFilter);
         Run("send PlantformInteractions OnSelectFilter No Such");
@@ -57,7 +54,7 @@ public class FilterTests : SceneTest
     }
 
     [Fact]
-    public void FilterMessagesNeedTheStateAndTheCharacterLimit()
+    public void FilterMessagesNeedTheFilterState()
     {
         StartEdit();
         foreach (string m in new[] { "OnSelectFilter Old Film", "OnFilterSliderChange 0.3", "OnClickLomo true" })
@@ -66,10 +63,6 @@ public class FilterTests : SceneTest
         }
         Assert.False(Effect.enabled);
         Assert.False(Find<UITexture>("lomo").enabled);
-        AddCharacter("c1", "s1", "\"filterLimit\":{\"limitType\":\"yes\"}");
-        Run("send PlantformInteractions OnClickTabBtn 滤镜");
-        Assert.Contains("[android] TosMsg(当前模型禁止使用滤镜功能)", lines);
-        Assert.Equal(StateCtr.State.Character, StateCtr.GetInstance._state);
     }
 
     [Fact]

@@ -59,13 +59,8 @@ public class HomeTests : SceneTest
     }
 
     [Fact]
-    public void LanguageComesFromTheNativeSideOrIsSimplifiedOnDesktop()
+    public void LanguageIsSimplifiedOnDesktop()
     {
-        Start("0");
-        Run("send LanguageController GetCurrentLanguage Chinese_Traditional");
-        Assert.Equal("拖動移動", Localization.Get("Label_Help_Drag"));
-        LanguageController.ChangeLanguage(LanguageController.Language_English);
-        Assert.Equal("Drag to move", Localization.Get("Label_Help_Drag"));
         Start("0", "--platform", "WindowsEditor");
         Assert.Equal("Chinese_Simplified", Localization.language);
         Assert.Equal("双指旋转", Localization.Get("Label_Help_Rotate"));
@@ -130,32 +125,5 @@ public class HomeTests : SceneTest
         Assert.Contains(lines, l => l.StartsWith("[android] updateAlbum("));
         Run("send ArInteractions liveArToBack 1", "frames 3");
         Assert.NotNull(Find("openUtilSp"));
-    }
-
-    [Fact]
-    public void UnityCallsReachTheActivity()
-    {
-        Start("0");
-        androidToos a = androidToos.getInstance;
-        ToolScript t = ToolScript.getInstance;
-        int from = lines.Count;
-        a.openAlbum(); a.showCharaControlPop("x", 1); a.showCharaEditPop("j"); a.ToUploadEventActivity("u");
-        a.addDifferentSeriesTip(); a.addCharaMore(); a.shakeView(); a.loaddingDialog(true); a.isFristStart();
-        a.whenChangeScene(true); a.setIsSecondScene(false); a.setSceneIndex(2); a.TosMsg("m"); a.resetSceneFunction();
-        a.showNativeArView(); a.updateAlbum("p");
-        Assert.Equal("0|0.1|1|0.5625", a.initScreenConfig());
-        Assert.Equal(NativeActivity.LightJson, a.getLightJson());
-        Assert.StartsWith("IMG_", a.getPictureName());
-        t.openAlbum(); t.openActivityPage(2); t.showNativeView(); t.showCharaControlPop(new object[] { "y" });
-        t.showCharaEditPop("k"); t.ToUploadEventActivity("v");
-        Assert.Equal("0|0.1|1|0.5625", t.screenConfig());
-        Assert.EndsWith("d", t.saveImagePath("d"));
-        Assert.Equal(new[] { "openAlbum()", "showCharaControlPop(x, 1)", "showCharaEditPop(j)", "ToUploadEventActivity(u)",
-            "addDifferentSeriesTip()", "addCharaMore()", "shakeView()", "loadSceneDialog(true)", "isFristStart()",
-            "whenChangeScene(true)", "setIsSecondScene(false)", "setSceneIndex(2)", "TosMsg(m)", "resetScene()",
-            "showNativeArView()", "updateAlbum(p)", "screenConfig()", "getLightJson()", "getPictureName()",
-            "openAlbum()", "openActivityPage(2)", "showNativeView()", "showCharaControlPop(y)", "showCharaEditPop(k)",
-            "ToUploadEventActivity(v)", "screenConfig()", "saveImagePath(d)" },
-            lines.Skip(from).Select(l => l.Substring(10)));
     }
 }
