@@ -357,7 +357,7 @@ namespace UnityEngine
         static GameObject CloneTree(GameObject src, GameObject parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
             var g = new GameObject(src.m_name);
-            g.m_tag = src.m_tag; g.m_layer = src.m_layer; g.m_activeSelf = src.m_activeSelf; g.hideFlags = src.hideFlags;
+            g.m_tag = src.m_tag; g.m_layer = src.m_layer; g.m_activeSelf = src.m_activeSelf;
             map[src] = g; map[src.m_transform] = g.m_transform;
             var st = src.m_transform; var gt = g.m_transform;
             gt.m_localPosition = st.m_localPosition; gt.m_localRotation = st.m_localRotation; gt.m_localScale = st.m_localScale;

@@ -5,12 +5,10 @@ namespace UnityEngine
     {
         /// <summary>Settable here so the host can make clips of a given length.</summary>
         public float length = 1f;
-        public int channels = 1;
-        public int frequency = 44100;
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, channels = channels, frequency = frequency, length = frequency > 0 ? lengthSamples / (float)frequency : 0f };
+            return new AudioClip { name = name, length = frequency > 0 ? lengthSamples / (float)frequency : 0f };
         }
     }
 

@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         [SerializeField] bool m_Enabled = true;
-        public bool isTrigger;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }

@@ -5,9 +5,7 @@ namespace UnityEngine
     {
         internal static void Reset()
         {
-            Physics.Reset();
             RenderSettings.Reset();
-            DynamicGI.updateEnvironmentCount = 0;
             Shader.Clear();
             Font.Reset();
             GUI.Reset();

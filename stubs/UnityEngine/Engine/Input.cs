@@ -9,10 +9,8 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -43,8 +41,6 @@ namespace UnityEngine
         static float pendingScroll, scroll;
         static Gyroscope gyroscope = new Gyroscope();
 
-        public static bool multiTouchEnabled = true;
-        public static bool simulateMouseWithTouches = true;
         public static Gyroscope gyro { get { return gyroscope; } }
 
         public static int touchCount { get { return touchList.Count; } }
@@ -107,7 +103,7 @@ namespace UnityEngine
                 {
                     Vector2 p = pendingTouch[i];
                     int found = touchList.FindIndex(t => t.fingerId == i && t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled);
-                    var n = new Touch { fingerId = i, position = p, rawPosition = p, deltaTime = dt, tapCount = 1 };
+                    var n = new Touch { fingerId = i, position = p, deltaTime = dt };
                     if (found < 0)
                     {
                         n.phase = TouchPhase.Began;
@@ -118,7 +114,6 @@ namespace UnityEngine
                         Vector2 d = p - touchList[found].position;
                         n.deltaPosition = d;
                         n.phase = (d.x != 0 || d.y != 0) ? TouchPhase.Moved : TouchPhase.Stationary;
-                        n.tapCount = touchList[found].tapCount;
                     }
                     next.Add(n);
                 }
@@ -162,7 +157,7 @@ namespace UnityEngine
             }
 
             // As on a device, the first touch also drives mouse button 0.
-            if (simulateMouseWithTouches && touchList.Count > 0)
+            if (touchList.Count > 0)
             {
                 Touch t = touchList[0];
                 mouseDelta = t.deltaPosition;
@@ -202,8 +197,6 @@ namespace UnityEngine
             pendingKeys.Clear(); keysDown.Clear(); keysUp.Clear();
             pendingScroll = scroll = 0;
             gyroscope = new Gyroscope();
-            multiTouchEnabled = true;
-            simulateMouseWithTouches = true;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Light, RenderSettings, DynamicGI and Projector: they hold the values the scripts set and read (no rendering).
+// Stand-in for Unity's Light, RenderSettings, DynamicGI and Projector: they hold the values the scripts set and read (no rendering, so DynamicGI.UpdateEnvironment has nothing to recompute).
 namespace UnityEngine
 {
     public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
@@ -12,13 +12,7 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static float ambientIntensity = 1f;
-        public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-        public static Color ambientSkyColor = new Color(0.2f, 0.2f, 0.2f, 1f);
         public static float reflectionIntensity = 1f;
-        public static int defaultReflectionResolution = 128;
-        public static Cubemap customReflection;
-        public static bool fog;
-        public static Color fogColor = Color.gray;
         static Material s_Skybox;
         static bool s_SkyboxSet;
 
@@ -42,12 +36,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             ambientIntensity = 1f;
-            ambientLight = ambientSkyColor = new Color(0.2f, 0.2f, 0.2f, 1f);
             reflectionIntensity = 1f;
-            defaultReflectionResolution = 128;
-            customReflection = null;
-            fog = false;
-            fogColor = Color.gray;
             s_Skybox = null;
             s_SkyboxSet = false;
         }
@@ -55,10 +44,7 @@ namespace UnityEngine
 
     public static class DynamicGI
     {
-        /// <summary>Stand-in extra (not Unity's API): how many times UpdateEnvironment was called since the last reset.</summary>
-        public static int updateEnvironmentCount;
-
-        public static void UpdateEnvironment() { updateEnvironmentCount++; }
+        public static void UpdateEnvironment() { }
     }
 
     public class Projector : Behaviour

@@ -17,8 +17,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-        public static bool queriesHitTriggers = true;
 
         static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
         {
@@ -31,7 +29,6 @@ namespace UnityEngine
                 Collider c = o as Collider;
                 if (c == null || !c.enabled || !c.gameObject.activeInHierarchy) continue;
                 if (((1 << c.gameObject.layer) & layerMask) == 0) continue;
-                if (c.isTrigger && !queriesHitTriggers) continue;
                 RaycastHit hit;
                 if (c.Raycast(ray, out hit, maxDistance)) hits.Add(hit);
             }
@@ -49,12 +46,6 @@ namespace UnityEngine
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(ray, maxDistance, layerMask).ToArray();
-        }
-
-        internal static void Reset()
-        {
-            gravity = new Vector3(0, -9.81f, 0);
-            queriesHitTriggers = true;
         }
     }
 }

@@ -28,17 +28,11 @@ namespace UnityEngine
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
             this.deviceName = string.IsNullOrEmpty(deviceName) ? devices[0].name : deviceName;
-            this.requestedWidth = requestedWidth;
-            this.requestedHeight = requestedHeight;
-            this.requestedFPS = requestedFPS;
             m_Width = requestedWidth;
             m_Height = requestedHeight;
         }
 
         public string deviceName { get; set; }
-        public int requestedWidth { get; set; }
-        public int requestedHeight { get; set; }
-        public float requestedFPS { get; set; }
         public bool isPlaying { get { return m_Playing; } }
         public bool didUpdateThisFrame { get { return m_Playing; } }
         public int videoRotationAngle { get { return 0; } }
