@@ -2,12 +2,9 @@
 // every widget under it when the object has neither.
 using UnityEngine;
 
-public class TweenAlpha : UITweener
+public class TweenAlpha : UITweener<float>
 {
-    public float from = 1f;
-    public float to = 1f;
-
-    public float value
+    public override float value
     {
         get
         {
@@ -24,17 +21,7 @@ public class TweenAlpha : UITweener
         }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = from + (to - from) * factor;
-    }
+    protected override float Lerp(float factor) { return from + (to - from) * factor; }
 
-    public static TweenAlpha Begin(GameObject go, float duration, float alpha)
-    {
-        TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        comp.FinishIfInstant();
-        return comp;
-    }
+    public static TweenAlpha Begin(GameObject go, float duration, float alpha) { return Begin<TweenAlpha>(go, duration, alpha); }
 }

@@ -2,12 +2,9 @@
 // Renderer's material when it has no widget (plain 3-D objects).
 using UnityEngine;
 
-public class TweenColor : UITweener
+public class TweenColor : UITweener<Color>
 {
-    public Color from = Color.white;
-    public Color to = Color.white;
-
-    public Color value
+    public override Color value
     {
         get
         {
@@ -25,18 +22,11 @@ public class TweenColor : UITweener
         }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished)
+    protected override Color Lerp(float factor)
     {
-        value = new Color(from.r + (to.r - from.r) * factor, from.g + (to.g - from.g) * factor,
+        return new Color(from.r + (to.r - from.r) * factor, from.g + (to.g - from.g) * factor,
             from.b + (to.b - from.b) * factor, from.a + (to.a - from.a) * factor);
     }
 
-    public static TweenColor Begin(GameObject go, float duration, Color color)
-    {
-        TweenColor comp = UITweener.Begin<TweenColor>(go, duration);
-        comp.from = comp.value;
-        comp.to = color;
-        comp.FinishIfInstant();
-        return comp;
-    }
+    public static TweenColor Begin(GameObject go, float duration, Color color) { return Begin<TweenColor>(go, duration, color); }
 }

@@ -1,28 +1,15 @@
 // Stand-in for NGUI's TweenPosition: tweens the transform's localPosition.
 using UnityEngine;
 
-public class TweenPosition : UITweener
+public class TweenPosition : UITweener<Vector3>
 {
-    public Vector3 from;
-    public Vector3 to;
-
-    public Vector3 value
+    public override Vector3 value
     {
         get { return transform.localPosition; }
         set { transform.localPosition = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = from + (to - from) * factor;
-    }
+    protected override Vector3 Lerp(float factor) { return from + (to - from) * factor; }
 
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-    {
-        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
-        comp.to = pos;
-        comp.FinishIfInstant();
-        return comp;
-    }
+    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) { return Begin<TweenPosition>(go, duration, pos); }
 }

@@ -1,28 +1,15 @@
 // Stand-in for NGUI's TweenScale: tweens the transform's localScale.
 using UnityEngine;
 
-public class TweenScale : UITweener
+public class TweenScale : UITweener<Vector3>
 {
-    public Vector3 from = Vector3.one;
-    public Vector3 to = Vector3.one;
-
-    public Vector3 value
+    public override Vector3 value
     {
         get { return transform.localScale; }
         set { transform.localScale = value; }
     }
 
-    protected override void OnUpdate(float factor, bool isFinished)
-    {
-        value = from + (to - from) * factor;
-    }
+    protected override Vector3 Lerp(float factor) { return from + (to - from) * factor; }
 
-    public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-    {
-        TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        comp.FinishIfInstant();
-        return comp;
-    }
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale) { return Begin<TweenScale>(go, duration, scale); }
 }

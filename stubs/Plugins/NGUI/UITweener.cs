@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UITweener: while enabled, moves a factor from 0 to 1 (or back) over duration
 // seconds after delay, sampled each frame with Time.deltaTime through animationCurve; Once runs stop
-// at the end and raise onFinished, Loop and PingPong run on.
+// at the end and raise onFinished, Loop and PingPong run on. UITweener<V> is the part the value
+// tweens share: Begin runs value from its current state to a target.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -113,5 +114,28 @@ public abstract class UITweener : MonoBehaviour
             mFactor = 1f;
             Finish();
         }
+    }
+}
+
+public abstract class UITweener<V> : UITweener
+{
+    public V from;
+    public V to;
+
+    public abstract V value { get; set; }
+
+    /// <summary>The value between from and to at factor.</summary>
+    protected abstract V Lerp(float factor);
+
+    protected override void OnUpdate(float factor, bool isFinished) { value = Lerp(factor); }
+
+    /// <summary>The tween of type T on go, set up to run from its current value to target.</summary>
+    protected static T Begin<T>(GameObject go, float duration, V target) where T : UITweener<V>
+    {
+        T comp = UITweener.Begin<T>(go, duration);
+        comp.from = comp.value;
+        comp.to = target;
+        comp.FinishIfInstant();
+        return comp;
     }
 }
