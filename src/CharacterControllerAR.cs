@@ -30,20 +30,14 @@ public class CharacterControllerAR : MonoBehaviour
     private static CharacterControllerAR _instance;
     public static CharacterControllerAR GetInstance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<CharacterControllerAR>();
-                if (_instance == null)
-                {
-                    _instance = new GameObject("CharacterControllerAR").AddComponent<CharacterControllerAR>();
-                }
-            }
-            return _instance;
-        }
+        get { return _instance; }
     }
     #endregion
+
+    void Awake()
+    {
+        _instance = this;
+    }
 
     public void Init(AR.ICharacterEventsHandler _handler)
     {

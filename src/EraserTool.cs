@@ -550,7 +550,10 @@ public class EraserTool : MonoBehaviour
             {
                 _operationTrack.Clear();
                 Debug.Log("GETMOUSEUP");
-                if (isTouchInSide) OptionListAddItem(false, true, Vector3.zero);
+                if (isTouchInSide)
+                {
+                    OptionListAddItem(false, true, Vector3.zero);
+                }
                 isTouchInSide = false;
 
                 SetBigger(false);
@@ -618,7 +621,10 @@ public class EraserTool : MonoBehaviour
                 }
                 if (Input.GetTouch(0).phase == TouchPhase.Ended)
                 {
-                    if (isTouchInSide) OptionListAddItem(false, true, Vector3.zero);
+                    if (isTouchInSide)
+                    {
+                        OptionListAddItem(false, true, Vector3.zero);
+                    }
                     isTouchInSide = false;
                     _operationTrack.Clear();
                     SetBigger(false);
@@ -626,7 +632,10 @@ public class EraserTool : MonoBehaviour
                 }
                 if (Input.GetTouch(0).phase == TouchPhase.Canceled)
                 {
-                    if (isTouchInSide) OptionListAddItem(false, true, Vector3.zero);
+                    if (isTouchInSide)
+                    {
+                        OptionListAddItem(false, true, Vector3.zero);
+                    }
                     isTouchInSide = false;
                     _operationTrack.Clear();
                     SetBigger(false);

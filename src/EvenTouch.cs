@@ -36,11 +36,17 @@ public class EvenTouch : MonoBehaviour, MyTouch.IControlTarget {
 	}
 
 	protected void SetEventTouchState(EventTouchState s){
-		if(s == currentEventState) return;
+		if(s == currentEventState) {
+			return;
+		}
 		lastEventState = currentEventState;
 		currentEventState = s;
-		if(OnEventTouchStateChange != null) OnEventTouchStateChange(s, lastEventState);
-		if(OnTouchHint != null) OnTouchHint(s, lastEventState);
+		if(OnEventTouchStateChange != null) {
+			OnEventTouchStateChange(s, lastEventState);
+		}
+		if(OnTouchHint != null) {
+			OnTouchHint(s, lastEventState);
+		}
 	}
 	
 	public virtual void ChangeTarget(Transform newTarget){}

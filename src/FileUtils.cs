@@ -11,7 +11,7 @@ public static class FileUtils
 		try
 		{
 			string dir = Path.GetDirectoryName(path);
-			if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
+			if (!string.IsNullOrEmpty(dir))
 			{
 				Directory.CreateDirectory(dir);
 			}
@@ -25,10 +25,6 @@ public static class FileUtils
 
 	public static byte[] ReadAllBytes(string path)
 	{
-		if (!File.Exists(path))
-		{
-			return null;
-		}
 		try
 		{
 			return File.ReadAllBytes(path);

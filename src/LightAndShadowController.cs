@@ -36,10 +36,6 @@ public class LightAndShadowController : MonoBehaviour
     void Awake()
     {
         _instance = this;
-        if (mainLight == null)
-        {
-            mainLight = GetComponent<Light>();
-        }
     }
 
     /// <summary>

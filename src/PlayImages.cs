@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays a frame sequence from Resources on this object's UITexture. Frame i is loaded from
+/// Plays a frame sequence once from Resources on this object's UITexture. Frame i is loaded from
 /// framePath + i (i from 0 to frameCount - 1). Frames are held only while used, so
 /// Resources.UnloadUnusedAssets can free them after EndToClear.
 /// </summary>
@@ -9,15 +9,12 @@ public class PlayImages : MonoBehaviour
 {
 	public enum ImageArrayPlayMode
 	{
-		Once,
-		Loop,
-		PingPong
+		Once
 	}
 
 	public string framePath;
 	public int frameCount;
 	public float fps = 15;
-	public ImageArrayPlayMode playMode = ImageArrayPlayMode.Once;
 
 	private Texture[] frames;
 	private bool isPlaying;
@@ -53,28 +50,14 @@ public class PlayImages : MonoBehaviour
 		}
 		playTime += Time.deltaTime;
 		int step = (int)(playTime * fps);
-		if (playMode == ImageArrayPlayMode.Once)
+		if (step >= frameCount)
 		{
-			if (step >= frameCount)
-			{
-				ShowFrame(frameCount - 1);
-				isPlaying = false;
-				SendMessageUpwards("PlayOverMessage", playMode, SendMessageOptions.DontRequireReceiver);
-				return;
-			}
-			ShowFrame(step);
+			ShowFrame(frameCount - 1);
+			isPlaying = false;
+			SendMessageUpwards("PlayOverMessage", ImageArrayPlayMode.Once, SendMessageOptions.DontRequireReceiver);
+			return;
 		}
-		else if (playMode == ImageArrayPlayMode.Loop)
-		{
-			ShowFrame(step % frameCount);
-		}
-		else
-		{
-			// Forward then back without repeating the end frames: 0 1 2 1 0 1 2 ...
-			int period = Mathf.Max(1, frameCount * 2 - 2);
-			int p = step % period;
-			ShowFrame(p < frameCount ? p : period - p);
-		}
+		ShowFrame(step);
 	}
 
 	private void LoadFrames()

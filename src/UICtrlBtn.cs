@@ -10,7 +10,6 @@ public class UICtrlBtn : MonoBehaviour
 	public event System.Action<Vector3, float> OnDragBtnMove;
 	public event System.Action OnDragBtnEnd;
 
-	private Camera uiCam;
 	private IUICtrlBtnHandler handler;
 
 	public static UICtrlBtn GetUICtrlBtn(GameObject go)
@@ -23,14 +22,13 @@ public class UICtrlBtn : MonoBehaviour
 		return btn;
 	}
 
+	// The camera is not needed: drag deltas come in screen pixels.
 	public void Init(Camera _uiCam)
 	{
-		uiCam = _uiCam;
 	}
 
 	public void Init(Camera _uiCam, IUICtrlBtnHandler _handler)
 	{
-		uiCam = _uiCam;
 		handler = _handler;
 	}
 
@@ -38,13 +36,25 @@ public class UICtrlBtn : MonoBehaviour
 	{
 		if (isPressed)
 		{
-			if (OnDragBtnStart != null) OnDragBtnStart();
-			if (handler != null) handler.OnDragBtnStart();
+			if (OnDragBtnStart != null)
+			{
+				OnDragBtnStart();
+			}
+			if (handler != null)
+			{
+				handler.OnDragBtnStart();
+			}
 		}
 		else
 		{
-			if (OnDragBtnEnd != null) OnDragBtnEnd();
-			if (handler != null) handler.OnDragBtnEnd();
+			if (OnDragBtnEnd != null)
+			{
+				OnDragBtnEnd();
+			}
+			if (handler != null)
+			{
+				handler.OnDragBtnEnd();
+			}
 		}
 	}
 
@@ -60,12 +70,21 @@ public class UICtrlBtn : MonoBehaviour
 			speed = 1 + delta.magnitude / Time.deltaTime / Screen.height;
 		}
 		Vector3 move = new Vector3(delta.x, delta.y, 0);
-		if (OnDragBtnMove != null) OnDragBtnMove(move, speed);
-		if (handler != null) handler.OnDragBtnMove(move, speed);
+		if (OnDragBtnMove != null)
+		{
+			OnDragBtnMove(move, speed);
+		}
+		if (handler != null)
+		{
+			handler.OnDragBtnMove(move, speed);
+		}
 	}
 
 	void OnClick()
 	{
-		if (handler != null) handler.OnClicked(gameObject);
+		if (handler != null)
+		{
+			handler.OnClicked(gameObject);
+		}
 	}
 }
