@@ -11,13 +11,7 @@ namespace Example
     {
         public static void Build()
         {
-            GameObject camGo = Scenes.Root("Main Camera");
-            camGo.tag = "MainCamera";
-            Camera mainCam = Add<Camera>(camGo);
-            mainCam.fieldOfView = 60f;
-            mainCam.nearClipPlane = 0.3f;
-            mainCam.farClipPlane = 1000f;
-            mainCam.cullingMask = ~(1 << UILayer);
+            GameObject camGo = Scenes.MainCamera(false).gameObject;
 
             GameObject uiRoot = Scenes.UIRootObject("UIRoot");
             Camera uiCam = Scenes.UICameraObject(uiRoot.transform);

@@ -69,7 +69,7 @@ namespace Example
         /// place: UICtrlCharacterManager puts the corner buttons at the bounds' world corners seen
         /// through the UI camera, and CCharacter.SetCharacterPosZ changes a character's depth "so it
         /// keeps its x and y on screen" — both hold only then. The AR camera is perspective.</summary>
-        static Camera MainCamera(bool orthographic)
+        internal static Camera MainCamera(bool orthographic)
         {
             GameObject go = Root("Main Camera");
             go.tag = "MainCamera";

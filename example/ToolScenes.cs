@@ -151,10 +151,7 @@ namespace Example
             Label("Label_info", MainUI(), new Vector3(0, 620, 0));
 
             // The tool's own UI root: TriggerCapturePannel shows and hides it.
-            GameObject tool = Scenes.Root("UIRoot_CapturePose");
-            tool.layer = UILayer;
-            Add<UIRoot>(tool).manualHeight = 1334;
-            tool.transform.localScale = Vector3.one * (2f / 1334f);
+            GameObject tool = Scenes.UIRootObject("UIRoot_CapturePose");
             Add<UIPanel>(tool);
             string[] names = { "Btn_LoadBG", "Btn_LoadCharacter", "Btn_Look", "Btn_face", "Btn_UpdateData", "Btn_bound", "Btn_requestData", "Btn_Shadow" };
             for (int i = 0; i < names.Length; i++)
@@ -234,12 +231,8 @@ namespace Example
         static void Tester()
         {
             Scenes.AR();
-            GameObject camGo = Scenes.Root("Main Camera 1");
-            Camera cam = Add<Camera>(camGo);
-            cam.fieldOfView = 60f;
-            cam.nearClipPlane = 0.3f;
-            cam.farClipPlane = 1000f;
-            cam.depth = -2;
+            // A second, untagged camera (not Scenes.MainCamera): tester finds it by this name.
+            Add<Camera>(Scenes.Root("Main Camera 1")).depth = -2;
 
             // The character placed in the scene (an instance of the bundle's character).
             Host.prefabs["example/character"] = Prefabs.Character;
