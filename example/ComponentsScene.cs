@@ -46,7 +46,6 @@ namespace Example
             test.child = Scenes.Root("Child").transform;
             test.target = Scenes.Root("Target").transform;
             test.picker = circle;
-            circle.SetDelegate(test.GetValue);
 
             // Sliders: a rotation of ±45° about z (with Rotate90) and a scale from 1 to 2.
             GameObject rot = Scenes.Root("SliderControllerRotate");
@@ -92,6 +91,8 @@ namespace Example
             Collider(Box("EffectTarget", new Vector3(2, 0, 10), Color.blue), 1, 1);
 
             Add<AudioController>(Scenes.Root("AudioController"));
+            // The clip PlayAudio takes by name: send AudioController PlayAudio Click.
+            Add<AudioSource>(Scenes.Root("Click")).clip = AudioClip.Create("click", 22050, 1, 22050, false);
 
             // Fitting and sizing.
             GameObject full = Scenes.Root("MakeFullScreen");
@@ -124,11 +125,7 @@ namespace Example
             Scenes.Root("AppearanceJumpIn");
             Box("SimpleShadow", new Vector3(0, -1, 10), Color.black);
             Scenes.Root("AppearanceScale");
-
-            // Taps: the trigger hands taps to a handler that logs them.
-            GameObject tap = Scenes.Root("TouchEventTrigger");
-            Add<MyTouch.TouchEventTrigger>(tap);
-            Add<TapLogger>(tap);
+            Add<StaticCalls>(Scenes.Root("StaticCalls"));
 
             // Demo scripts.
             GameObject target = Scenes.Root("DemoSceneTarget");
@@ -177,22 +174,33 @@ namespace Example
         }
     }
 
-    /// <summary>The handler the tap trigger reports to: it logs each tap and double tap.</summary>
-    public class TapLogger : MonoBehaviour, MyTouch.ITapEventHandler
+    /// <summary>The static calls no project script makes, each run by `send StaticCalls <method>` on the
+    /// level's objects.</summary>
+    public class StaticCalls : MonoBehaviour
     {
-        void Start()
+        void MakeFull()
         {
-            GetComponent<MyTouch.TouchEventTrigger>().OnInit(this);
+            MakeFullScreen.MakeFull(Camera.main, Player.FindAny("Backdrop"), 10f);
         }
 
-        public void OnTap(Vector3 position)
+        void HideViews()
         {
-            Debug.Log("tap at " + position);
+            UITools.SetView(Player.FindAny("UITools"), true, false, false);
         }
 
-        public void OnDoubleTap(Vector3 position)
+        void ShowView()
         {
-            Debug.Log("double tap at " + position);
+            UITools.SetView(Player.FindAny("UITools"), false, true, true);
+        }
+
+        void AppearanceEffect()
+        {
+            AR.AppearanceEffect.GetAppearance(Player.FindAny("AppearanceEffect"), 0.3f, Player.FindAny("Sparkle"), new Vector3(0, 0, 5)).Appearance(4);
+        }
+
+        void AppearanceJumpIn()
+        {
+            AR.AppearanceJumpIn.GetAppearance(Player.FindAny("AppearanceJumpIn"), new Vector3(0, 5, 10), new Vector3(0, -1, 10), 0.5f, Player.FindAny("SimpleShadow").transform, null).Appearance(null);
         }
     }
 }

@@ -312,7 +312,7 @@ namespace Example
         // ---- send ----
 
         /// <summary>UnitySendMessage(object, method, argument): every component's method of that name
-        /// taking nothing or one string; a returned value is printed.</summary>
+        /// taking nothing or one argument (a string, else converted by Argument); a returned value is printed.</summary>
         void Send(string text)
         {
             string rest, objectName;
@@ -334,7 +334,7 @@ namespace Example
                 {
                     continue;
                 }
-                MethodInfo m = FindMessageMethod(c.GetType(), method);
+                MethodInfo m = FindMessageMethod(c.GetType(), method, argument.Length > 0);
                 if (m == null)
                 {
                     continue;
@@ -343,7 +343,8 @@ namespace Example
                 object result;
                 try
                 {
-                    result = m.Invoke(c, m.GetParameters().Length == 1 ? new object[] { argument } : new object[0]);
+                    ParameterInfo[] ps = m.GetParameters();
+                    result = m.Invoke(c, ps.Length == 1 ? new object[] { Argument(argument, ps[0].ParameterType) } : new object[0]);
                 }
                 catch (TargetInvocationException e)
                 {
@@ -363,13 +364,14 @@ namespace Example
             }
             if (!found)
             {
-                throw new CommandException("send: " + objectName + " has no method " + method + "() or " + method + "(string)");
+                throw new CommandException("send: " + objectName + " has no method " + method + "() or " + method + "(value)");
             }
         }
 
-        static MethodInfo FindMessageMethod(Type type, string name)
+        /// <summary>The method taking one string, else one value if an argument is given, else none.</summary>
+        static MethodInfo FindMessageMethod(Type type, string name, bool hasArgument)
         {
-            MethodInfo noArg = null;
+            MethodInfo noArg = null, oneArg = null;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -383,13 +385,67 @@ namespace Example
                     {
                         return m;
                     }
+                    if (ps.Length == 1 && oneArg == null)
+                    {
+                        oneArg = m;
+                    }
                     if (ps.Length == 0 && noArg == null)
                     {
                         noArg = m;
                     }
                 }
             }
-            return noArg;
+            return hasArgument ? oneArg ?? noArg : noArg ?? oneArg;
+        }
+
+        /// <summary>The argument as SendMessage hands a value of the parameter's type: int, float, bool,
+        /// an enum by name, a Vector2/Vector3 written x|y[|z], or a scene object by name (the GameObject,
+        /// the component of that type on it, or the clip of the AudioSource on it).</summary>
+        static object Argument(string text, Type type)
+        {
+            if (type == typeof(string))
+            {
+                return text;
+            }
+            text = text.Trim();
+            if (type == typeof(int))
+            {
+                return ParseInt(text);
+            }
+            if (type == typeof(float))
+            {
+                return ParseFloat(text);
+            }
+            if (type == typeof(bool))
+            {
+                return bool.Parse(text);
+            }
+            if (type.IsEnum)
+            {
+                return Enum.Parse(type, text, true);
+            }
+            if (type == typeof(Vector2) || type == typeof(Vector3))
+            {
+                string[] xyz = text.Split('|');
+                Vector3 v = new Vector3(ParseFloat(xyz[0]), ParseFloat(xyz[1]), xyz.Length > 2 ? ParseFloat(xyz[2]) : 0f);
+                return type == typeof(Vector2) ? (object)(Vector2)v : v;
+            }
+            GameObject go = FindAny(text);
+            Object value = go;
+            if (go != null && type == typeof(AudioClip))
+            {
+                AudioSource source = go.GetComponent<AudioSource>();
+                value = source != null ? source.clip : null;
+            }
+            else if (go != null && type != typeof(GameObject))
+            {
+                value = go.GetComponent(type);
+            }
+            if (value == null)
+            {
+                throw new CommandException("send: no " + type.Name + " named '" + text + "'");
+            }
+            return value;
         }
 
         // ---- input ----

@@ -394,7 +394,10 @@ namespace Example
             dida.name = "dida";
             dida.clip = AudioClip.Create("dida", 11025, 1, 22050, false);
             audio.sceneAudios = new AudioInfo[] { dida };
-            audio.touchAudios = new AudioInfo[0];
+            AudioInfo tap = new AudioInfo();
+            tap.name = "tap";
+            tap.clip = AudioClip.Create("tap", 4410, 1, 22050, false);
+            audio.touchAudios = new AudioInfo[] { tap };
 
             GameObject uiRoot = UIRootObject("UIRoot");
             Camera uiCam = UICameraObject(uiRoot.transform);

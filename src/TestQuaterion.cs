@@ -21,7 +21,7 @@ public class TestQuaterion : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-
+		picker.SetDelegate(GetValue);
 	}
 	 
 	// Update is called once per frame

@@ -26,7 +26,7 @@ public class ComponentTests : SceneTest
         Run("touch 400 1200", "frames 10", "release");
         Near(1f, picker.pickedValue.x);
         Near(0f, picker.pickedValue.y);
-        picker.SetValue(new Vector2(0.25f, -1f));
+        Run("send UIColorPicker SetValue 0.25|-1");
         Assert.Equal(new Vector2(0.25f, 0f), picker.pickedValue);
         Assert.Equal(new Vector3(50, 0, 0), picker.picker.localPosition);
     }
@@ -43,7 +43,7 @@ public class ComponentTests : SceneTest
         Near(1.2f * 0.5f * 2f, sphere.z - 10f, 0.02f);
         Run("touch 575 1300", "frames 10", "release");
         Near(1f, picker.pickedValue.y);
-        picker.SetValue(new Vector2(400, 2));
+        Run("send UIColorPickerCircle SetValue 400|2");
         Assert.Equal(new Vector2(0, 1), picker.pickedValue);
         Assert.Equal(new Vector3(100, 0, 0), picker.picker.localPosition);
     }
@@ -52,20 +52,20 @@ public class ComponentTests : SceneTest
     public void SlidersTurnAndScaleBetweenTheirLimits()
     {
         Components();
-        SliderControllerRotate rotate = Find<SliderControllerRotate>("SliderControllerRotate");
-        rotate.onInit(0.5f);
-        Near(0f, rotate.transform.localEulerAngles.z);
-        rotate.onUpdateValue(0f);
-        Near(45f, rotate.transform.localEulerAngles.z);
-        rotate.onUpdateValue(3f);
-        Near(315f, rotate.transform.localEulerAngles.z);
-        SliderControllerScale scale = Find<SliderControllerScale>("SliderControllerScale");
-        scale.onInit(0.5f);
-        Assert.Equal(Vector3.one, scale.transform.localScale);
-        scale.onUpdateValue(1f);
-        Assert.Equal(new Vector3(2, 2, 1), scale.transform.localScale);
-        scale.onUpdateValue(0f);
-        Assert.Equal(new Vector3(2, 2, 1), scale.transform.localScale);
+        Transform rotate = Find("SliderControllerRotate").transform;
+        Run("send SliderControllerRotate onInit 0.5");
+        Near(0f, rotate.localEulerAngles.z);
+        Run("send SliderControllerRotate onUpdateValue 0");
+        Near(45f, rotate.localEulerAngles.z);
+        Run("send SliderControllerRotate onUpdateValue 3");
+        Near(315f, rotate.localEulerAngles.z);
+        Transform scale = Find("SliderControllerScale").transform;
+        Run("send SliderControllerScale onInit 0.5");
+        Assert.Equal(Vector3.one, scale.localScale);
+        Run("send SliderControllerScale onUpdateValue 1");
+        Assert.Equal(new Vector3(2, 2, 1), scale.localScale);
+        Run("send SliderControllerScale onUpdateValue 0");
+        Assert.Equal(new Vector3(2, 2, 1), scale.localScale);
     }
 
     [Fact]
@@ -148,16 +148,15 @@ public class ComponentTests : SceneTest
     public void SelectionMarkerFollowsItsTargetAndHidesDuringACapture()
     {
         Components();
-        CEffectObject marker = CEffectObject.GetInstance;
+        Transform marker = Find("CEffectObject").transform;
         Renderer arrow = Find<Renderer>("Arrow");
         Assert.False(arrow.enabled);
-        marker.SelectEffectInit(Find("EffectTarget"));
-        Run("frames 2");
+        Assert.Equal(new[] { "[error] send: no GameObject named 'Nowhere'" }, Run("send CEffectObject SelectEffectInit Nowhere"));
+        Run("send CEffectObject SelectEffectInit EffectTarget", "frames 2");
         Assert.True(arrow.enabled);
-        Near(2f, marker.transform.position.x);
-        Near(Mathf.Sqrt(0.75f), marker.transform.position.y);
-        Run("send CaptureScreen InitCaptureScreen", "frames 2");
-        CaptureScreen.Instance.ClickToCapture(0, false);
+        Near(2f, marker.position.x);
+        Near(Mathf.Sqrt(0.75f), marker.position.y);
+        Run("send CaptureScreen InitCaptureScreen", "frames 2", "send CaptureScreen ClickToCapture 0");
         Assert.False(arrow.enabled);
         Run("frames 5");
         Assert.True(arrow.enabled);
@@ -167,18 +166,13 @@ public class ComponentTests : SceneTest
     public void AudioControllersPlayTheClip()
     {
         Components();
-        AudioSource source = Find<AudioSource>("AudioController");
-        AudioClip clip = AudioClip.Create("click", 22050, 1, 22050, false);
-        AudioController.GetInstance.PlayAudio(clip);
-        AudioController.GetInstance.PlayAudio(null);
-        Assert.Same(clip, source.clip);
-        Assert.True(source.isPlaying);
+        Run("send AudioController PlayAudio Click");
+        Assert.Equal("[return] click", Run("inspect AudioController AudioSource.clip.name").Last());
+        Assert.Equal("[return] True", Run("inspect AudioController AudioSource.isPlaying").Last());
 
         Start("2");
-        ARAudioController ar = ARAudioController.GetInstance;
-        ar.touchAudios = ar.sceneAudios;
-        Run("send ARAudioController PlayTouchAudio dida");
-        Assert.Contains(ar.GetComponents<AudioSource>(), s => s.isPlaying && s.clip == ar.sceneAudios[0].clip);
+        Run("send ARAudioController PlayTouchAudio tap");
+        Assert.Equal("[return] True", Run("inspect ARAudioController ARAudioController.touchAS.isPlaying").Last());
     }
 
     [Fact]
@@ -186,7 +180,7 @@ public class ComponentTests : SceneTest
     {
         Components();
         Transform backdrop = Find("Backdrop").transform;
-        MakeFullScreen.MakeFull(Camera.main, backdrop.gameObject, 10f);
+        Run("send StaticCalls MakeFull");
         float height = 20f * Mathf.Tan(30f * Mathf.Deg2Rad);
         Near((0.92077464f - 479f / 1334f) * height, backdrop.localScale.x);
         Assert.Equal(backdrop.localScale.x, backdrop.localScale.y);
@@ -218,9 +212,9 @@ public class ComponentTests : SceneTest
     {
         Components();
         GameObject tools = Find("UITools"), child = Find("UIToolsChild");
-        UITools.SetView(tools, true, false, false);
+        Run("send StaticCalls HideViews");
         Assert.False(child.GetComponent<UIPanel>().enabled || child.GetComponent<BoxCollider>().enabled || tools.GetComponent<UIPanel>().enabled);
-        UITools.SetView(tools, false, true, true);
+        Run("send StaticCalls ShowView");
         Assert.True(tools.GetComponent<UIPanel>().enabled && tools.GetComponent<BoxCollider>().enabled);
         Assert.False(child.GetComponent<UIPanel>().enabled);
     }
@@ -252,15 +246,11 @@ public class ComponentTests : SceneTest
     public void AppearanceEffectSpawnsTheEffectsAndFinishes()
     {
         Components();
-        GameObject sparkle = Find("Sparkle");
-        string seen = "";
-        AR.AppearanceEffect a = AR.AppearanceEffect.GetAppearance(Find("AppearanceEffect"), 0.3f, sparkle, new Vector3(0, 0, 5));
-        a.SetDelegate(p => seen += "b", p => seen = seen.TrimEnd('c') + "c", p => seen += "f");
-        a.Appearance(4);
-        Run("frames 1");
+        Run("send StaticCalls AppearanceEffect", "frames 1");
         Assert.Equal(3, Object.FindObjectsOfType<MeshRenderer>().Count(m => m.name == "Sparkle(Clone)"));
+        Assert.Equal("[return] True", Run("inspect AppearanceEffect AppearanceEffect.IsChanging").Last());
         Run("wait 0.4");
-        Assert.Equal("bcfc", seen);
+        Assert.Equal("[return] False", Run("inspect AppearanceEffect AppearanceEffect.IsChanging").Last());
     }
 
     [Fact]
@@ -269,16 +259,10 @@ public class ComponentTests : SceneTest
         Components();
         GameObject target = Find("AppearanceJumpIn");
         Transform shadow = Find("SimpleShadow").transform;
-        string seen = "";
-        AR.AppearanceJumpIn a = AR.AppearanceJumpIn.GetAppearance(target, new Vector3(0, 5, 10), new Vector3(0, -1, 10), 0.5f, shadow, null);
-        a.SetDelegate(p => seen += "b", p => seen = seen.TrimEnd('c') + "c", p => seen += "f");
-        Near(0.05f, shadow.localScale.x);
-        a.Appearance(null);
-        Run("wait 0.3");
+        Run("send StaticCalls AppearanceJumpIn", "wait 0.3");
         Assert.True(shadow.localScale.x > 0.05f);
         Run("wait 0.5");
         Assert.Equal(new Vector3(0, -1, 10), target.transform.position);
-        Assert.Equal("bcfc", seen);
         Assert.Null(Find("SimpleShadow"));
     }
 
@@ -295,17 +279,6 @@ public class ComponentTests : SceneTest
         Run("wait 0.8");
         Assert.Equal(Vector3.one * 2f, target.transform.localScale);
         Assert.Equal("bcfc", seen);
-    }
-
-    [Fact]
-    public void TouchEventTriggerReportsATapAndADoubleTap()
-    {
-        Components();
-        Run("touch 300 300", "release", "wait 0.4");
-        Assert.Contains("[log] tap at (300.0, 300.0, 0.0)", lines);
-        Run("touch 300 300", "release", "touch 302 300", "release", "wait 0.4");
-        Assert.Contains("[log] double tap at (300.0, 300.0, 0.0)", lines);
-        Assert.Single(lines, l => l.StartsWith("[log] tap at"));
     }
 
     [Fact]

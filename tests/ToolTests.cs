@@ -82,11 +82,9 @@ public class ToolTests : SceneTest
         Assert.True(File.Exists(Application.dataPath + "/screenshot.png"));
 
         // A character id that is not a number sends no request.
-        Find<UIInput>("Input_characterId").value = "abc";
-        Run("click Btn_requestData", "frames 3");
+        Run("send Input_characterId set_value abc", "click Btn_requestData", "frames 3");
         Assert.Null(Find("pose1"));
-        Find<UIInput>("Input_characterId").value = "7";
-        Run("click Btn_requestData", "frames 3");
+        Run("send Input_characterId set_value 7", "click Btn_requestData", "frames 3");
         Assert.Equal("not set", Inspect("label_state UILabel.text"));
         Assert.Equal("set", Find("pose2").transform.Find("label_state").GetComponent<UILabel>().text);
 
@@ -109,11 +107,10 @@ public class ToolTests : SceneTest
         Assert.Equal(0.8f, LightAndShadowController.GetInstance.GetCurrentShadowIntensity(), 3);
 
         // The two sliders, as their change events call the tool.
-        CapturePoseTool tool = CapturePoseTool.GetInstance;
-        tool.OnSliderValueChanged(0.7f);
+        Run("send CapturePoseTool OnSliderValueChanged 0.7");
         Assert.Equal(0.1f + 0.5f * 0.7f, Find<Light>("_MainLight").intensity, 3);
         Assert.Equal(1.3f + 0.3f / 0.6f * 1.1f, RenderSettings.skybox.GetFloat("_Exposure"), 3);
-        tool.OnSliderValueChanged_Dir(0.75f);
+        Run("send CapturePoseTool OnSliderValueChanged_Dir 0.75");
         Assert.Equal("0.5|-0.5", Run("send PlantformInteractions GetSliderValue_LightDirection").Last(l => l.StartsWith("[return]")).Substring(9));
 
         Run("send PlantformInteractions TriggerCapturePannel");
