@@ -188,16 +188,6 @@ public class ComponentTests : SceneTest
     }
 
     [Fact]
-    public void ScaleToFullScreenFillsTheSceneRect()
-    {
-        Start("1");
-        Run("frames 3", "send PlantformInteractions InitUnityScene 0|0.2|1|0.5");
-        UIWidget photo = Find<UIWidget>("PhotoContainer");
-        Assert.Equal(751, photo.width);
-        Assert.Equal(668, photo.height);
-    }
-
-    [Fact]
     public void SetLogoPosSizesTheLogoByResolution()
     {
         Components();

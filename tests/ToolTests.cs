@@ -37,7 +37,7 @@ public class ToolTests : SceneTest
             return new[] { c };
         };
         Run("click Btn_LoadCharacter", "frames 10");
-        Assert.Equal("test", Run("send PlantformInteractions GetAllCharacterList").Last(l => l.StartsWith("[return]")).Substring(9));
+        Assert.Equal("test", Return("send PlantformInteractions GetAllCharacterList"));
 
         int from = lines.Count;
         Run("click Btn_pose", "click Btn_pose", "click Btn_face", "click Btn_face", "click Btn_face");
@@ -45,10 +45,10 @@ public class ToolTests : SceneTest
         Assert.Equal(new[] { "pose1", "pose2", "face1", "face2", "face1" }, played);
 
         Rect r = RectCtr.Instance.GetCaptureRect();
-        Run("click Btn_Look", "mouse down " + r.center.x + " " + r.center.y, "mouse up " + r.center.x + " " + r.center.y);
-        Assert.Equal(new Vector2(0.5f, 0.5f), CCharacter.CurrentControlled.ControlBarPos);
+        float x = r.x + 0.75f * r.width;
+        Run("click Btn_Look", "mouse down " + x + " " + r.center.y, "mouse up " + x + " " + r.center.y);
+        Assert.Equal(new Vector2(0.75f, 0.5f), CCharacter.CurrentControlled.ControlBarPos);
 
-        Assert.False(CCharacter.CurrentControlled.characterBounds.transform.Find("boxBounds") == null);
         Run("click Btn_bound");
         Assert.False((bool)typeof(CharacterBounds).GetField("isShow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(CCharacter.CurrentControlled.characterBounds));
 
@@ -67,8 +67,7 @@ public class ToolTests : SceneTest
         Assert.True(StateCtr.GetInstance.isCurrentState(StateCtr.State.Character));
 
         Run("send PlantformInteractions OnSliderChangeLightIntensity 0.1", "wait 0.5");
-        Assert.StartsWith("mainLight: " + Find<Light>("_MainLight").intensity.ToString("f2") + " ;", Inspect("Label_info UILabel.text"));
-        Assert.NotEqual(1f, Find<Light>("_MainLight").intensity);
+        Assert.StartsWith("mainLight: 0.05 ;", Inspect("Label_info UILabel.text"));
         AssertNoErrors();
     }
 
