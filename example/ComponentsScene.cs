@@ -134,14 +134,15 @@ namespace Example
             GameObject target = Scenes.Root("DemoSceneTarget");
             Add<DemoSceneTarget>(target).hitEffect = Add<ParticleSystem>(New("HitEffect", target.transform));
             Add<Back>(Scenes.Root("Back"));
-            Add<LoadOSFonts>(Scenes.Root("LoadOSFonts"));
-            Widget<UILabel>(New("Label", ui, new Vector3(0, -600, 0)), 300, 40, 6);
             GameObject text = Scenes.Root("CustomFontMeshGenerator");
             Add<MeshFilter>(text);
             Add<MeshRenderer>(text);
             Add<CustomFontMeshGenerator>(text);
             GameObject charge = Scenes.Root("ChargeModeSwitcher");
             Add<ChargeModeSwitcher>(charge).tapDetector = Add<TapDetector>(charge);
+            // The OS font list, full-width rows from the top, is drawn after the buttons above, so they keep their clicks.
+            Add<LoadOSFonts>(Scenes.Root("LoadOSFonts"));
+            Widget<UILabel>(New("Label", ui, new Vector3(0, -600, 0)), 300, 40, 6);
 
             // Input.Touches' gesture object, and the RTS camera: a pivot (targetT) with the camera 8 behind it.
             Add<IT_Gesture>(Scenes.Root("Gesture"));

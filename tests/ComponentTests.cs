@@ -359,6 +359,7 @@ public class ComponentTests : SceneTest
         Components();
         Run("mouse down 75 1307", "mouse up 75 1307");
         Assert.True(Saw("[error] Level 'Menu' (-1) couldn't be loaded"));
+        Assert.Equal("null", Return("inspect Label UILabel.trueTypeFont"));
     }
 
     [Fact]

@@ -11,7 +11,6 @@ namespace UnityEngine
             Shader.Clear();
             Font.Reset();
             GUI.Reset();
-            GUIUtility.hotControl = GUIUtility.keyboardControl = 0;
             AssetBundle.Clear();
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, GUIUtility): draws nothing; buttons report the host's mouse click (button 0 up this frame) inside their rect.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent, GUIUtility): draws nothing; the host's mouse click (button 0 up this frame) goes to the first button drawn whose rect holds it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,15 +23,12 @@ namespace UnityEngine
     public static class GUI
     {
         public static Color color = Color.white;
-        public static Color backgroundColor = Color.white;
-        public static Color contentColor = Color.white;
         public static Matrix4x4 matrix = Matrix4x4.identity;
-        public static int depth;
         public static bool enabled = true;
-        public static bool changed;
         static GUISkin s_Skin;
         static readonly Stack<Vector2> s_Groups = new Stack<Vector2>();
         static Vector2 s_Offset;
+        internal static bool s_ClickTaken;
 
         public static GUISkin skin
         {
@@ -47,9 +44,11 @@ namespace UnityEngine
             return new Vector2(p.x - s_Offset.x, p.y - s_Offset.y);
         }
 
+        // Input's frame start frees the click again.
         internal static bool Clicked(Rect position)
         {
-            return enabled && Input.GetMouseButtonUp(0) && position.Contains(MouseInGUI());
+            if (s_ClickTaken || !enabled || !Input.GetMouseButtonUp(0) || !position.Contains(MouseInGUI())) return false;
+            return s_ClickTaken = true;
         }
 
         public static bool Button(Rect position, string text) { return Clicked(position); }
@@ -81,10 +80,8 @@ namespace UnityEngine
         internal static void Reset()
         {
             ResetState();
-            color = backgroundColor = contentColor = Color.white;
-            depth = 0;
+            color = Color.white;
             enabled = true;
-            changed = false;
             s_Skin = null;
         }
     }
@@ -166,9 +163,6 @@ namespace UnityEngine
 
     public static class GUIUtility
     {
-        public static int hotControl;
-        public static int keyboardControl;
-
         public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
         {
             Vector3 p = new Vector3(pivotPoint.x, pivotPoint.y, 0);

@@ -178,6 +178,7 @@ namespace UnityEngine
             scroll = pendingScroll;
             pendingScroll = 0;
             GUI.ResetState();
+            GUI.s_ClickTaken = false;
         }
 
         internal static void FrameEnd()
