@@ -435,7 +435,8 @@ namespace Example
             Frames(1);
         }
 
-        /// <summary>A tap on a button: a uGUI Button's onClick, or what UICamera sends after an NGUI tap.</summary>
+        /// <summary>A tap on a button: a uGUI Button's onClick, or what UICamera sends after an NGUI tap, when
+        /// UICamera.Raycast finds the button under the finger.</summary>
         void Click(string objectName)
         {
             if (objectName.Length == 0)
@@ -454,6 +455,15 @@ namespace Example
             }
             else
             {
+                // The finger lands on the middle of the collider's part on the screen of the UI camera of its layer.
+                Collider box = go.GetComponent<Collider>();
+                UICamera ui = UICamera.list.Find(c => (c.cachedCamera.cullingMask & (1 << go.layer)) != 0);
+                Camera cam = ui == null ? null : ui.cachedCamera;
+                if (box == null || cam == null || UICamera.Raycast((Vector3.Max(cam.WorldToScreenPoint(box.bounds.min), Vector3.zero)
+                    + Vector3.Min(cam.WorldToScreenPoint(box.bounds.max), new Vector3(Screen.width, Screen.height, 0))) / 2, out cam) != go)
+                {
+                    throw new CommandException("click: a touch on " + objectName + " does not reach it (no collider, disabled, hidden or covered)");
+                }
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             }
             Frames(1);

@@ -133,6 +133,7 @@ public class CaptureTests : SceneTest
     public void NativePanelsAndRefusals()
     {
         StartEdit();
+        Assert.Equal(new[] { "[error] click: a touch on btnLight does not reach it (no collider, disabled, hidden or covered)" }, Run("click btnLight"));
         AddCharacter("c1");
         Run("send PlantformInteractions OnSliderChangeLightIntensity 0.4", "send PlantformInteractions ChangeShadowIntensity 0.6");
         Assert.Contains("[android] showCharaControlPop(0.4, 0.6)", Run("click btnLight"));
