@@ -366,9 +366,10 @@ public class ComponentTests : SceneTest
     public void LoadOSFontsListsFontsAndAClickSetsOne()
     {
         Components();
-        Assert.Contains("[log] Helvetica Neue", lines);
-        Run("mouse down 300 1229", "mouse up 300 1229");
-        Assert.Equal("Helvetica", Find<UILabel>("Label").trueTypeFont.name);
+        string[] fonts = Font.GetOSInstalledFontNames();
+        Assert.All(fonts, f => Assert.Contains("[log] " + f, lines));
+        Run("mouse down 300 1289", "mouse up 300 1289");
+        Assert.Equal(fonts.Length > 1 ? fonts[1] + " (UnityEngine.Font)" : "null", Return("inspect Label UILabel.trueTypeFont"));
     }
 
     [Fact]

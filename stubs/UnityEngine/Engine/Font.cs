@@ -1,6 +1,9 @@
-// Stand-in for Unity's Font and CharacterInfo: dynamic fonts by name with plain fixed glyph metrics (no rasterising).
+// Stand-in for Unity's Font and CharacterInfo: dynamic fonts by name with plain fixed glyph metrics (no rasterising);
+// the OS fonts are the font files in the machine's font folders, named by their file names.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,8 +21,6 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        static readonly string[] s_OSFonts = { "Arial", "Courier", "Georgia", "Helvetica", "Helvetica Neue", "PingFang SC", "Times New Roman", "Verdana" };
-
         public static event Action<Font> textureRebuilt;
 
         Material m_Material;
@@ -27,8 +28,6 @@ namespace UnityEngine
 
         public Font(string name) { this.name = name; }
 
-        public string[] fontNames { get; set; }
-        public bool dynamic { get; internal set; }
         public int fontSize { get; internal set; }
 
         public Material material
@@ -45,11 +44,19 @@ namespace UnityEngine
             set { m_Material = value; }
         }
 
-        public static string[] GetOSInstalledFontNames() { return (string[])s_OSFonts.Clone(); }
+        // SpecialFolder.Fonts is ~/.fonts on Linux, ~/Library/Fonts on macOS and the Windows Fonts folder.
+        public static string[] GetOSInstalledFontNames()
+        {
+            string[] folders = { "/usr/share/fonts", "/usr/local/share/fonts", "/Library/Fonts", "/System/Library/Fonts", Environment.GetFolderPath(Environment.SpecialFolder.Fonts) };
+            return folders.Where(Directory.Exists)
+                .SelectMany(f => Directory.EnumerateFiles(f, "*", new EnumerationOptions { RecurseSubdirectories = true }))
+                .Where(f => new[] { ".ttf", ".otf", ".ttc" }.Contains(Path.GetExtension(f).ToLowerInvariant()))
+                .Select(Path.GetFileNameWithoutExtension).Distinct().OrderBy(n => n, StringComparer.Ordinal).ToArray();
+        }
 
         public static Font CreateDynamicFontFromOSFont(string fontname, int size)
         {
-            return new Font(fontname) { fontNames = new[] { fontname }, dynamic = true, fontSize = size };
+            return new Font(fontname) { fontSize = size };
         }
 
         public void RequestCharactersInTexture(string characters) { RequestCharactersInTexture(characters, 0, FontStyle.Normal); }
