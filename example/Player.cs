@@ -480,7 +480,9 @@ namespace Example
             {
                 throw new CommandException("usage: inspect <object> [<Component>.<member>[.<member>...]]");
             }
-            if (go == null)
+            // No object of that name: a static member of the engine class of that name.
+            Type engine = go == null ? typeof(Object).Assembly.GetType("UnityEngine." + objectName) : null;
+            if (go == null && (engine == null || path.Length == 0))
             {
                 throw new CommandException("inspect: no object named '" + objectName + "'");
             }
@@ -493,8 +495,8 @@ namespace Example
                 return;
             }
             string[] names = path.Split('.');
-            object value = FindComponent(go, names[0]);
-            if (value == null)
+            object value = engine != null ? Member(null, names[0], names[0], engine) : FindComponent(go, names[0]);
+            if (value == null && engine == null)
             {
                 throw new CommandException("inspect: " + objectName + " has no component " + names[0]);
             }
@@ -589,9 +591,11 @@ namespace Example
             return null;
         }
 
-        static object Member(object target, string name, string path)
+        /// <summary>A field or property of target (a static one of type when given), or a float of a material
+        /// by its shader property name (_Exposure).</summary>
+        static object Member(object target, string name, string path, Type type = null)
         {
-            if (target == null || (target is Object && (Object)target == null))
+            if (type == null && (target == null || (target is Object && (Object)target == null)))
             {
                 throw new CommandException("inspect: " + path + ": the value before is null");
             }
@@ -605,7 +609,7 @@ namespace Example
             object value = null;
             bool found = false;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = target.GetType(); t != null && !found; t = t.BaseType)
+            for (Type t = type ?? target.GetType(); t != null && !found; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(name, flags);
                 if (f != null)
@@ -628,9 +632,14 @@ namespace Example
                     found = true;
                 }
             }
+            if (!found && target is Material && name.StartsWith("_"))
+            {
+                value = ((Material)target).GetFloat(name);
+                found = true;
+            }
             if (!found)
             {
-                throw new CommandException("inspect: " + target.GetType().Name + " has no field or property " + name);
+                throw new CommandException("inspect: " + (type ?? target.GetType()).Name + " has no field or property " + name);
             }
             if (index >= 0)
             {

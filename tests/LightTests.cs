@@ -8,7 +8,13 @@ public class LightTests : SceneTest
     const string Limits = "{\"environmentMin\":\"0.1\",\"environmentMax\":\"0.9\",\"mainLightMin\":\"0\",\"mainLightMax\":\"0.4\",\"hdrAdd\":\"1.2\",\"addThread\":\"0.5\",\"reflectionMax\":\"1\"}";
 
     static LightAndShadowController Hub { get { return LightAndShadowController.GetInstance; } }
-    static float Exposure { get { return RenderSettings.skybox.GetFloat("_Exposure"); } }
+    float Exposure { get { return Render("skybox._Exposure"); } }
+    float Ambient { get { return Render("ambientIntensity"); } }
+
+    float Render(string member)
+    {
+        return float.Parse(Return("inspect RenderSettings " + member), System.Globalization.CultureInfo.InvariantCulture);
+    }
 
     void StartWithCharacter(string realDirection = "true")
     {
@@ -43,20 +49,20 @@ public class LightTests : SceneTest
     {
         StartWithCharacter();
         Run(P + "OnSliderChangeLightIntensity 0.25");
-        Assert.Equal(0.5f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.5f, Ambient, 4);
         Assert.Equal(0.1f, Hub.mainLight.intensity, 4);
         Assert.Equal(1.3f, Exposure, 4);
         Run(P + "OnSliderChangeLightIntensity 0.8");
-        Assert.Equal(0.9f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.9f, Ambient, 4);
         Assert.Equal(0.32f, Hub.mainLight.intensity, 4);
         Assert.Equal(1.3f + 0.3f / 0.5f * 1.2f, Exposure, 4);
         Assert.Equal("0.8", Returned(P + "GetSliderValue_LightIntensity"));
 
         Run(P + "ChangeLightIntensity {\"environment\":\"0.5\",\"mainLight\":\"0.2\"}");
-        Assert.Equal(0.5f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.5f, Ambient, 4);
         Assert.Equal(0.2f, Hub.mainLight.intensity, 4);
         Run(P + "ChangeLightIntensity bad");
-        Assert.Equal(0.7f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.7f, Ambient, 4);
         Assert.Equal(0.1f, Hub.mainLight.intensity, 4);
     }
 
@@ -65,14 +71,14 @@ public class LightTests : SceneTest
     {
         StartEdit();
         Run(P + "SetLightData " + Limits, P + "OnSliderChangeLightIntensity 0.5");
-        Assert.Equal(0.9f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.9f, Ambient, 4);
         Assert.Equal(0.2f, Hub.mainLight.intensity, 4);
         Assert.Equal(1.3f, Exposure, 4);
         Run(P + "OnSliderChangeLightIntensity 1");
-        Assert.Equal(0.9f, RenderSettings.ambientIntensity, 4);
+        Assert.Equal(0.9f, Ambient, 4);
         Assert.Equal(0.4f, Hub.mainLight.intensity, 4);
         Assert.Equal(2.5f, Exposure, 4);
-        Assert.Equal(1f, RenderSettings.reflectionIntensity, 4);
+        Assert.Equal(1f, Render("reflectionIntensity"), 4);
     }
 
     [Fact]
