@@ -96,10 +96,12 @@ namespace Example
             ServerFile(root, "assets.example/test/CapturePose/asset_ios.assetbundle", bundle);
             ServerFile(root, "assets.example/test/CapturePose/asset_android.assetbundle", bundle);
             ServerFile(root, "www.asset-server.example/test/CapturePose/asset_ios.assetbundle", bundle);
-            ServerFile(root, "api.example:8001/poses.json", Encoding("[{\"id\":\"1\",\"animation_clip_name\":\"pose1\",\"animation_image_url\":\"\"},"
+            // The pose lists of characters 7 and 8 (pose ids are unique across characters).
+            ServerFile(root, "api.example:8001/poses_7.json", Encoding("[{\"id\":\"1\",\"animation_clip_name\":\"pose1\",\"animation_image_url\":\"\"},"
                 + "{\"id\":\"2\",\"animation_clip_name\":\"pose2\",\"animation_image_url\":\"http://api.example:8001/photos/2.png\"},"
                 + "{\"id\":\"3\",\"animation_clip_name\":\"face1\",\"animation_image_url\":\"\"},"
                 + "{\"id\":\"4\",\"animation_clip_name\":\"face2\",\"animation_image_url\":\"\"}]"));
+            ServerFile(root, "api.example:8001/poses_8.json", Encoding("[{\"id\":\"5\",\"animation_clip_name\":\"pose2\",\"animation_image_url\":\"\"}]"));
             string url = AssetServer.Server.Start(root);
             foreach (string host in ServerHosts)
             {

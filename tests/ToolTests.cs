@@ -97,7 +97,7 @@ public class ToolTests : SceneTest
         Assert.Equal("set", Find("pose1").transform.Find("label_state").GetComponent<UILabel>().text);
         string api = Path.Combine(Host.dataFolder, "servers", "api.example:8001");
         Assert.True(File.Exists(Path.Combine(api, "photos", "1.png")));
-        Assert.Contains("\"id\":\"1\",\"animation_clip_name\":\"pose1\",\"animation_image_url\":\"http", File.ReadAllText(Path.Combine(api, "poses.json")));
+        Assert.Contains("\"id\":\"1\",\"animation_clip_name\":\"pose1\",\"animation_image_url\":\"http", File.ReadAllText(Path.Combine(api, "poses_7.json")));
 
         int from = lines.Count;
         Run("click Btn_face", "click Btn_face", "click Btn_face");
@@ -120,6 +120,11 @@ public class ToolTests : SceneTest
         Assert.False(Find("UIRoot_CapturePose").activeSelf);
         Run("send PlantformInteractions TriggerCapturePannel");
         Assert.True(Find("UIRoot_CapturePose").activeSelf);
+
+        // Character 8 has its own list: its one pose, pose2, without a picture.
+        Run("send Input_characterId set_value 8", "click Btn_requestData", "frames 3");
+        Assert.Null(Find("pose1"));
+        Assert.Equal("not set", Inspect("label_state UILabel.text"));
         AssertNoErrors();
     }
 

@@ -1,9 +1,11 @@
 // Stand-in for the web servers the tool scenes fetch from (api.example:8001, assets.example,
 // www.demo-assets.example, www.asset-server.example): a plain HTTP server on 127.0.0.1 that serves
-// files from one folder per host (URL path /<host>/<file>), answers the pose-list request from
-// <host>/poses.json and stores an uploaded pose photo in <host>/photos/<id>.png, marking that pose set.
+// files from one folder per host (URL path /<host>/<file>), answers the pose-list request of a character
+// from <host>/poses_<character_id>.json and stores an uploaded pose photo in <host>/photos/<id>.png,
+// marking that pose set in the list that holds it.
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -62,7 +64,7 @@ namespace AssetServer
             string folder = Path.Combine(root, host);
             if (path.EndsWith("get_upload_animations_json.html"))
             {
-                Reply(response, 200, File.ReadAllBytes(Path.Combine(folder, "poses.json")));
+                Reply(response, 200, File.ReadAllBytes(Path.Combine(folder, "poses_" + request.QueryString["character_id"] + ".json")));
             }
             else if (path.EndsWith("upload_pose.html"))
             {
@@ -124,16 +126,16 @@ namespace AssetServer
             Directory.CreateDirectory(Path.Combine(folder, "photos"));
             File.WriteAllBytes(Path.Combine(folder, "photos", id + ".png"), photo);
 
-            string list = Path.Combine(folder, "poses.json");
-            JsonArray poses = JsonNode.Parse(File.ReadAllText(list)).AsArray();
-            foreach (JsonNode pose in poses)
+            foreach (string list in Directory.GetFiles(folder, "poses_*.json"))
             {
-                if (pose["id"].ToString() == id)
+                JsonArray poses = JsonNode.Parse(File.ReadAllText(list)).AsArray();
+                JsonNode pose = poses.FirstOrDefault(p => p["id"].ToString() == id);
+                if (pose != null)
                 {
                     pose["animation_image_url"] = "http://" + host + "/photos/" + id + ".png";
+                    File.WriteAllText(list, poses.ToJsonString());
                 }
             }
-            File.WriteAllText(list, poses.ToJsonString());
         }
     }
 }
