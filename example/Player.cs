@@ -488,7 +488,8 @@ namespace Example
             Frames(1);
         }
 
-        /// <summary>A tap on a button: a uGUI Button's onClick, or what UICamera sends after an NGUI tap.</summary>
+        /// <summary>A tap on a button: a uGUI Button's onClick, or what UICamera sends after an NGUI tap, when
+        /// UICamera.Raycast finds the button under the finger.</summary>
         void Click(string objectName)
         {
             if (objectName.Length == 0)
@@ -507,6 +508,15 @@ namespace Example
             }
             else
             {
+                // The finger lands on the middle of the collider's part on the screen of the UI camera of its layer.
+                Collider box = go.GetComponent<Collider>();
+                UICamera ui = UICamera.list.Find(c => (c.cachedCamera.cullingMask & (1 << go.layer)) != 0);
+                Camera cam = ui == null ? null : ui.cachedCamera;
+                if (box == null || cam == null || UICamera.Raycast((Vector3.Max(cam.WorldToScreenPoint(box.bounds.min), Vector3.zero)
+                    + Vector3.Min(cam.WorldToScreenPoint(box.bounds.max), new Vector3(Screen.width, Screen.height, 0))) / 2, out cam) != go)
+                {
+                    throw new CommandException("click: a touch on " + objectName + " does not reach it (no collider, disabled, hidden or covered)");
+                }
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
             }
             Frames(1);
@@ -523,7 +533,9 @@ namespace Example
             {
                 throw new CommandException("usage: inspect <object> [<Component>.<member>[.<member>...]]");
             }
-            if (go == null)
+            // No object of that name: a static member of the engine class of that name.
+            Type engine = go == null ? typeof(Object).Assembly.GetType("UnityEngine." + objectName) : null;
+            if (go == null && (engine == null || path.Length == 0))
             {
                 throw new CommandException("inspect: no object named '" + objectName + "'");
             }
@@ -536,8 +548,8 @@ namespace Example
                 return;
             }
             string[] names = path.Split('.');
-            object value = FindComponent(go, names[0]);
-            if (value == null)
+            object value = engine != null ? Member(null, names[0], names[0], engine) : FindComponent(go, names[0]);
+            if (value == null && engine == null)
             {
                 throw new CommandException("inspect: " + objectName + " has no component " + names[0]);
             }
@@ -632,9 +644,11 @@ namespace Example
             return null;
         }
 
-        static object Member(object target, string name, string path)
+        /// <summary>A field or property of target (a static one of type when given), or a float of a material
+        /// by its shader property name (_Exposure).</summary>
+        static object Member(object target, string name, string path, Type type = null)
         {
-            if (target == null || (target is Object && (Object)target == null))
+            if (type == null && (target == null || (target is Object && (Object)target == null)))
             {
                 throw new CommandException("inspect: " + path + ": the value before is null");
             }
@@ -648,7 +662,7 @@ namespace Example
             object value = null;
             bool found = false;
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = target.GetType(); t != null && !found; t = t.BaseType)
+            for (Type t = type ?? target.GetType(); t != null && !found; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(name, flags);
                 if (f != null)
@@ -671,9 +685,14 @@ namespace Example
                     found = true;
                 }
             }
+            if (!found && target is Material && name.StartsWith("_"))
+            {
+                value = ((Material)target).GetFloat(name);
+                found = true;
+            }
             if (!found)
             {
-                throw new CommandException("inspect: " + target.GetType().Name + " has no field or property " + name);
+                throw new CommandException("inspect: " + (type ?? target.GetType()).Name + " has no field or property " + name);
             }
             if (index >= 0)
             {
