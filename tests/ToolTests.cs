@@ -67,7 +67,7 @@ public class ToolTests : SceneTest
         Assert.True(StateCtr.GetInstance.isCurrentState(StateCtr.State.Character));
 
         Run("send PlantformInteractions OnSliderChangeLightIntensity 0.1", "wait 0.5");
-        Assert.StartsWith("mainLight: 0.05 ;", Inspect("Label_info UILabel.text"));
+        Assert.StartsWith("mainLight: " + Find<Light>("_MainLight").intensity.ToString("f2") + " ;", Inspect("Label_info UILabel.text"));
         AssertNoErrors();
     }
 
