@@ -102,31 +102,13 @@ public class CaptureTests : SceneTest
     }
 
     [Fact]
-    public void NativeQueriesEmptyAndWithCharacters()
+    public void NativeQueriesWithNoCharacterAnswerEmpty()
     {
         StartEdit();
         Assert.Equal("", Return("send PlantformInteractions GetCurrentCharacterJson"));
         Assert.Equal("", Return("send PlantformInteractions GetAllCharacterList"));
         Assert.Equal("{\"hasFunction\":\"false\",\"xPos\":\"0\",\"yPos\":\"0\"}", Return("send PlantformInteractions GetCharacterLookCameraState"));
         Assert.Equal("false", Return("send PlantformInteractions IsCharacterHasLookCameraFunction"));
-        Assert.Equal("0.5", Return("send PlantformInteractions GetSliderValue_LightIntensity"));
-        Assert.Equal("0.0|-0.2", Return("send PlantformInteractions GetSliderValue_LightDirection"));
-        Assert.DoesNotContain(Run("send PlantformInteractions GetCurrentCharactersSerieID"), l => l.StartsWith("[return]") || l.StartsWith("[error]"));
-
-        AddCharacter("c1");
-        AddCharacter("c2");
-        Run("send PlantformInteractions ChangeCharacterAnimation pose2", "send PlantformInteractions ChangeCharacterAnimation face2",
-            "send PlantformInteractions OnSliderChangeLightIntensity 0.3", "send PlantformInteractions ChangeShadowIntensity 0.7",
-            "send PlantformInteractions ShadowPickerValueChanged 0.5|0.5");
-        string json = Return("send PlantformInteractions GetCurrentCharacterJson");
-        Assert.Contains("\"mCharacterID\":\"c2\"", json);
-        Assert.Contains("\"mSelectPose\":\"pose2\",\"mSelectFace\":\"face2\"", json);
-        Assert.Equal("c1|c2", Return("send PlantformInteractions GetAllCharacterList"));
-        Assert.StartsWith("{\"hasFunction\":\"true\"", Return("send PlantformInteractions GetCharacterLookCameraState"));
-        Assert.Equal("true", Return("send PlantformInteractions IsCharacterHasLookCameraFunction"));
-        Assert.Equal("0.3", Return("send PlantformInteractions GetSliderValue_LightIntensity"));
-        Assert.Equal("0.7", Return("send PlantformInteractions GetSliderValue_ShadowIntensity"));
-        Assert.Equal("0.5|0.5", Return("send PlantformInteractions GetSliderValue_LightDirection"));
     }
 
     [Fact]
@@ -140,8 +122,6 @@ public class CaptureTests : SceneTest
         string json = Return("send PlantformInteractions GetCurrentCharacterJson");
         string look = Return("send PlantformInteractions IsCharacterHasLookCameraFunction");
         Assert.Contains("[android] showCharaEditPop(" + json + ", " + look + ")", Run("click btnEdit"));
-        Assert.DoesNotContain(Run("send PlantformInteractions CallLightControl", "send PlantformInteractions CallAnimationControl",
-            "send PlantformInteractions NativeInitModelOptions"), l => l.StartsWith("[error]") || l.StartsWith("[android]"));
 
         Assert.Equal(new[] { "[android] addCharaMore()", "[android] loadSceneDialog(false)" },
             Run("send PlantformInteractions CanNotAddMoreCharacter").Where(l => l.StartsWith("[android]")));

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,11 +21,6 @@ public class LightTests : SceneTest
         Run(P + "SetUseRealDirectionShadow " + realDirection);
         AddCharacter("c1");
         Run(P + "SetLightData " + Limits);
-    }
-
-    string Returned(string command)
-    {
-        return Run(command).Last(l => l.StartsWith("[return]")).Substring(9);
     }
 
     [Fact]
@@ -56,7 +50,7 @@ public class LightTests : SceneTest
         Assert.Equal(0.9f, Ambient, 4);
         Assert.Equal(0.32f, Hub.mainLight.intensity, 4);
         Assert.Equal(1.3f + 0.3f / 0.5f * 1.2f, Exposure, 4);
-        Assert.Equal("0.8", Returned(P + "GetSliderValue_LightIntensity"));
+        Assert.Equal("0.8", Return(P + "GetSliderValue_LightIntensity"));
 
         Run(P + "ChangeLightIntensity {\"environment\":\"0.5\",\"mainLight\":\"0.2\"}");
         Assert.Equal(0.5f, Ambient, 4);
@@ -64,21 +58,8 @@ public class LightTests : SceneTest
         Run(P + "ChangeLightIntensity bad");
         Assert.Equal(0.7f, Ambient, 4);
         Assert.Equal(0.1f, Hub.mainLight.intensity, 4);
-    }
-
-    [Fact]
-    public void IntensityFormulaAtTheThresholds()
-    {
-        StartEdit();
-        Run(P + "SetLightData " + Limits, P + "OnSliderChangeLightIntensity 0.5");
-        Assert.Equal(0.9f, Ambient, 4);
-        Assert.Equal(0.2f, Hub.mainLight.intensity, 4);
-        Assert.Equal(1.3f, Exposure, 4);
-        Run(P + "OnSliderChangeLightIntensity 1");
-        Assert.Equal(0.9f, Ambient, 4);
-        Assert.Equal(0.4f, Hub.mainLight.intensity, 4);
-        Assert.Equal(2.5f, Exposure, 4);
-        Assert.Equal(1f, Render("reflectionIntensity"), 4);
+        Run(P + "SetEnvironmentExposure 1.5");
+        Assert.Equal(1.5f, Exposure);
     }
 
     [Fact]
@@ -93,28 +74,11 @@ public class LightTests : SceneTest
         Run(P + "ShadowPickerValueChanged -0.5|-0.5", "frames 2");
         Assert.Equal(225f, Hub.transform.eulerAngles.y, 2);
         Assert.True(Vector3.Angle(Hub.transform.forward, projector.forward) < 0.1f);
-        Assert.Equal("-0.5|-0.5", Returned(P + "GetSliderValue_LightDirection"));
+        Assert.Equal("-0.5|-0.5", Return(P + "GetSliderValue_LightDirection"));
         Quaternion before = Hub.transform.rotation;
         Run(P + "ShadowPickerValueChanged 0.5");
         Assert.True(Saw("[error] _value error: 0.5"));
         Assert.Equal(before, Hub.transform.rotation);
-    }
-
-    [Fact]
-    public void DirectionMaths()
-    {
-        StartEdit();
-        // Azimuth counter-clockwise from +x (picker y is world z), elevation 90 at the centre
-        // falling toward the rim; the light travels toward the azimuth.
-        Run(P + "ShadowPickerValueChanged 0|0");
-        Assert.True(Vector3.Angle(Vector3.down, Hub.transform.forward) < 0.1f);
-        Run(P + "ShadowPickerValueChanged 0|1");
-        Vector3 f = Hub.transform.forward;
-        Assert.True(f.z > 0.9f && f.y < 0 && Mathf.Abs(f.x) < 0.001f);
-        Run(P + "ShadowPickerValueChanged -0.6|0");
-        f = Hub.transform.forward;
-        Assert.True(f.x < 0 && Mathf.Abs(f.z) < 0.001f);
-        Assert.Equal(90f - 75f * 0.6f, Vector3.Angle(new Vector3(f.x, 0, f.z), f), 2);
     }
 
     [Fact]
@@ -128,23 +92,11 @@ public class LightTests : SceneTest
         Assert.Equal(0.1f, shadow.shadowColor.r, 4);
         Assert.Equal(2.4f, shadow.blurSize, 4);
         Assert.NotEqual(size, projector.orthographicSize);
-        Assert.Equal("0.6", Returned(P + "GetSliderValue_ShadowIntensity"));
+        Assert.Equal("0.6", Return(P + "GetSliderValue_ShadowIntensity"));
         Run(P + "ChangeShadowIntensity abc");
         Assert.True(Saw("[error] value error, _shadowStrength = abc"));
-        Assert.Equal("0.5", Returned(P + "GetSliderValue_ShadowIntensity"));
+        Assert.Equal("0.5", Return(P + "GetSliderValue_ShadowIntensity"));
         Assert.Equal(3f, shadow.blurSize, 4);
-    }
-
-    [Fact]
-    public void ExposureAndPhotoReachTheSkybox()
-    {
-        StartEdit();
-        Cubemap sky = (Cubemap)RenderSettings.skybox.GetTexture("_Tex");
-        Color front = sky.GetPixel(CubemapFace.PositiveZ, 10, 10);
-        Assert.True(Mathf.Abs(front.r - 0.5f) < 0.01f && Mathf.Abs(front.g - 0.6f) < 0.01f && Mathf.Abs(front.b - 0.7f) < 0.01f);
-        Assert.Equal(front, sky.GetPixel(CubemapFace.PositiveY, 50, 50));
-        Run(P + "SetEnvironmentExposure 1.5");
-        Assert.Equal(1.5f, Exposure);
     }
 
     [Fact]

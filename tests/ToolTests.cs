@@ -7,11 +7,6 @@ using Xunit;
 
 public class ToolTests : SceneTest
 {
-    string Inspect(string what)
-    {
-        return Run("inspect " + what).Last(l => l.StartsWith("[return]")).Substring(9);
-    }
-
     void AssertNoErrors()
     {
         Assert.DoesNotContain(lines, l => l.StartsWith("[error]"));
@@ -67,7 +62,7 @@ public class ToolTests : SceneTest
         Assert.True(StateCtr.GetInstance.isCurrentState(StateCtr.State.Character));
 
         Run("send PlantformInteractions OnSliderChangeLightIntensity 0.1", "wait 0.5");
-        Assert.StartsWith("mainLight: " + Find<Light>("_MainLight").intensity.ToString("f2") + " ;", Inspect("Label_info UILabel.text"));
+        Assert.StartsWith("mainLight: " + Find<Light>("_MainLight").intensity.ToString("f2") + " ;", Return("inspect Label_info UILabel.text"));
         AssertNoErrors();
     }
 
@@ -84,7 +79,7 @@ public class ToolTests : SceneTest
         Run("send Input_characterId set_value abc", "click Btn_requestData", "frames 3");
         Assert.Null(Find("pose1"));
         Run("send Input_characterId set_value 7", "click Btn_requestData", "frames 3");
-        Assert.Equal("not set", Inspect("label_state UILabel.text"));
+        Assert.Equal("not set", Return("inspect label_state UILabel.text"));
         Assert.Equal("set", Find("pose2").transform.Find("label_state").GetComponent<UILabel>().text);
 
         Run("click Btn_LoadCharacter", "frames 10");
@@ -110,7 +105,7 @@ public class ToolTests : SceneTest
         Assert.Equal(0.1f + 0.5f * 0.7f, Find<Light>("_MainLight").intensity, 3);
         Assert.Equal(1.3f + 0.3f / 0.6f * 1.1f, RenderSettings.skybox.GetFloat("_Exposure"), 3);
         Run("send CapturePoseTool OnSliderValueChanged_Dir 0.75");
-        Assert.Equal("0.5|-0.5", Run("send PlantformInteractions GetSliderValue_LightDirection").Last(l => l.StartsWith("[return]")).Substring(9));
+        Assert.Equal("0.5|-0.5", Return("send PlantformInteractions GetSliderValue_LightDirection"));
 
         Run("send PlantformInteractions TriggerCapturePannel");
         Assert.False(Find("UIRoot_CapturePose").activeSelf);
@@ -120,7 +115,7 @@ public class ToolTests : SceneTest
         // Character 8 has its own list: its one pose, pose2, without a picture.
         Run("send Input_characterId set_value 8", "click Btn_requestData", "frames 3");
         Assert.Null(Find("pose1"));
-        Assert.Equal("not set", Inspect("label_state UILabel.text"));
+        Assert.Equal("not set", Return("inspect label_state UILabel.text"));
         AssertNoErrors();
     }
 
@@ -171,9 +166,9 @@ public class ToolTests : SceneTest
     {
         Start("TestWebCamera");
         Run("frames 10", "click btn_front");
-        Assert.True(WebCamTexture.devices.First(d => d.name == Inspect("WebCam WebCam.deviceName")).isFrontFacing);
+        Assert.True(WebCamTexture.devices.First(d => d.name == Return("inspect WebCam WebCam.deviceName")).isFrontFacing);
         Run("click btn_back");
-        Assert.False(WebCamTexture.devices.First(d => d.name == Inspect("WebCam WebCam.deviceName")).isFrontFacing);
+        Assert.False(WebCamTexture.devices.First(d => d.name == Return("inspect WebCam WebCam.deviceName")).isFrontFacing);
         AssertNoErrors();
     }
 
