@@ -155,13 +155,11 @@ namespace Example
         /// <summary>What a placeholder asset-bundle file holds.</summary>
         public const string BundleText = "placeholder asset bundle: loading it yields the placeholder character\n";
 
-        /// <summary>The data folder holds the placeholder bundle and photo the code reads by path,
-        /// and the image cache folder that AsyncGetImage writes to in the editor.</summary>
+        /// <summary>The data folder holds the placeholder bundle and photo the code reads by path.</summary>
         void PrepareDataFolder()
         {
             string streaming = Application.streamingAssetsPath;
             Directory.CreateDirectory(streaming);
-            Directory.CreateDirectory(Path.Combine(Application.dataPath, "ImageCache"));
             string bundle = Path.Combine(streaming, "asset_u3d.assetbundle");
             if (!File.Exists(bundle))
             {

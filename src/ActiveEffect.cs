@@ -63,7 +63,7 @@ public class ActiveEffect : MonoBehaviour {
 			TweenColor getTweenColor = sm.GetComponent<TweenColor> ();//因为可能有人会和TWin的时间冲突，所以这里采用的是动态自动添加，自动删除
 			//防止有人用自己用TWEEN插件也要使用改变颜色的效果
 			if (getTweenColor ) {
-				Destroy(getTweenColor);
+				DestroyImmediate(getTweenColor);
 			}
 			// Any existing TweenColor is removed first so the flash always starts fresh with these
 			// settings.

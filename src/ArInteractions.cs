@@ -109,10 +109,10 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
         else if (Application.platform == RuntimePlatform.Android)
         {
             // On Android the image goes to a picture folder and the album is told about it so it
-            // appears in the gallery. The bytes are PNG even though the name ends in .jpg.
+            // appears in the gallery, encoded as JPG like its name.
             string androidPath = ToolScript.getInstance.saveImagePath("CharacterCamera") + "/" + androidToos.getInstance.getPictureName() + ".jpg";
             Debug.Log("android path:" + androidPath);
-            FileUtils.WriteAllBytes(androidPath, bytes);
+            FileUtils.WriteAllBytes(androidPath, tex.EncodeToJPG());
             androidToos.getInstance.updateAlbum(androidPath);
             Debug.Log("updata to  album complete");
         }

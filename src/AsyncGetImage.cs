@@ -37,9 +37,9 @@ public class AsyncGetImage : MonoBehaviour
         }
         else
         {//windows平台   
-            // Other platforms write beside the project data, and this folder must exist before
-            // WriteAllBytes is called.
+            // Other platforms write beside the project data, in a folder made here when missing.
             _asyncImagePath = Application.dataPath + "/ImageCache";
+            Directory.CreateDirectory(_asyncImagePath);
         }
     }
 

@@ -82,6 +82,7 @@ public class CCameraController : MonoBehaviour {
 			
 			isReadingPhoto = false;//返回编辑阶段
 		}
+		www.Dispose();
 		Debug.Log("load over ");
 	}
 	
@@ -122,7 +123,7 @@ public class CCameraController : MonoBehaviour {
 	private void GetCompleteEvent(int _index)//截图完成后响应函数
 	{
 		string screenshotFilename = "/screenshot.jpg";
-		byte[] bytes = CaptureScreen.Instance.PhotoCompound.EncodeToPNG();
+		byte[] bytes = CaptureScreen.Instance.PhotoCompound.EncodeToJPG();
 		if(Application.platform==RuntimePlatform.IPhonePlayer)
 		{
 			FileUtils.WriteAllBytes(Application.persistentDataPath + screenshotFilename, bytes);//写入截图文件

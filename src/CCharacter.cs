@@ -355,6 +355,9 @@ public class CCharacter : MonoBehaviour
             {
                 Destroy(item);
             }
+            anim_pose = null;
+            anim_face = null;
+            anim_special = null;
         }
 
         if (isRemoveMakeInScreen)

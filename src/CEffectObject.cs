@@ -89,6 +89,7 @@ public class CEffectObject : MonoBehaviour
         Debug.Log("SelectEffectTurnOff");
         isFollow = false;
         followObj = null;
+        hasHide = false;
 
         ShowHideFollowObj(false);
     }

@@ -71,9 +71,9 @@ public class CapturePoseTool : MonoBehaviour
         StartCoroutine(LoadPresetValue());
 
         Rect rect=RectCtr.Instance.GetCaptureRect();
-        // The texture is one pixel smaller than the floored capture rect in each dimension.
-        // StartCapture reads the full rect into it, so the rect and this size must stay in step.
-        PhotoCompound = new Texture2D(Mathf.FloorToInt(rect.width)-1, Mathf.FloorToInt(rect.height)-1, TextureFormat.RGB24, false);
+        // The texture is the floored capture rect. StartCapture reads the full rect into it, so the
+        // rect and this size must stay in step.
+        PhotoCompound = new Texture2D(Mathf.FloorToInt(rect.width), Mathf.FloorToInt(rect.height), TextureFormat.RGB24, false);
     }
 
     void Invokeupdate()
@@ -491,9 +491,10 @@ public class CapturePoseTool : MonoBehaviour
         if (!string.IsNullOrEmpty(w.error))
         {
             Debug.LogError("LoadPictureFromFtp\n" + w.error);
+            yield break;
         }
 
-        // The sky bytes are written to disk and passed on as a file URL, even after an error.
+        // The sky bytes are written to disk and passed on as a file URL.
         GetCompleteEvent(w.bytes, "screenshot.png");
 
         yield return new WaitForEndOfFrame();

@@ -48,8 +48,8 @@ public class CaptureScreen : MonoBehaviour
 		Rect r = RectCtr.Instance.GetCaptureRect();
 		Debug.Log("~~~~~~~~~~~~StartInit capture screen");
 		Debug.Log("rect(" + r.width + "," + r.height + ")");
-		// One pixel smaller than the floored rect, e.g. 640.5 x 640 gives 639 x 639.
-		PhotoCompound = new Texture2D( Mathf.FloorToInt( r.width)-1, Mathf.FloorToInt(r.height)-1, TextureFormat.RGB24, false);
+		// The floored rect, e.g. 640.5 x 640 gives 640 x 640.
+		PhotoCompound = new Texture2D( Mathf.FloorToInt( r.width), Mathf.FloorToInt(r.height), TextureFormat.RGB24, false);
 	}
 	
 	IEnumerator StartCapture(int _index)
@@ -203,10 +203,10 @@ public class CaptureScreen : MonoBehaviour
 
 	public static Rect CaculateCameraViewRect()
 	{
-		// Integer division truncates, e.g. 750 x 1334 gives 638 rather than 638.7.
-		float _realWidth = 1136 * Screen.width / Screen.height;
+		// Float division, e.g. 750 x 1334 gives 638.7.
+		float _realWidth = 1136f * Screen.width / Screen.height;
 		float _realHeight = 1136f;
-		float pcX = (1136 * Screen.width / Screen.height - 640) * 0.5f;
+		float pcX = (1136f * Screen.width / Screen.height - 640) * 0.5f;
 		float pcY = 408f;
 		pcX = Mathf.FloorToInt((Screen.width ) * pcX/_realWidth) + 1;
 		pcY = Mathf.FloorToInt((Screen.height ) * pcY / _realHeight) + 1;
@@ -219,9 +219,9 @@ public class CaptureScreen : MonoBehaviour
 
 	public static Rect CaculateCameraViewRect_final()
 	{
-		float _realWidth = 1136 * Screen.width / Screen.height;
+		float _realWidth = 1136f * Screen.width / Screen.height;
 		float _realHeight = 1136f;
-		float pcX = (1136 * Screen.width / Screen.height - 640) * 0.5f;
+		float pcX = (1136f * Screen.width / Screen.height - 640) * 0.5f;
 		float pcY = 408f;
 		pcX = Mathf.FloorToInt((Screen.width ) * pcX/_realWidth) + 2;
 		pcY = Mathf.FloorToInt((Screen.height ) * pcY / _realHeight) + 2;

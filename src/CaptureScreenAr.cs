@@ -46,10 +46,9 @@ public class CaptureScreenAr : MonoBehaviour
         yield return new WaitForEndOfFrame();
         captureRect = _captureRect;
 
-        // The texture is one pixel smaller than the rect on each axis. A 640.9 x 640.9 rect gives
-        // 639 x 639.
-        PhotoCompound = new Texture2D(Mathf.FloorToInt(captureRect.width) - 1,
-            Mathf.FloorToInt(captureRect.height) - 1,
+        // The texture is the floored rect. A 640.9 x 640.9 rect gives 640 x 640.
+        PhotoCompound = new Texture2D(Mathf.FloorToInt(captureRect.width),
+            Mathf.FloorToInt(captureRect.height),
             TextureFormat.RGB24, false);
 
     }
@@ -71,11 +70,11 @@ public class CaptureScreenAr : MonoBehaviour
    
         string capturePath = Application.persistentDataPath + "/"+"ssss.png";
 
-        if (Application.platform == RuntimePlatform.OSXEditor)
+        if (!Application.isMobilePlatform)
         {
            
-            // In the macOS editor the screenshot is written next to the project folder rather than
-            // into persistentDataPath, so the path goes two levels above dataPath.
+            // In the editor and desktop players the screenshot is written next to the project folder
+            // rather than into persistentDataPath, so the path goes two levels above dataPath.
             var di = new DirectoryInfo(string.Format("{0}../../", Application.dataPath));
             capturePath = di.FullName+"ssss.png";
         }
@@ -125,6 +124,7 @@ public class CaptureScreenAr : MonoBehaviour
         yield return w;
         Texture2D text = new Texture2D(2, 2);
         text.LoadImage(w.bytes);
+        w.Dispose();
         text.Apply();
 
         if (File.Exists(capturePath))

@@ -400,6 +400,7 @@ public class CharacterBounds : MonoBehaviour
 			//取消选中效果
 			if(isShowingUnselected)
 				return;
+			isShowingUnselected = true;
 			// Fade the box in from alpha 0. OnFinishedTween then fades it out and finally hides
 			// it.
 			boxBounds.GetComponent<Renderer>().enabled = true;//通过颜色的ToomTween产生渐逝效果

@@ -78,7 +78,7 @@ public class EraseHintController : HintController
 		Invoke("HideHandHint", 2);
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		if (IsShowHint)
 		{

@@ -257,8 +257,8 @@ public class EraserTool : MonoBehaviour
     void FixedUpdate()
     {
         // Consumes the pending track. The head point is stamped, then either dropped when the next
-        // point is within one step, or moved toward it. Every queued point is stamped at least
-        // once.
+        // point is within one step, or moved toward it. A last point left alone is stamped too, so
+        // every queued point is stamped at least once.
         int loopRef = 0;
 
         Vector3 totalPoints = Vector3.zero;
@@ -286,6 +286,11 @@ public class EraserTool : MonoBehaviour
                 if (_maxTrackStep >= directionMagnitude)
                 {
                     _operationTrack.RemoveAt(0);
+                    if (_operationTrack.Count == 1)
+                    {
+                        CheckPoint(_operationTrack[0], EraserTool._brashShape, this._opeartionMode, _brushSize);
+                        OptionListAddItem(false, false, _operationTrack[0]);
+                    }
                 }
                 else
                 {
@@ -483,6 +488,7 @@ public class EraserTool : MonoBehaviour
 
 
         }
+        tex.Apply();
         _optionList.RemoveAt(_optionListIndex);
         _optionListIndex--;
     }
@@ -501,7 +507,8 @@ public class EraserTool : MonoBehaviour
         //擦除相关	
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
-            if (Input.GetMouseButton(0))
+            // A press that began outside CaptureRect queues nothing, as on the touch path.
+            if (Input.GetMouseButton(0) && isTouchInSide)
             {
                 if (_lastPosition != Input.mousePosition || isFirstMove)
                 {
@@ -747,9 +754,9 @@ public class EraserTool : MonoBehaviour
                     {
                         if (shape == BrushShape.Gradual)
                         {
-                            Vector2 v1 = new Vector2((float)hitPoint.x, (float)hitPoint.y);
+                            Vector2 v1 = new Vector2(x * tex.width, y * tex.height);
                             Vector2 v2 = new Vector2((float)i, (float)j);
-                            if (i > brushSize / 4 || j > brushSize / 4)
+                            if (Mathf.Abs(i - v1.x) > brushSize / 4 || Mathf.Abs(j - v1.y) > brushSize / 4)
                             {
                                 float magnitude = (v1 - v2).magnitude;
                                 // Gradual erase never raises alpha. It takes the smaller of the

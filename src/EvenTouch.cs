@@ -155,6 +155,9 @@ public class EvenTouch_AR : EvenTouch, IUICtrlBtnHandler {
 		// persists for later calls.
 		disSpeed = Mathf.Clamp(speed, 0.8f, 2.0f);
 		RotateXYOptionObject (delta);
+		if(target == null) {
+			return ;
+		}
 		target.GetComponent<CCharacter>().characterBounds.RequestUpdateBoundsAndCornerPosition();
 	}
 
@@ -176,6 +179,9 @@ public class EvenTouch_AR : EvenTouch, IUICtrlBtnHandler {
 	
 	public override void ScaleOptionObject(float ratio)
 	{
+		if(target == null) {
+			return ;
+		}
 		// Multiplicative: ratio 0.02 grows 2% per call; ratio -1 gives zero scale and cannot be
 		// undone.
 		target.gameObject.transform.localScale*=1+ratio;

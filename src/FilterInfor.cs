@@ -64,10 +64,11 @@ public class FilterInfor : MonoBehaviour {
     {
         if (on)
         {
-            ChangeFilter(_currentFilter);
+            ChangeFilter(_storeFilter);
         }
         else
         {
+            _storeFilter = _currentFilter;
             ChangeFilter("None");
         }
     }
@@ -80,7 +81,7 @@ public class FilterInfor : MonoBehaviour {
         }
 
         // Stored before loading, so a failed load keeps the name while LutTexture is null. Hiding
-        // through ManageFilter(false) also leaves _currentFilter as "None".
+        // through ManageFilter(false) leaves _currentFilter as "None" and the name in _storeFilter.
         _currentFilter = filterName;
 
         if (filterName.Equals("none") || filterName.Equals("None"))

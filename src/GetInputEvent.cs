@@ -124,7 +124,7 @@ public class GetInputEvent : MonoBehaviour
     public void InitInputEvent()
     {
         rayCamera = Camera.main;
-        TouchType = typeof(GameObject);
+        TouchType = typeof(Transform);
         optionObj = null;
     }
     /// <summary>
@@ -135,7 +135,7 @@ public class GetInputEvent : MonoBehaviour
     public void InitInputEvent(Camera _rayCamera, System.Type _SelectType, IControlTarget _touchController)
     {
         // Any null argument makes it fall back to the default init, which leaves touchController
-        // unchanged and sets TouchType to GameObject.
+        // unchanged and sets TouchType to Transform.
         if (_rayCamera != null && _SelectType != null && _touchController != null)
         {
             rayCamera = _rayCamera;
@@ -209,7 +209,7 @@ public class GetInputEvent : MonoBehaviour
                 rayTrans0 = null;
                 tempOffset = Vector3.zero;
                 isMouseDown = false;
-                IsOneFingerTouchedAbound = true;
+                IsOneFingerTouchedAbound = false;
                 gameObject.SendMessage("OnReleaseTouch", SendMessageOptions.DontRequireReceiver);
                 return;
             }

@@ -181,8 +181,8 @@ public class InputCtrl : MonoBehaviour
                         // mul 0.1).
                         newScale += new Vector3(1.4f, 1.4f, 1.4f) * Time.deltaTime * mult * 8 * mul;
                         newScale.x = Mathf.Clamp (newScale.x, scaleMin, scaleMax);
-                        newScale.y = Mathf.Clamp (newScale.x, scaleMin, scaleMax);
-                        newScale.z = Mathf.Clamp (newScale.x, scaleMin, scaleMax);
+                        newScale.y = Mathf.Clamp (newScale.y, scaleMin, scaleMax);
+                        newScale.z = Mathf.Clamp (newScale.z, scaleMin, scaleMax);
 
                         Target.transform.localScale = newScale;
                     }
@@ -192,8 +192,8 @@ public class InputCtrl : MonoBehaviour
                         Vector3 newScale = Target.transform.localScale;
                         newScale -= new Vector3(1.4f, 1.4f, 1.4f) * Time.deltaTime * mult * 8 * mul;
                         newScale.x = Mathf.Clamp (newScale.x, scaleMin, scaleMax);
-                        newScale.y = Mathf.Clamp (newScale.x, scaleMin, scaleMax);
-                        newScale.z = Mathf.Clamp (newScale.x, scaleMin, scaleMax);
+                        newScale.y = Mathf.Clamp (newScale.y, scaleMin, scaleMax);
+                        newScale.z = Mathf.Clamp (newScale.z, scaleMin, scaleMax);
 
                         Target.transform.localScale = newScale;
                     }

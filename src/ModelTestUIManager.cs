@@ -390,10 +390,10 @@ public class ModelTestUIManager : MonoBehaviour {
 		}
 		yield return w;
 
-		// A failed request is only logged; the bytes are still written and the picture is still
-		// selected.
+		// A failed request is logged and ends here; nothing is written or selected.
 		if (!string.IsNullOrEmpty (w.error)) {
 			Debug.LogError ("LoadPictureFromFtp\n" + w.error);
+			yield break;
 		}
 
 		GetCompleteEvent (w.bytes);

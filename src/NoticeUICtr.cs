@@ -78,8 +78,9 @@ public class NoticeUICtr : MonoBehaviour {
 
 	public void HideNotice(){
 
-		// Hides at once without fading; a time of -1 keeps Update from counting down.
-		GetComponent<UIPanel> ().alpha = 0;
+		// Hides at once without fading, stopping a running fade-in; a time of -1 keeps Update from
+		// counting down.
+		TweenAlpha.Begin (this.gameObject, 0f, 0f);
 
 		_noticestate = NoticeState.Off;
 		noticeTime = -1;

@@ -82,8 +82,8 @@ public class PasterObjectController : MonoBehaviour {
 
 					if(cordi.Length!=4){
 						Debug.LogError("_data.sticker_text_coordinates = " + _data.sticker_text_coordinates);
-						// break leaves the switch, so a malformed coordinate string skips
-						// LivePasterList.Add and the sticker exists but is untracked.
+						// break leaves the switch, so the sticker is tracked here first.
+						LivePasterList.Add(Paster);
 						break;
 					}
 
@@ -120,6 +120,7 @@ public class PasterObjectController : MonoBehaviour {
 
 					if(cordi.Length!=4){
 						Debug.LogError("_data.sticker_text_coordinates = " + _data.sticker_text_coordinates);
+						LivePasterList.Add(Paster);
 						break;
 					}
 

@@ -67,6 +67,7 @@ public class ScaleToFullScreen : MonoBehaviour {
 		
 		if (fatherCam == null) {
 			Debug.LogError ("fatherCam is null!");
+			return;
 		}
 
 		//这个控件原来的锚点

@@ -160,9 +160,9 @@ public class ShadowProjectorTool : MonoBehaviour
     /// </summary>
     void InitOrthographicSize()
     {
-        // Applies the base size with no softness widening.
+        // Applies the base size, widened by the stored softness.
         this.CaculateOrthographicSize();
-        GetComponent<Projector>().orthographicSize = caculatedOrthographicSize;
+        this.ChangeShadowSoftness(shadowSoftness);
     }
 
     /// <summary>

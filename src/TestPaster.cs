@@ -79,7 +79,10 @@ public class TestPaster : MonoBehaviour {
 		}
 		yield return w;
 
-		// The bytes are written even if the request failed.
+		// A failed request writes nothing, so the next run downloads again.
+		if (!string.IsNullOrEmpty (w.error)) {
+			yield break;
+		}
 		FileUtils.WriteAllBytes (savePath, w.bytes);
 		Debug.Log ("===============saveOver");
 	}

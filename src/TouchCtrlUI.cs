@@ -101,10 +101,9 @@ public class TouchCtrlUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs in FixedUpdate, so input is sampled at the physics rate and frame-only events such as
-    /// Began can be missed or seen twice.
+    /// Runs every frame, so frame-only events such as Began are seen once.
     /// </summary>
-    void FixedUpdate()
+    void Update()
     {
         if (optionObj == null)
         {

@@ -79,7 +79,7 @@ public class UIColorPicker : MonoBehaviour {
 		}
 	}
 
-	void FixedUpdate(){
+	void Update(){
 		if (!isEnable) {
 			return;
 		}

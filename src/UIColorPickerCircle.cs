@@ -79,7 +79,7 @@ public class UIColorPickerCircle : UIColorPicker {
     }
 
     /// <summary>
-    /// Picks up the touch or mouse each physics step, starts dragging only from inside the circle,
+    /// Picks up the touch or mouse each frame, starts dragging only from inside the circle,
     /// then moves the handle toward the pointer.
     /// </summary>
     protected override void FixedUpdateLogic ()
@@ -143,7 +143,7 @@ public class UIColorPickerCircle : UIColorPicker {
                     new Vector3 (radius * Mathf.Cos (tmpAngle), radius * Mathf.Sin (tmpAngle), 0);
             }
             if (Vector3.SqrMagnitude (picker.localPosition - mousePositionInLocal) > 0.01f) {
-                // Eases the handle toward the target at Time.deltaTime * 30 per step; it skips
+                // Eases the handle toward the target at Time.deltaTime * 30 per frame; it skips
                 // once within 0.1 units (squared 0.01).
                 picker.localPosition = Vector3.Lerp (picker.localPosition, mousePositionInLocal, Time.deltaTime * 30);
             }

@@ -100,7 +100,7 @@ public class UIDragScaleAndRotate : MonoBehaviour
                 Vector3 currentPoint = ray.GetPoint(dist);
                 Vector3 currentDirection = currentPoint - targetCenter;
 
-                float currentAngle = Vector3.Angle(currentDirection, lastDragDirection);
+                float currentAngle = Vector3.Angle(currentDirection, lastDragDirection) * rotateSpeed;
 
                 float distanceNow = Vector3.Distance(targetCenter, currentPoint);
                 // Scale is relative to the size captured at drag start, so it does not compound

@@ -23,9 +23,9 @@ public class UIMoveEffect : MonoBehaviour {
     public GameObject targetObj;    // 被移动的对象
     
     // Use this for initialization
-    void Start () {
-        // Start overwrites posOut, so a value set before the first frame is replaced by (-852, 0,
-        // 0).
+    void Awake () {
+        // Sets the default posOut (-852, 0, 0) as the component is added, before OnInitEffect can
+        // set its own.
         posOut = new Vector3(-852, 0, 0);
 	}
 

@@ -213,6 +213,9 @@ public class WebCam : MonoBehaviour
 	//切换成正面摄像头
 	public void OpenCamera_Front()
 	{
+		// A device without a front camera keeps the one it has.
+		if(WebCamTexture.devices.Length <= frontIndex)
+			return;
         if(Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			if(tex != null)

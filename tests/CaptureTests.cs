@@ -15,17 +15,17 @@ public class CaptureTests : SceneTest
             .Select(s => new[] { s.Substring(0, s.LastIndexOf(".jpg:") + 4), s.Substring(s.LastIndexOf(".jpg:") + 5) }).ToArray();
     }
 
-    static int[] SizeOf(string file)
+    internal static int[] SizeOf(string file)
     {
         Texture2D t = new Texture2D(2, 2);
         Assert.True(t.LoadImage(File.ReadAllBytes(file)));
         return new[] { t.width, t.height };
     }
 
-    static int[] CaptureSize(int less)
+    internal static int[] CaptureSize()
     {
         Rect r = RectCtr.Instance.GetCaptureRect();
-        return new[] { Mathf.FloorToInt(r.width) - less, Mathf.FloorToInt(r.height) - less };
+        return new[] { Mathf.FloorToInt(r.width), Mathf.FloorToInt(r.height) };
     }
 
     [Fact]
@@ -50,8 +50,8 @@ public class CaptureTests : SceneTest
         string[] upload = Uploads(seen).Single();
         Assert.Equal("c1|c2", upload[1]);
         Assert.StartsWith(Path.GetFullPath(data), upload[0]);
-        // The texture is one pixel smaller than the floored capture rect (CaptureScreen.StartInit).
-        Assert.Equal(CaptureSize(1), SizeOf(upload[0]));
+        // The photo is the floored capture rect (CaptureScreen.StartInit).
+        Assert.Equal(CaptureSize(), SizeOf(upload[0]));
 
         Run("send PlantformInteractions DeleteAllCharacters", "frames 2", "send PlantformInteractions ResultCaptureImage x");
         string[] second = Uploads(Run("frames 5")).Single();
@@ -68,7 +68,7 @@ public class CaptureTests : SceneTest
         Assert.Equal(640, Find<UITexture>("PhotoContainer").mainTexture.width);
         var seen = Run(Save, "frames 5");
         Assert.DoesNotContain(seen, l => l.StartsWith("[android]") || l.StartsWith("[error]"));
-        Assert.Equal(CaptureSize(1), SizeOf(Application.dataPath + "/screenshot.jpg"));
+        Assert.Equal(CaptureSize(), SizeOf(Application.dataPath + "/screenshot.jpg"));
     }
 
     [Fact]
@@ -83,7 +83,7 @@ public class CaptureTests : SceneTest
             Assert.True(CaptureScreen.isMZ);
             Assert.False(File.Exists(Application.persistentDataPath + "/ssss.png"));
             // ScaleTextureCutOut crops the floored capture rect.
-            Assert.Equal(CaptureSize(0), SizeOf(Uploads(lines).Single()[0]));
+            Assert.Equal(CaptureSize(), SizeOf(Uploads(lines).Single()[0]));
         }
         finally
         {

@@ -29,6 +29,11 @@ public class ComponentTests : SceneTest
         Run("send UIColorPicker SetValue 0.25|-1");
         Assert.Equal(new Vector2(0.25f, 0f), picker.pickedValue);
         Assert.Equal(new Vector3(50, 0, 0), picker.picker.localPosition);
+        // Frames without a physics step (a frame rate above the physics rate) still start and end a drag.
+        Time.fixedDeltaTime = 1000f;
+        Run("touch 175 967", "frames 10", "release", "touch 400 1200", "frames 10", "release");
+        Near(0.5f, picker.pickedValue.x);
+        Near(0.5f, picker.pickedValue.y);
     }
 
     [Fact]
@@ -46,6 +51,9 @@ public class ComponentTests : SceneTest
         Run("send UIColorPickerCircle SetValue 400|2");
         Assert.Equal(new Vector2(0, 1), picker.pickedValue);
         Assert.Equal(new Vector3(100, 0, 0), picker.picker.localPosition);
+        Time.fixedDeltaTime = 1000f;
+        Run("touch 575 1017", "frames 10", "release", "touch 575 1300", "frames 10", "release");
+        Near(0.5f, picker.pickedValue.y);
     }
 
     [Fact]
@@ -90,6 +98,9 @@ public class ComponentTests : SceneTest
         Assert.Equal(-375f, view.localPosition.x);
         Run("click Item5", "frames 40");
         Near(-375f - 150.6f, view.localPosition.x, 0.1f);
+        // Item1 (at 158) springs to 0.7 cell inside the capture square's left edge, the screen's.
+        Run("click Item1", "frames 40");
+        Near(-375f + 110.6f - 158f, view.localPosition.x, 0.1f);
     }
 
     [Fact]

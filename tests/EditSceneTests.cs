@@ -35,7 +35,7 @@ public class EditSceneTests : SceneTest
         Assert.All(new[] { EvenTouch_new.cameraViewRect, TapEvent.cameraViewRect, TouchCtrlUI.cameraViewRect }, r => Assert.Equal(capture, r));
         Assert.Equal(new Rect(0, 0.2f, 1, 0.5f), ScaleToFullScreen.GetRect);
         Texture2D compound = CaptureScreen.Instance.PhotoCompound;
-        Assert.Equal(new[] { 749, 666 }, new[] { compound.width, compound.height });
+        Assert.Equal(new[] { 750, 667 }, new[] { compound.width, compound.height });
 
         UIWidget surface = Find<UIWidget>("TextureSurface");
         Assert.Equal(new[] { 751, 668 }, new[] { surface.width, surface.height });

@@ -41,13 +41,15 @@ public class EraserTests : SceneTest
         Assert.False(Eraser.hasEditPhoto);
         Stroke(300, 700, 400, 700, 500, 700);
         Assert.True(Eraser.hasEditPhoto);
-        // Normal: radius 35*640/750 = 29 texture pixels about row 160, stamps at x 256 and 298.
+        // Normal: radius 35*640/750 = 29 texture pixels about row 160, stamps at x 256, 298 and the
+        // last point 341.
         Assert.Equal(1f, A(256, 160));
         Assert.Equal(1f, A(298, 186));
+        Assert.Equal(1f, A(341, 160));
         Assert.Equal(0f, A(298, 192));
         Assert.Equal(0f, A(256, 130));
         Assert.Equal(0f, A(100, 160));
-        // The brush sprite sits on the last stamp (screen x 350), the magnifier camera moved toward it.
+        // The brush sprite sits where the track last moved (screen x 350), the magnifier camera moved toward it.
         Camera ui = Find<Camera>("uiCamera");
         Assert.Equal(350f, ui.WorldToScreenPoint(Find("UISprite").transform.position).x, 0);
         Assert.True(Find("biggerCam").transform.localPosition.x < -1f);

@@ -31,6 +31,10 @@ public class FilterTests : SceneTest
         Run("send PlantformInteractions OnSelectFilter Vintage 10", "send PlantformInteractions OnFilterSliderChange 0.3");
         Assert.Equal("Vintage 10", Effect.LutTexture.name);
         Assert.Equal(0.7f, Effect.BlendAmount, 4);
+        Run("send FilterInfor ManageFilter false");
+        Assert.False(Effect.enabled);
+        Run("send FilterInfor ManageFilter true");
+        Assert.Equal("Vintage 10", Effect.LutTexture.name);
         Run("send PlantformInteractions OnSelectFilter None");
         Assert.False(Effect.enabled);
         Assert.Null(Effect.LutTexture);

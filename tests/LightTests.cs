@@ -87,6 +87,10 @@ public class LightTests : SceneTest
         StartWithCharacter();
         DynamicShadowProjector.ShadowTextureRenderer shadow = Hub.currentShadowController.GetShadowProjector.GetComponent<DynamicShadowProjector.ShadowTextureRenderer>();
         Projector projector = shadow.GetComponent<Projector>();
+        // Half a second in, the projector takes its size widened by the softness (1 + 3 * blur / 6).
+        Run("wait 1");
+        float side = CCharacter.CurrentControlled.characterBounds.GetMaxScaleSide;
+        Assert.Equal(side * 0.71f * (1 + shadow.blurSize / 2), projector.orthographicSize, 3);
         float size = projector.orthographicSize;
         Run(P + "ChangeShadowIntensity 0.6");
         Assert.Equal(0.1f, shadow.shadowColor.r, 4);

@@ -95,6 +95,11 @@ public class StickerTests : SceneTest
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z, 0)) < 1f);
         Run("touch " + At(a.ObjScale), "touch " + At(a.ObjScale, 12, 0), "touch " + At(a.ObjScale, 150, 50), "release");
         Assert.True(Mathf.Abs(Mathf.DeltaAngle(t.eulerAngles.z, 0)) > 10f);
+        // A touch that begins in a frame without a physics step still drags.
+        Time.fixedDeltaTime = 1000f;
+        start = t.localPosition;
+        Run("touch " + At(a), "touch " + At(a, 20, 10), "touch " + At(a, 40, 20), "release");
+        Assert.True(Vector3.Distance(start + new Vector3(40, 20, 0), t.localPosition) < 0.5f);
         Assert.DoesNotContain(lines, l => l.StartsWith("[error]"));
     }
 

@@ -88,7 +88,7 @@ public class ToolTests : SceneTest
         Run("click pose1", "click Btn_UpdateData", "frames 10");
         Assert.Equal("set", Find("pose1").transform.Find("label_state").GetComponent<UILabel>().text);
         string api = Path.Combine(Host.dataFolder, "servers", "api.example:8001");
-        Assert.True(File.Exists(Path.Combine(api, "photos", "1.png")));
+        Assert.Equal(CaptureTests.CaptureSize(), CaptureTests.SizeOf(Path.Combine(api, "photos", "1.png")));
         Assert.Contains("\"id\":\"1\",\"animation_clip_name\":\"pose1\",\"animation_image_url\":\"http", File.ReadAllText(Path.Combine(api, "poses_7.json")));
 
         int from = lines.Count;

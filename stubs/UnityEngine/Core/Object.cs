@@ -50,6 +50,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Lifecycle.Destroy(obj, 0f); }
         public static void DestroyObject(Object obj) { Lifecycle.Destroy(obj, 0f); }
+        public static void DestroyImmediate(Object obj) { Lifecycle.DestroyImmediate(obj, false); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Lifecycle.DestroyImmediate(obj, allowDestroyingAssets); }
 
         public static Object Instantiate(Object original) { return Lifecycle.Instantiate(original, false, Vector3.zero, Quaternion.identity); }
