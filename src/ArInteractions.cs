@@ -94,7 +94,8 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
     {
 
         Texture2D tex = (Texture2D)param;
-        byte[] bytes = tex.EncodeToPNG();
+        // JPG on Android, whose file name ends in .jpg; PNG elsewhere.
+        byte[] bytes = Application.platform == RuntimePlatform.Android ? tex.EncodeToJPG() : tex.EncodeToPNG();
         string path=string.Empty;
         if (Application.platform == RuntimePlatform.OSXEditor)
         {
@@ -109,10 +110,10 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
         else if (Application.platform == RuntimePlatform.Android)
         {
             // On Android the image goes to a picture folder and the album is told about it so it
-            // appears in the gallery, encoded as JPG like its name.
+            // appears in the gallery.
             string androidPath = ToolScript.getInstance.saveImagePath("CharacterCamera") + "/" + androidToos.getInstance.getPictureName() + ".jpg";
             Debug.Log("android path:" + androidPath);
-            FileUtils.WriteAllBytes(androidPath, tex.EncodeToJPG());
+            FileUtils.WriteAllBytes(androidPath, bytes);
             androidToos.getInstance.updateAlbum(androidPath);
             Debug.Log("updata to  album complete");
         }
