@@ -75,7 +75,7 @@ public class GetInputEvent : MonoBehaviour
     /// If the mouse button is held down
     /// </summary>
     bool isMouseDown;
-    Vector3 dir;
+    Vector3 lastMousePosition;
     /// <summary>
     /// If an action start
     /// </summary>
@@ -249,7 +249,7 @@ public class GetInputEvent : MonoBehaviour
                 }
 
                 isMouseDown = true;
-                dir = Input.mousePosition;
+                lastMousePosition = Input.mousePosition;
             }
             if (isMouseDown && Input.GetMouseButton(0))
             {
@@ -268,7 +268,7 @@ public class GetInputEvent : MonoBehaviour
                     }
                 }
 
-                dir = Input.mousePosition;
+                lastMousePosition = Input.mousePosition;
             }
             if (Input.GetMouseButtonUp(0))
             {
@@ -471,7 +471,7 @@ public class GetInputEvent : MonoBehaviour
                         }
 
                         // 2, start rotate
-                        float angle = Mathf.Acos(cos) * 57.29578f;
+                        float angle = Mathf.Acos(cos) * Mathf.Rad2Deg;
                         if (Application.platform == RuntimePlatform.Android)
                         {
                             angle *= 20;
