@@ -205,13 +205,13 @@ public class TouchCtrlUI : MonoBehaviour
                     IsFirstFrameOfTwoFingersScale = true;
                 }
 
-                Vector2 op1 = Input.GetTouch(0).deltaPosition;
-                Vector2 op2 = Input.GetTouch(1).deltaPosition;
+                Vector2 delta1 = Input.GetTouch(0).deltaPosition;
+                Vector2 delta2 = Input.GetTouch(1).deltaPosition;
 
                 Vector2 v1 = (pos1 - pos2);
                 // The finger-to-finger vector from the previous frame, rebuilt from deltaPosition.
                 // Its angle to v1 is this frame's rotation.
-                Vector2 v2 = ((pos1 - op1) - (pos2 - op2));
+                Vector2 v2 = ((pos1 - delta1) - (pos2 - delta2));
 
                 Vector3 tempV1 = new Vector3(v1.x, v1.y, 0);
                 Vector3 tempV2 = new Vector3(v2.x, v2.y, 0);
@@ -250,20 +250,20 @@ public class TouchCtrlUI : MonoBehaviour
                         IsFirstFrameOfTwoFingersScale = true;
                     }
                     isRotating = true;
-                    float rotateThroldValue = Mathf.Acos(cosValue) * Mathf.Rad2Deg;
+                    float rotateAngle = Mathf.Acos(cosValue) * Mathf.Rad2Deg;
                     if (Application.platform == RuntimePlatform.Android)
                     {
                         // Android rotation is multiplied by 4.
-                        rotateThroldValue *= 4.0F;
+                        rotateAngle *= 4.0F;
                     }
                     // The sign of the cross product's z tells clockwise from counterclockwise.
                     if (Vector3.Cross(tempV1, tempV2).z > 0)
                     { 
-                        optionObj.RotateAround(optionObj.position, optionObj.forward, -rotateThroldValue);
+                        optionObj.RotateAround(optionObj.position, optionObj.forward, -rotateAngle);
                     }
                     else
                     {
-                        optionObj.RotateAround(optionObj.position, optionObj.forward, rotateThroldValue);              
+                        optionObj.RotateAround(optionObj.position, optionObj.forward, rotateAngle);              
                     }
                     
                 }
@@ -289,20 +289,20 @@ public class TouchCtrlUI : MonoBehaviour
                     // The pinch change in pixels since the last scale frame. It is divided by the
                     // current distance, so each frame's scale factor is 1 plus the relative
                     // change.
-                    float sub = Vector2.Distance(pos1, pos2) - Vector2.Distance(oldPosition1, oldPosition2);
+                    float distanceChange = Vector2.Distance(pos1, pos2) - Vector2.Distance(oldPosition1, oldPosition2);
 
-                    if (sub > 0)
+                    if (distanceChange > 0)
                     {
                         if (optionObj.GetComponent<UIWidget>())
                         {
-                            ScalerImage(sub / Vector2.Distance(pos1, pos2));
+                            ScalerImage(distanceChange / Vector2.Distance(pos1, pos2));
                         }
                     }
-                    else if (sub < 0)
+                    else if (distanceChange < 0)
                     {
                         if (optionObj.GetComponent<UIWidget>())
                         {
-                            ScalerImage(sub / Vector2.Distance(pos1, pos2));
+                            ScalerImage(distanceChange / Vector2.Distance(pos1, pos2));
                         }
                     }
 
