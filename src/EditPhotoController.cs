@@ -81,9 +81,9 @@ public class EditPhotoController : MonoBehaviour
     /// <summary>
     /// Sets static rects shared by every EraserTool instance.
     /// </summary>
-    public void EraseToolInitRect(Rect _rect, Rect _captureRect)
+    public void EraseToolInitRect(Rect _playRect, Rect _captureRect)
     {
-        EraserTool.PlayRect = _rect;
+        EraserTool.PlayRect = _playRect;
         EraserTool.CaptureRect = _captureRect;
     }
 

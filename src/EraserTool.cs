@@ -98,7 +98,7 @@ public class EraserTool : MonoBehaviour
             return _eraserTool;
         }
     }
-    static Rect _rect = new Rect();
+    static Rect _playRect = new Rect();
     private static Rect eraserRect = new Rect();
 
     /// <summary>
@@ -109,11 +109,11 @@ public class EraserTool : MonoBehaviour
     {
         set
         {
-            _rect = value;
+            _playRect = value;
         }
         get
         {
-            return _rect;
+            return _playRect;
         }
     }
     /// <summary>
@@ -165,7 +165,6 @@ public class EraserTool : MonoBehaviour
 
     
         isTranslucent = false;
-        float safeOffset = ((1136 * Screen.width / Screen.height) - 640) * 0.5f;
 
         _currentOption = new OneEraserOperation();
         _currentOption._dots = new List<Vector3>();
@@ -337,7 +336,7 @@ public class EraserTool : MonoBehaviour
         }
         else
         {
-            GetComponent<UITexture>().color = new Color(1,1,1,1);
+            GetComponent<UITexture>().color = Color.white;
             
         }
     }
@@ -754,11 +753,11 @@ public class EraserTool : MonoBehaviour
                     {
                         if (shape == BrushShape.Gradual)
                         {
-                            Vector2 v1 = new Vector2(x * tex.width, y * tex.height);
-                            Vector2 v2 = new Vector2((float)i, (float)j);
-                            if (Mathf.Abs(i - v1.x) > brushSize / 4 || Mathf.Abs(j - v1.y) > brushSize / 4)
+                            Vector2 brushCenter = new Vector2(x * tex.width, y * tex.height);
+                            Vector2 pixelPos = new Vector2(i, j);
+                            if (Mathf.Abs(i - brushCenter.x) > brushSize / 4 || Mathf.Abs(j - brushCenter.y) > brushSize / 4)
                             {
-                                float magnitude = (v1 - v2).magnitude;
+                                float magnitude = (brushCenter - pixelPos).magnitude;
                                 // Gradual erase never raises alpha. It takes the smaller of the
                                 // current alpha and 0.03 per unit of distance, so distance 20 caps
                                 // it at 0.6.
