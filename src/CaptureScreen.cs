@@ -104,9 +104,9 @@ public class CaptureScreen : MonoBehaviour
 			}
 		}
 		// LoadImage resizes this placeholder to the image size.
-		Texture2D text=new Texture2D(2,2);
-		text.LoadImage (FileUtils.ReadAllBytes(capturePath));
-		text.Apply();
+		Texture2D screenshot=new Texture2D(2,2);
+		screenshot.LoadImage (FileUtils.ReadAllBytes(capturePath));
+		screenshot.Apply();
 		
 		yield return new WaitForEndOfFrame();
 		if(System.IO.File.Exists(capturePath))
@@ -114,7 +114,7 @@ public class CaptureScreen : MonoBehaviour
 			System.IO.File.Delete(capturePath);
 		}
 		Rect r = RectCtr.Instance.GetCaptureRect();
-		PhotoCompound = ScaleTextureCutOut(text,r.x,r.y,r.width,r.height);
+		PhotoCompound = ScaleTextureCutOut(screenshot,r.x,r.y,r.width,r.height);
 
 		isCaptureingImage = false;//截图成功，并将状态置回开
 		if (CaptureComplete!=null)
@@ -213,8 +213,7 @@ public class CaptureScreen : MonoBehaviour
 		
 		float pcWidth = Mathf.FloorToInt((Screen.width ) * 640f/_realWidth) - 1;
 		// Example at 640 x 1136: (1, 409, 639, 639).
-		Rect returnRect = new Rect(pcX,pcY,pcWidth,pcWidth);//最终截图大小
-		return returnRect;
+		return new Rect(pcX,pcY,pcWidth,pcWidth);//最终截图大小
 	}
 
 	public static Rect CaculateCameraViewRect_final()
