@@ -70,7 +70,6 @@ public class PasterData
 
 	public string CreateJson()
 	{
-		string tempJsonString = JsonMapper.ToJson (this);
-		return tempJsonString;
+		return JsonMapper.ToJson (this);
 	}
 }
