@@ -36,8 +36,8 @@ public class PasterItemBtn : MonoBehaviour {
 		hasLabel = _hasLabel;
 		this.transform.parent.name = "Paster";
 		this.transform.parent.parent = _parent;
-		this.transform.localPosition = new Vector3 (0, 0, 0);
-		this.transform.localScale = new Vector3 (1, 1, 1);
+		this.transform.localPosition = Vector3.zero;
+		this.transform.localScale = Vector3.one;
 		isMainObject = true;
 		TouchCtrlUI.GetInstance.optionObj = this.transform;
 

@@ -59,7 +59,7 @@ public class PasterObjectController : MonoBehaviour {
 				pib.currentType = "image";
 				// Image stickers lose the colour and edit buttons; nulling them makes the handlers
 				// return and the hit tests skip them.
-				pib.ObjColor.GetComponent<UISprite> ().color = new Color (0, 0, 0, 0);
+				pib.ObjColor.GetComponent<UISprite> ().color = Color.clear;
 				pib.ObjColor.SetActive (false);
 				pib.ObjColor = null;
 				pib.ObjEdit.SetActive (false);
@@ -203,14 +203,14 @@ public class PasterObjectController : MonoBehaviour {
 	public void AddInputTextField(GameObject fatherObj, string type, float _x, float _y, float _width, float _height, string _fontName, int _fontSize, string _defaultText, string _color)
 	{
 		// Falls back to white when the colour string is not four parts or fails to parse.
-		Color co = Color.white;
+		Color textColor = Color.white;
 
 		try { 
 			string[] colors = _color.Split('|');
 
 			if(colors.Length==4){
-				co = new Color(float.Parse(colors[0]) / 255f, float.Parse(colors[1]) / 255f, float.Parse(colors[2]) / 255f, float.Parse(colors[3]) / 255f);
-				Debug.Log("co = " + co.ToString());
+				textColor = new Color(float.Parse(colors[0]) / 255f, float.Parse(colors[1]) / 255f, float.Parse(colors[2]) / 255f, float.Parse(colors[3]) / 255f);
+				Debug.Log("co = " + textColor.ToString());
 			} else {
 				Debug.LogError("wrong color: _color = " + _color);
 			}
@@ -235,8 +235,8 @@ public class PasterObjectController : MonoBehaviour {
 			tempScaleScript.currentResizeType = TextInputScale.resizeType_image;
 			go.GetComponent<UILabel> ().text = _defaultText;
 			
-			go.GetComponent<UIInput> ().activeTextColor = co;
-			go.GetComponent<UIInput> ().label.color = co;
+			go.GetComponent<UIInput> ().activeTextColor = textColor;
+			go.GetComponent<UIInput> ().label.color = textColor;
 			
 			tempScaleScript.ResetSize ();
 			

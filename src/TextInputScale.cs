@@ -17,7 +17,7 @@ public class TextInputScale : MonoBehaviour {
 	public float heightRatio = 0.5f;
 	public float posYbias = 0.1f;
 
-	public int currentResizeType = 1;	//  0 => label  使用label的长宽
+	public int currentResizeType = resizeType_image;	//  0 => label  使用label的长宽
 										//  1 => image  使用image的长宽
 
 
@@ -49,6 +49,6 @@ public class TextInputScale : MonoBehaviour {
 		// Keeps a 50-unit margin; a 120×40 label gives a 170×90 frame.
 		parentWidget.width = Mathf.FloorToInt(thisWidget.width) + 50;
 		parentWidget.height = Mathf.FloorToInt(thisWidget.height) + 50;
-		this.transform.localPosition = new Vector3 (0, 0, 0);
+		this.transform.localPosition = Vector3.zero;
 	}
 }
