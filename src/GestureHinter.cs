@@ -13,7 +13,7 @@ public class GestureHinter : MonoBehaviour {
     private bool isTweeningAlpha = false;
     private float timeAccumulate = 0;
     private float timeAll = 0.15f;
-    private int oper = 1;
+    private int fadeDirection = 1;
     private float maxScale = 3.0f;
 	// Use this for initialization
 	void Start () {
@@ -100,11 +100,11 @@ public class GestureHinter : MonoBehaviour {
 
         if (_isShow)
         {
-            oper = 1;
+            fadeDirection = 1;
         }
         else
         {
-            oper = -1;
+            fadeDirection = -1;
         }
     }
 	
@@ -120,7 +120,7 @@ public class GestureHinter : MonoBehaviour {
         }
         if (isTweeningAlpha)
         {
-            timeAccumulate += oper * Time.deltaTime;
+            timeAccumulate += fadeDirection * Time.deltaTime;
             if (timeAccumulate < 0)
             {
                 isTweeningAlpha = false;
