@@ -48,7 +48,7 @@ public class InputCtrl : MonoBehaviour
         {
             // When relativeCamera is unset, a camera tagged MainCamera must exist, or the
             // field-of-view read below fails.
-            relativeCamera = Camera.main as Camera;
+            relativeCamera = Camera.main;
         }
 
         // This to get screen ratio , I use "X height/Y height" .
