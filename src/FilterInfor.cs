@@ -35,8 +35,8 @@ public class FilterInfor : MonoBehaviour {
 
         // Index 0 is "none", so ChangeFilterByIndex(0) turns the filter off. Other names load
         // Resources/FilterImage/<name>.
-        string str = "none|90s Action NY|Active Purple|Blockbuster 14|Blockbuster 7|Blue Contrast|Chocolatier|Cold_L|Corrupted Purple|DayNight|Desaturate|End Game|K23_A|Low Contrast Shadows|Max 2|Old Film|Old Film 2|Raptor Hunt|Red Dawn|Robot Action|Setting Sun|Simple Film|Stock 14|Vibrance|Vibrance_D|Vintage 10|Vintage 5|Warm_H";
-        filters = str.Split(new char[]{ '|'});
+        string filterNames = "none|90s Action NY|Active Purple|Blockbuster 14|Blockbuster 7|Blue Contrast|Chocolatier|Cold_L|Corrupted Purple|DayNight|Desaturate|End Game|K23_A|Low Contrast Shadows|Max 2|Old Film|Old Film 2|Raptor Hunt|Red Dawn|Robot Action|Setting Sun|Simple Film|Stock 14|Vibrance|Vibrance_D|Vintage 10|Vintage 5|Warm_H";
+        filters = filterNames.Split(new char[]{ '|'});
 
         _amplifyColor = GetComponent<AmplifyColorEffect>();
         _amplifyColor.enabled = false;
