@@ -231,18 +231,18 @@ public class GetInputEvent : MonoBehaviour
 
                 if (rayTrans0 != null)
                 {
-                    Component touchedCB = rayTrans0.GetComponent(TouchType);
-                    if (touchedCB != null)
+                    Component touchedComponent = rayTrans0.GetComponent(TouchType);
+                    if (touchedComponent != null)
                     {
-						if (optionComponent == touchedCB)
+						if (optionComponent == touchedComponent)
 						{
-							this.gameObject.SendMessage("TouchASelectedCharacter", touchedCB, SendMessageOptions.DontRequireReceiver);
+							this.gameObject.SendMessage("TouchASelectedCharacter", touchedComponent, SendMessageOptions.DontRequireReceiver);
 							touchController.SetOptionObjectTo("clicked selected");
 						}
 						else
 						{
 							touchController.SetOptionObjectTo("clicked unselected");
-							this.gameObject.SendMessage("TouchAUnSelectedCharacter", touchedCB, SendMessageOptions.DontRequireReceiver);
+							this.gameObject.SendMessage("TouchAUnSelectedCharacter", touchedComponent, SendMessageOptions.DontRequireReceiver);
 						}
 							
                     }
@@ -343,19 +343,19 @@ public class GetInputEvent : MonoBehaviour
                     if (rayTrans0 != null)
                     {
                         
-                        Component touchedCB = rayTrans0.GetComponent(TouchType);
-                        if (touchedCB != null)
+                        Component touchedComponent = rayTrans0.GetComponent(TouchType);
+                        if (touchedComponent != null)
                         {
-							if (optionComponent == touchedCB)
+							if (optionComponent == touchedComponent)
 							{
-								this.gameObject.SendMessage("TouchASelectedCharacter", touchedCB, SendMessageOptions.DontRequireReceiver);
+								this.gameObject.SendMessage("TouchASelectedCharacter", touchedComponent, SendMessageOptions.DontRequireReceiver);
 								touchController.SetOptionObjectTo("clicked selected");
 							}
 							else
 							{
-								Debug.Log("touchedCB = " + touchedCB.name);
+								Debug.Log("touchedCB = " + touchedComponent.name);
 								touchController.SetOptionObjectTo("clicked unselected");
-								this.gameObject.SendMessage("TouchAUnSelectedCharacter", touchedCB, SendMessageOptions.DontRequireReceiver);
+								this.gameObject.SendMessage("TouchAUnSelectedCharacter", touchedComponent, SendMessageOptions.DontRequireReceiver);
 							}
                         }
                     }
