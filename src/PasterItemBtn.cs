@@ -206,34 +206,34 @@ public class PasterItemBtn : MonoBehaviour {
 	/// </summary>
 	public void CaculateTouchState()
 	{
-		Vector3 cameraVector = Vector3.zero;
+		Vector3 pointerWorldPos = Vector3.zero;
 
 		if (Application.platform == RuntimePlatform.WindowsEditor) {
 			// Depth comes from the second registered UIRoot, so the scene must hold at least two.
-			cameraVector = uiCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, UIRoot.list [1].transform.localPosition.z));
+			pointerWorldPos = uiCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y, UIRoot.list [1].transform.localPosition.z));
 			// The z is replaced with the sticker's own so the flat collider bounds can contain the
 			// point.
-			cameraVector = new Vector3 (cameraVector.x, cameraVector.y, this.transform.localPosition.z);
+			pointerWorldPos = new Vector3 (pointerWorldPos.x, pointerWorldPos.y, this.transform.localPosition.z);
 		} else {
-			cameraVector = uiCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (Input.touches [0].position.x, Input.touches [0].position.y, UIRoot.list [1].transform.localPosition.z));
-			cameraVector = new Vector3 (cameraVector.x, cameraVector.y, this.transform.localPosition.z);
+			pointerWorldPos = uiCamera.GetComponent<Camera> ().ScreenToWorldPoint (new Vector3 (Input.touches [0].position.x, Input.touches [0].position.y, UIRoot.list [1].transform.localPosition.z));
+			pointerWorldPos = new Vector3 (pointerWorldPos.x, pointerWorldPos.y, this.transform.localPosition.z);
 		}
 
-		isPasterContains = this.GetComponent<BoxCollider> ().bounds.Contains (cameraVector);
+		isPasterContains = this.GetComponent<BoxCollider> ().bounds.Contains (pointerWorldPos);
 		if (ObjClose) {
-			isCloseContains = ObjClose.GetComponent<BoxCollider> ().bounds.Contains (cameraVector);
+			isCloseContains = ObjClose.GetComponent<BoxCollider> ().bounds.Contains (pointerWorldPos);
 		}
 		if (ObjScale) {
-			isScaleContains = ObjScale.GetComponent<BoxCollider> ().bounds.Contains (cameraVector);
+			isScaleContains = ObjScale.GetComponent<BoxCollider> ().bounds.Contains (pointerWorldPos);
 		}
 		if (ObjRotate) {
-			isRotateContains = ObjRotate.GetComponent<BoxCollider> ().bounds.Contains (cameraVector);
+			isRotateContains = ObjRotate.GetComponent<BoxCollider> ().bounds.Contains (pointerWorldPos);
 		}
 		if (ObjColor) {
-			isColorContains = ObjColor.GetComponent<BoxCollider> ().bounds.Contains (cameraVector);
+			isColorContains = ObjColor.GetComponent<BoxCollider> ().bounds.Contains (pointerWorldPos);
 		}
 		if (ObjEdit) {
-			isEditContains = ObjEdit.GetComponent<BoxCollider> ().bounds.Contains (cameraVector);
+			isEditContains = ObjEdit.GetComponent<BoxCollider> ().bounds.Contains (pointerWorldPos);
 		}
 	}
 
