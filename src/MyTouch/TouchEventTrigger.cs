@@ -12,7 +12,7 @@ namespace MyTouch
 		private float mTimeElapsedSinceTap;
 		
 
-		private int touchFinger = 0;
+		private int touchCount = 0;
 		private Vector2 touchPos;
 		private ITapEventHandler touchHandler;
 		
@@ -28,7 +28,7 @@ namespace MyTouch
 		{
 			if (Input.touchCount > 0)
 			{
-				touchFinger = Input.touchCount;
+				touchCount = Input.touchCount;
 				Touch finger = Input.touches[0];
 				if (finger.phase == TouchPhase.Began)
 				{
@@ -101,10 +101,10 @@ namespace MyTouch
 			}
 		}
 		
-		private void HandleTap(Vector3 _touch)
+		private void HandleTap(Vector3 pos)
 		{
 			if (touchHandler != null)
-				touchHandler.OnTap(_touch);
+				touchHandler.OnTap(pos);
 		}
 		
 		private void HandleDoubleTap(Vector3 pos)
