@@ -415,19 +415,19 @@ public class CCharacter : MonoBehaviour
         // load shadow
         if (shadowObj == null)
         {
-            UnityEngine.Object get_shadowObj = Resources.Load("prefabs/_ShadowController");
-            UnityEngine.Object get_shadowProj = Resources.Load("prefabs/SoftShadowProjector");
+            UnityEngine.Object shadowPrefab = Resources.Load("prefabs/_ShadowController");
+            UnityEngine.Object projectorPrefab = Resources.Load("prefabs/SoftShadowProjector");
 
-            if (get_shadowObj && get_shadowProj)
+            if (shadowPrefab && projectorPrefab)
             {
-                shadowObj = GameObject.Instantiate(get_shadowObj) as GameObject;
+                shadowObj = GameObject.Instantiate(shadowPrefab) as GameObject;
                 shadowObj.name = transform.name + "floor";
                 shadowObj.transform.localPosition = Vector3.zero;
                 shadowObj.transform.localRotation = Quaternion.identity;
                 shadowObj.transform.localScale = Vector3.one;
 
                 shadowController = shadowObj.GetComponent<ShadowControllerNew>();
-                GameObject shadowProj = GameObject.Instantiate(get_shadowProj) as GameObject;
+                GameObject shadowProj = GameObject.Instantiate(projectorPrefab) as GameObject;
                 shadowController.Init(transform, (shadowProj.transform));
                 // The projector takes this object's layer as it is at this moment, which is before
                 // SetCharacterLayer runs at the end of this method.
@@ -478,8 +478,8 @@ public class CCharacter : MonoBehaviour
             characterBounds = boundsObj.GetComponent<CharacterBounds>();
             characterBounds.Init(transform, Camera.main.transform, mainBodyRenders);
             characterBounds.SetBoundsLayer(gameObject.layer);
-            // The bounds start with ShowBounds(0).
-            characterBounds.ShowBounds(0);
+            // The bounds start with ShowBounds(state_none).
+            characterBounds.ShowBounds(CharacterBounds.state_none);
         }
 
         // The bounds refresh is delayed past the pose cross-fade, plus 0.2 s, so it measures the
@@ -538,19 +538,19 @@ public class CCharacter : MonoBehaviour
         // load shadow
         if (shadowObj == null)
         {
-            UnityEngine.Object get_shadowObj = Resources.Load("prefabs/_ShadowController");
-            UnityEngine.Object get_shadowProj = Resources.Load("prefabs/SoftShadowProjector");
+            UnityEngine.Object shadowPrefab = Resources.Load("prefabs/_ShadowController");
+            UnityEngine.Object projectorPrefab = Resources.Load("prefabs/SoftShadowProjector");
 
-            if (get_shadowObj && get_shadowProj)
+            if (shadowPrefab && projectorPrefab)
             {
-                shadowObj = GameObject.Instantiate(get_shadowObj) as GameObject;
+                shadowObj = GameObject.Instantiate(shadowPrefab) as GameObject;
                 shadowObj.name = transform.name + "floor";
                 shadowObj.transform.localPosition = Vector3.zero;
                 shadowObj.transform.localRotation = Quaternion.identity;
                 shadowObj.transform.localScale = Vector3.one;
 
                 shadowController = shadowObj.GetComponent<ShadowControllerNew>();
-                GameObject shadowProj = GameObject.Instantiate(get_shadowProj) as GameObject;
+                GameObject shadowProj = GameObject.Instantiate(projectorPrefab) as GameObject;
                 shadowController.Init(transform, (shadowProj.transform));
 
                 Debug.Log("load _shadowController complete");
@@ -839,15 +839,15 @@ public class CCharacter : MonoBehaviour
                 spine2Temp.weight = 0.5f;
                 // The spine bones are added after the neck and head, spine2 before spine1, with
                 // lighter weights (0.5 and 0.3).
-                RootMotion.FinalIK.FBBIKHeadEffector.BendBone[] oldTemp = headEffecter.bendBones;
-                RootMotion.FinalIK.FBBIKHeadEffector.BendBone[] newTemp = new RootMotion.FinalIK.FBBIKHeadEffector.BendBone[2 + oldTemp.Length];
-                for (int i = 0; i < oldTemp.Length; i++)
+                RootMotion.FinalIK.FBBIKHeadEffector.BendBone[] oldBones = headEffecter.bendBones;
+                RootMotion.FinalIK.FBBIKHeadEffector.BendBone[] newBones = new RootMotion.FinalIK.FBBIKHeadEffector.BendBone[2 + oldBones.Length];
+                for (int i = 0; i < oldBones.Length; i++)
                 {
-                    newTemp[i] = oldTemp[i];
+                    newBones[i] = oldBones[i];
                 }
-                newTemp[oldTemp.Length] = spine2Temp;
-                newTemp[oldTemp.Length + 1] = spine1Temp;
-                headEffecter.bendBones = newTemp;
+                newBones[oldBones.Length] = spine2Temp;
+                newBones[oldBones.Length + 1] = spine1Temp;
+                headEffecter.bendBones = newBones;
             }
         }
     }
@@ -1084,11 +1084,11 @@ public class CCharacter : MonoBehaviour
         ControlBarPos = new Vector2(x, y);
         // The square is centred one unit in front of the head. Each corner lies one unit from that
         // centre along a local diagonal.
-        Vector3 r_pos = head.transform.position + transform.forward * 1;
-        Vector3 pos1 = r_pos + transform.TransformDirection(new Vector3(-1, 1, 0)).normalized;
-        Vector3 pos2 = r_pos + transform.TransformDirection(new Vector3(1, 1, 0)).normalized;
-        Vector3 pos3 = r_pos + transform.TransformDirection(new Vector3(-1, -1, 0)).normalized;
-        Vector3 pos4 = r_pos + transform.TransformDirection(new Vector3(1, -1, 0)).normalized;
+        Vector3 squareCenter = head.transform.position + transform.forward * 1;
+        Vector3 pos1 = squareCenter + transform.TransformDirection(new Vector3(-1, 1, 0)).normalized;
+        Vector3 pos2 = squareCenter + transform.TransformDirection(new Vector3(1, 1, 0)).normalized;
+        Vector3 pos3 = squareCenter + transform.TransformDirection(new Vector3(-1, -1, 0)).normalized;
+        Vector3 pos4 = squareCenter + transform.TransformDirection(new Vector3(1, -1, 0)).normalized;
 
 
         if (Vector3.Dot(transform.forward, Camera.main.transform.forward) > 0)
@@ -1110,11 +1110,9 @@ public class CCharacter : MonoBehaviour
             if (Vector3.Dot(transform.up, Camera.main.transform.up) > 0)
             {
                 x = 1 - x;
-                y = y;
             }
             else
             {
-                x = x;
                 y = 1 - y;
             }
         }
@@ -1144,9 +1142,7 @@ public class CCharacter : MonoBehaviour
             neckPos = head.transform.position;
         }
 
-        Quaternion _rot = Quaternion.LookRotation(mousePos - neckPos, transform.up);
-
-        return _rot;
+        return Quaternion.LookRotation(mousePos - neckPos, transform.up);
     }
 
     public void LookAtCameraSwitch(int _lookState)
@@ -1166,11 +1162,11 @@ public class CCharacter : MonoBehaviour
 
         // Only states 0 and 1 change isLookFunctionOpen. State 2 (look) is recorded but leaves the
         // current open/closed setting as it was.
-        if (lookState_current == 0)
+        if (lookState_current == lookState_close)
         {
             isLookFunctionOpen = false;
         }
-        else if (lookState_current == 1)
+        else if (lookState_current == lookState_hold)
         {
             isLookFunctionOpen = true;
         }
@@ -1231,8 +1227,8 @@ public class CCharacter : MonoBehaviour
     private void SetAndroidGlossness()
     {
         // fix glossness for android
-        Renderer[] all_r = gameObject.GetComponentsInChildren<Renderer>();
-        foreach (Renderer item in all_r)
+        Renderer[] renderers = gameObject.GetComponentsInChildren<Renderer>();
+        foreach (Renderer item in renderers)
         {
             // Reading .materials gives instance copies for this renderer. The _Glossiness value is
             // scaled to 13 percent of its current value.
