@@ -179,9 +179,9 @@ public class CCharacterController : MonoBehaviour
         CharacterData data = new CharacterData(_jsonData);
         // An ID that is already on screen is cloned rather than loaded again; only a new ID goes
         // through the asset loader, which calls LoadNewCharacterFromLocal when it finishes.
-        CCharacter temp = CCharacter.GetCharacter(data.mCharacterID);
+        CCharacter existing = CCharacter.GetCharacter(data.mCharacterID);
 
-        if (temp == null)
+        if (existing == null)
         {
             Debug.Log("========load");
             CharacterAssetLoader2.GetInstance.StartLoadAsset(data);
@@ -189,10 +189,10 @@ public class CCharacterController : MonoBehaviour
         else
         {
             Debug.Log("======--------==clone");
-            CCharacter newObj = CloneCharacter(temp);
-            if (newObj != null)
+            CCharacter clone = CloneCharacter(existing);
+            if (clone != null)
             {
-                LoadNewCharacterFromClone(newObj.gameObject, data);
+                LoadNewCharacterFromClone(clone.gameObject, data);
             }
         }
     }
@@ -218,9 +218,9 @@ public class CCharacterController : MonoBehaviour
         currentControlledTemp = CCharacter.CurrentControlled;
         if (_newCharacter != null)
         {
-            CCharacter temp = _newCharacter.GetComponent<CCharacter>();
+            CCharacter character = _newCharacter.GetComponent<CCharacter>();
 
-            temp.Init(_data);
+            character.Init(_data);
             PlantformInteractions.GetInstance.LoadNewCharacterFromLocal(_newCharacter, _data);
 
         }
@@ -275,7 +275,7 @@ public class CCharacterController : MonoBehaviour
             if (!hasLookFuc)
             {
                 // Characters without the look-at-camera feature are kept at look state 0.
-                CCharacter.CurrentControlled.lookState_current = 0;
+                CCharacter.CurrentControlled.lookState_current = CCharacter.lookState_close;
             }
             if (PlantformInteractions.GetInstance != null)
             {
@@ -332,16 +332,16 @@ public class CCharacterController : MonoBehaviour
 
     public CCharacter GetCharacterObject(string _characterName)
     {
-        CCharacter temp = null;
+        CCharacter found = null;
         foreach (CCharacter character in CCharacter.AllCharacterList)
         {
             if (character.name.Equals(_characterName))
             {
-                temp = character;
+                found = character;
                 break;
             }
         }
-        return temp;
+        return found;
     }
 
     #endregion
@@ -355,19 +355,19 @@ public class CCharacterController : MonoBehaviour
     /// <param name="_doubleClickedTarget">_doubleClickedTarget.</param>
     public void DoubleClickObject(GameObject _doubleClickedTarget)
     {
-        CharacterBounds temp = _doubleClickedTarget.GetComponent<CharacterBounds>();
-        if (temp != null)
+        CharacterBounds bounds = _doubleClickedTarget.GetComponent<CharacterBounds>();
+        if (bounds != null)
         {
             if (StateCtr.GetInstance._state == StateCtr.State.Character)
             {
                 // Only in Character state does a double tap change the selection; in Erase state
                 // it is ignored, and in any other state the platform is told instead.
-                CCharacter.CurrentControlled = temp.ParentTrans.GetComponent<CCharacter>();
+                CCharacter.CurrentControlled = bounds.ParentTrans.GetComponent<CCharacter>();
                 GetCurrentControlledCharacterChanged();
             }
             else if (StateCtr.GetInstance._state != StateCtr.State.Erase)
             {
-                PlantformInteractions.GetInstance.TouchACharacterWhenOutOfState(temp.ParentTrans.GetComponent<CCharacter>());
+                PlantformInteractions.GetInstance.TouchACharacterWhenOutOfState(bounds.ParentTrans.GetComponent<CCharacter>());
             }
         }
     }
@@ -479,11 +479,11 @@ public class CCharacterController : MonoBehaviour
 
     public string GetSerieID()
     {
-        int num = CCharacter.AllCharacterList.Count;
+        int count = CCharacter.AllCharacterList.Count;
 
         // Returns "0" when no character exists; otherwise the series is taken from the first
         // character in the list.
-        if (num == 0)
+        if (count == 0)
         {
             return "0";
         }
