@@ -23,13 +23,13 @@ public class MarkShadow : MonoBehaviour {
             return;
         }
         //只需要影子的3个轴xyz其中的xz方向的值，角度可以不管
-        Vector3 temp = (
+        Vector3 midpoint = (
            relativePlane.InverseTransformPoint(BoneLeft.position)
          + relativePlane.InverseTransformPoint(BoneRight.position)
        ) * 0.5f;
         // The midpoint is in relativePlane's local space but is written to localPosition, so this
         // object's parent must share that space. y is zeroed to keep the shadow on the plane.
-        temp = new Vector3(temp.x, 0, temp.z);
-        transform.localPosition = temp;
+        midpoint = new Vector3(midpoint.x, 0, midpoint.z);
+        transform.localPosition = midpoint;
     }
 }

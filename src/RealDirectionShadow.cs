@@ -77,21 +77,21 @@ public class RealDirectionShadow : MonoBehaviour
         }
 
         // angle is 0° for light parallel to the ground and 90° for light from straight above.
-        Vector3 tempvec = Vector3.ProjectOnPlane(mainLight.forward, transform.up);
+        Vector3 lightOnGround = Vector3.ProjectOnPlane(mainLight.forward, transform.up);
 
-        angle = Vector3.Angle(tempvec, mainLight.forward);
+        angle = Vector3.Angle(lightOnGround, mainLight.forward);
 
-        Vector3 svec = -1 * tempvec.normalized;
-        var tangent = Vector3.Cross(svec, RelativeTrans.up).normalized;
+        Vector3 shadowDir = -1 * lightOnGround.normalized;
+        var tangent = Vector3.Cross(shadowDir, RelativeTrans.up).normalized;
         transform.rotation = Quaternion.LookRotation(tangent, RelativeTrans.up);
 
-        // temp runs from 1 at grazing light to 0 at overhead light. At 45°, 0.5 gives a short side
+        // grazing runs from 1 at grazing light to 0 at overhead light. At 45°, 0.5 gives a short side
         // of 0.5-0.1*0.5=0.45 and a long side of 0.5+2.5*0.5=1.75.
-        float temp = (1 - angle / 90f);
+        float grazing = (1 - angle / 90f);
 
-        float DistanceShort = pointDisOriginShort - frontOffset * temp;
+        float DistanceShort = pointDisOriginShort - frontOffset * grazing;
 
-        float DistanceLong = pointDisOriginLong + backOffset * temp;
+        float DistanceLong = pointDisOriginLong + backOffset * grazing;
 
         vertices[0] = new Vector3(DistanceShort, vertices[0].y, vertices[0].z);
         vertices[2] = new Vector3(DistanceShort, vertices[2].y, vertices[2].z);

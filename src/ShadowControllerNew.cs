@@ -77,8 +77,8 @@ public class ShadowControllerNew : MonoBehaviour
 
     public Texture GetShadowTexture()
     {
-        var tex = shadowProjector.GetComponent<ShadowTextureRenderer>();
-        return tex.shadowTexture;
+        var textureRenderer = shadowProjector.GetComponent<ShadowTextureRenderer>();
+        return textureRenderer.shadowTexture;
     }
 
     public void ShowHideShadow(bool isShow)

@@ -180,13 +180,13 @@ public class ShadowProjectorTool : MonoBehaviour
     /// </summary>
     public void CaculateOrthographicSize()
     {
-        var ch = shadowTarget.GetComponent<CCharacter>();
-        if (ch)
+        var character = shadowTarget.GetComponent<CCharacter>();
+        if (character)
         {
             // About sqrt(2) times half the largest side covers the square's diagonal: side 2 gives
             // size 1.42. Without a CCharacter the cached size stays unchanged.
-            var actualPercent = 1.42f; // sqrt(2)
-            caculatedOrthographicSize = ch.characterBounds.GetMaxScaleSide * actualPercent * 0.5f;
+            var diagonalFactor = 1.42f; // sqrt(2)
+            caculatedOrthographicSize = character.characterBounds.GetMaxScaleSide * diagonalFactor * 0.5f;
         }
         else
         {
