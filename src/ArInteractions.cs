@@ -65,8 +65,8 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
         SetLightData(defaultLightData);
         CaptureScreenAr.GetInstance.InitCaptureScreen(new Rect(0, 0, Screen.width, Screen.height),CaptureSplash, CaptureComplete,CaptureShow);
 
-        System.Action<bool> eventOption = GameObject.Find("ResetBtn").GetComponent<ResetBtnEffect>().ShowHideEvent;
-        GameObject.Find("Arrow").GetComponent<ArrowIndecator>().InitShowHideEvent(eventOption);
+        System.Action<bool> showHideResetBtn = GameObject.Find("ResetBtn").GetComponent<ResetBtnEffect>().ShowHideEvent;
+        GameObject.Find("Arrow").GetComponent<ArrowIndecator>().InitShowHideEvent(showHideResetBtn);
         UIEventListener.Get(GameObject.Find("ResetBtn")).onClick = ResetCharacterPos;
 
         gyr = GameObject.Find("Main Camera").GetComponent<NewGyroscope>();
@@ -75,17 +75,17 @@ public class ArInteractions : MonoBehaviour, AR.ICharacterEventsHandler
     private void CaptureSplash(object param)
     {
         bool isStart = (bool)param;
-        GameObject obj = GameObject.Find("SplashObj");
+        GameObject splash = GameObject.Find("SplashObj");
         if (isStart)
         {
             // Both branches set the splash to half alpha; only the end of a capture fades it out
             // over 0.2 seconds.
-            obj.GetComponent<UISprite>().alpha = 0.5f;
+            splash.GetComponent<UISprite>().alpha = 0.5f;
         }
         else
         {
-            obj.GetComponent<UISprite>().alpha = 0.5f;
-            TweenAlpha.Begin(obj, 0.2f, 0f);
+            splash.GetComponent<UISprite>().alpha = 0.5f;
+            TweenAlpha.Begin(splash, 0.2f, 0f);
         }
         Debug.Log("CaptureSplash: " + param);
     }
@@ -500,16 +500,16 @@ public void SetLightData(string _value)
     public void ChangeShadowIntensity(string _shadowStrength)
     {
         // A string that fails to parse falls back to a shadow strength of 0.5.
-        float str = 0.5f;
+        float strength = 0.5f;
         try
         {
-            str = float.Parse(_shadowStrength);
+            strength = float.Parse(_shadowStrength);
         }
         catch
         {
             Debug.LogError("value error, _shadowStrength = " + _shadowStrength);
         }
 
-        LightAndShadowController.GetInstance.ChangeShadowIntensityAR(str);
+        LightAndShadowController.GetInstance.ChangeShadowIntensityAR(strength);
     }
 }

@@ -122,10 +122,10 @@ public class CaptureScreenAr : MonoBehaviour
         string loadPath = "file://" + capturePath;
         WWW w = new WWW(loadPath);
         yield return w;
-        Texture2D text = new Texture2D(2, 2);
-        text.LoadImage(w.bytes);
+        Texture2D screenshot = new Texture2D(2, 2);
+        screenshot.LoadImage(w.bytes);
         w.Dispose();
-        text.Apply();
+        screenshot.Apply();
 
         if (File.Exists(capturePath))
         {
@@ -135,7 +135,7 @@ public class CaptureScreenAr : MonoBehaviour
 
         // This replaces the texture made in StartInit, so the result is the full screenshot, not a
         // crop of captureRect.
-        PhotoCompound = text;
+        PhotoCompound = screenshot;
 
 
         if (CaptureComplete != null)

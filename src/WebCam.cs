@@ -117,8 +117,8 @@ public class WebCam : MonoBehaviour
 		if(tex == null)
 			return;
 		//拿父节点相机的组件
-		Camera pcamera = transform.parent.GetComponent<Camera>();
-		if(pcamera == null)
+		Camera parentCamera = transform.parent.GetComponent<Camera>();
+		if(parentCamera == null)
 		{
 			Debug.LogError("parent is not a camera");
 			return;
@@ -130,7 +130,7 @@ public class WebCam : MonoBehaviour
 		if(Application.platform == RuntimePlatform.IPhonePlayer)
 		{
 			this.transform.localRotation=Quaternion.Euler(new Vector3(0.0f, 0.0f, -90.0f));
-			float s = pcamera.orthographicSize*2.0f;
+			float s = parentCamera.orthographicSize*2.0f;
 			// Example: orthographicSize 5, 2048x1536 reported gives scale (10, 7.5); the -90
 			// degree roll turns the quad to portrait.
 			defaultLocalScale = new Vector3(s, s*hh/ww, 1.0f);
@@ -142,7 +142,7 @@ public class WebCam : MonoBehaviour
 			if(index == 0)
 			{
 				//正面
-				float deltaScale = pcamera.orthographicSize*2.0f / hh;
+				float deltaScale = parentCamera.orthographicSize*2.0f / hh;
 				// Height fills the view: orthographicSize 5, 1280x960 gives factor 10/960, scale
 				// (13.33, 10).
 				defaultLocalScale = deltaScale * new Vector3(ww, hh, 1.0f);
@@ -150,17 +150,17 @@ public class WebCam : MonoBehaviour
 			else if(index == 1)
 			{
 				//侧面
-				float wid = pcamera.orthographicSize*2.0f / ww;
+				float deltaScale = parentCamera.orthographicSize*2.0f / ww;
 	            // Rotated by the stream angle from the rotation saved at startup; width is matched
 	            // to view height because the quad is turned sideways.
 	            this.transform.rotation = baseRotation * Quaternion.AngleAxis(tex.videoRotationAngle, -Vector3.forward);
-	            defaultLocalScale = wid * new Vector3(ww, hh, 1.0f);
+	            defaultLocalScale = deltaScale * new Vector3(ww, hh, 1.0f);
 			}
 			else if(index == 3)
 			{
-				float wid = pcamera.orthographicSize*2.0f / ww;
+				float deltaScale = parentCamera.orthographicSize*2.0f / ww;
 				this.transform.rotation=baseRotation*Quaternion.AngleAxis(tex.videoRotationAngle, Vector3.forward);
-	            defaultLocalScale=wid * new Vector3(ww, hh, 1.0f);
+	            defaultLocalScale=deltaScale * new Vector3(ww, hh, 1.0f);
 			}
 			else
 			{
@@ -288,11 +288,11 @@ public class WebCam : MonoBehaviour
 			Resources.UnloadUnusedAssets();
 			Color32[] colorBuffer = tex.GetPixels32();
             // A new Texture2D is made per capture; the receiver owns it.
-            Texture2D txBack = new Texture2D(tex.width,tex.height);
-            txBack.SetPixels32(colorBuffer);
-            txBack.Apply();
+            Texture2D frame = new Texture2D(tex.width,tex.height);
+            frame.SetPixels32(colorBuffer);
+            frame.Apply();
 			
-			getTextureFinishedDelegate.Invoke(txBack);
+			getTextureFinishedDelegate.Invoke(frame);
 			isWaitingForGetTexture = false;
 		}
 	}
