@@ -29,17 +29,17 @@ public class UICtrlCharacterManagerAR : MonoBehaviour {
 
     // Requires an object named "_characterController" carrying EvenTouch_AR; Start fails without
     // it.
-    EvenTouch_AR ev = GameObject.Find("_characterController").GetComponent<EvenTouch_AR>();
+    EvenTouch_AR touchControl = GameObject.Find("_characterController").GetComponent<EvenTouch_AR>();
     // Only the first button gets the touch controller and follows the character, so btns must not
     // be empty.
-    UICtrlBtn uicb = UICtrlBtn.GetUICtrlBtn(btns[0].gameObject);
-    uicb.Init(uiCam, ev);
+    UICtrlBtn ctrlBtn = UICtrlBtn.GetUICtrlBtn(btns[0].gameObject);
+    ctrlBtn.Init(uiCam, touchControl);
 
-    ev.beginEditDelegate = delegate () {
+    touchControl.beginEditDelegate = delegate () {
       ActiveBtns(true);
     };
 
-    ev.endEditDelegate = delegate () {
+    touchControl.endEditDelegate = delegate () {
       ActiveBtns(false);
     };
   }
@@ -49,9 +49,9 @@ public class UICtrlCharacterManagerAR : MonoBehaviour {
       if (isShowingBtns) {
         // Places the button below the character's center by its largest side divided by 1.5, in
         // camera-down direction.
-        Vector3 leftTopPos = WorldCam.WorldToViewportPoint(CharacterBounds.currentBound.transform.position
+        Vector3 btnViewportPos = WorldCam.WorldToViewportPoint(CharacterBounds.currentBound.transform.position
             + CharacterBounds.currentBound.GetMaxScaleSide / 1.5f * -WorldCam.transform.up.normalized);
-        btns[0].transform.position = uiCam.ViewportToWorldPoint(new Vector3(leftTopPos.x, leftTopPos.y, 0));
+        btns[0].transform.position = uiCam.ViewportToWorldPoint(new Vector3(btnViewportPos.x, btnViewportPos.y, 0));
       }
 
     }
@@ -100,12 +100,12 @@ public class UICtrlCharacterManagerAR : MonoBehaviour {
   }
 
   public Vector3 GetBtnsCenter() {
-    Vector3 sump = Vector3.zero;
+    Vector3 sum = Vector3.zero;
     foreach (UIWidget b in btns) {
-      sump += b.transform.position;
+      sum += b.transform.position;
     }
     // Empty btns divides by zero, giving NaN components.
-    return sump = sump / btns.Length;
+    return sum / btns.Length;
   }
 
 }

@@ -2,13 +2,12 @@ using UnityEngine;
 
 public class UsetGyroscope : MonoBehaviour {
 
-    bool gyroBool;
+    bool hasGyro;
     private Gyroscope gyro;
     void OnEnable()
     {
-        Transform mainCamera = transform.parent;
-        gyroBool = SystemInfo.supportsGyroscope;
-        if (gyroBool)
+        hasGyro = SystemInfo.supportsGyroscope;
+        if (hasGyro)
         {
             gyro = Input.gyro;
             gyro.enabled = true;
@@ -31,7 +30,7 @@ public class UsetGyroscope : MonoBehaviour {
     // Update is called once per frame
     void Update()
     {
-        if (gyroBool)
+        if (hasGyro)
         {
             // A temporary parent rotated (90, 180, 0) turns gyro.attitude into a world rotation.
             // The object ends with that rotation and no parent; a GameObject is created and
