@@ -9,7 +9,7 @@ public class ActiveEffect : MonoBehaviour {
 	// Declare private handles for the temporary materials we create:
 	private Material newMaterial;
 	private Material oldMaterial;
-	private Renderer sm;
+	private Renderer targetRenderer;
 	private float spaceTime =0.2f;//single loop time
 	private int loopTimes=3;
 	private Color oldColer = new Color();
@@ -17,11 +17,11 @@ public class ActiveEffect : MonoBehaviour {
 	private void OnInit ()
 	{
 		Debug.Log("ActiveEffect on init");
-		sm = GetComponent<Renderer> ();
-		if (sm) {
+		targetRenderer = GetComponent<Renderer> ();
+		if (targetRenderer) {
 			// Renderer.material returns a per-renderer instance, so edits here affect only this
 			// object.
-			oldMaterial = sm.material;
+			oldMaterial = targetRenderer.material;
 			if (newMaterial == null) {
 				newMaterial = oldMaterial;			
 			}
@@ -31,7 +31,7 @@ public class ActiveEffect : MonoBehaviour {
 			oldColer.g = newMaterial.color.g;
 			oldColer.b = newMaterial.color.b;
 			oldColer.a = newMaterial.color.a;
-			sm.material = newMaterial;
+			targetRenderer.material = newMaterial;
 		} else {
 			Debug.LogError("Destroy(this);");
 			//this components can't find renders that need change;
@@ -40,7 +40,7 @@ public class ActiveEffect : MonoBehaviour {
 	}
 	private void OnEnable()
 	{
-		if (newMaterial == null || oldMaterial == null || sm ==null) {
+		if (newMaterial == null || oldMaterial == null || targetRenderer ==null) {
 			// Re-runs init only when a handle is missing, so re-enabling keeps the captured
 			// colour.
 			OnInit ();		
@@ -59,23 +59,23 @@ public class ActiveEffect : MonoBehaviour {
 
 		if (newMaterial) {			
 			Debug.Log ("----------------ShowEffect");
-			sm.material = newMaterial;
-			TweenColor getTweenColor = sm.GetComponent<TweenColor> ();//因为可能有人会和TWin的时间冲突，所以这里采用的是动态自动添加，自动删除
+			targetRenderer.material = newMaterial;
+			TweenColor getTweenColor = targetRenderer.GetComponent<TweenColor> ();//因为可能有人会和TWin的时间冲突，所以这里采用的是动态自动添加，自动删除
 			//防止有人用自己用TWEEN插件也要使用改变颜色的效果
 			if (getTweenColor ) {
 				DestroyImmediate(getTweenColor);
 			}
 			// Any existing TweenColor is removed first so the flash always starts fresh with these
 			// settings.
-			getTweenColor = TweenColor.Begin (sm.gameObject, spaceTime, Color.white);
-			getTweenColor  = sm.gameObject.GetComponent<TweenColor> ();
+			getTweenColor = TweenColor.Begin (targetRenderer.gameObject, spaceTime, Color.white);
+			getTweenColor  = targetRenderer.gameObject.GetComponent<TweenColor> ();
 			getTweenColor.style = UITweener.Style.PingPong;	
 			// Each ping-pong loop is forward plus back: 0.2 * 3 * 2 = 1.2 s before cleanup.
-			Invoke ("DeleteEffect", spaceTime*(float)loopTimes*2.0f);
+			Invoke ("DeleteEffect", spaceTime*loopTimes*2.0f);
 		}	
 	}
 	public void DeleteEffect(){
-		TweenColor  getTweenColor = sm.gameObject.GetComponent<TweenColor>();	
+		TweenColor  getTweenColor = targetRenderer.gameObject.GetComponent<TweenColor>();	
 		if (getTweenColor) {
 			Destroy(getTweenColor);
 		}

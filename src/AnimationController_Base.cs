@@ -17,10 +17,10 @@ public class AnimationController_Base : MonoBehaviour {
 		anim = GetComponent<Animator> ();
 		// Only clips whose names start with the prefix are kept; calling Init twice adds them
 		// again.
-		AnimationClip[] anima = anim.runtimeAnimatorController.animationClips;
-		foreach (AnimationClip animaclip in anima) {
-			if (animaclip.name.StartsWith (_anim_state_name)) {
-				animations.Add (animaclip);
+		AnimationClip[] clips = anim.runtimeAnimatorController.animationClips;
+		foreach (AnimationClip clip in clips) {
+			if (clip.name.StartsWith (_anim_state_name)) {
+				animations.Add (clip);
 			}
 		}
 		// Pose and special share layer 0, face uses layer 1; any other prefix leaves layerIndex at

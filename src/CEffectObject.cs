@@ -68,12 +68,12 @@ public class CEffectObject : MonoBehaviour
 
         if(col)
         {
-            Vector3 targetObjTrans = col.bounds.center;
+            Vector3 targetCenter = col.bounds.center;
 
             Vector3 upDirection = Camera.main.transform.TransformDirection(Vector3.up);
 
-            transform.position = targetObjTrans + upDirection * col.bounds.extents.magnitude;
-            transform.up = transform.position - targetObjTrans;
+            transform.position = targetCenter + upDirection * col.bounds.extents.magnitude;
+            transform.up = transform.position - targetCenter;
             
         }
         else
