@@ -442,7 +442,6 @@ public class CharacterBounds : MonoBehaviour
 		if (tw != null) {
 			DestroyObject (tw);		
 		}
-		tw = null;
 		tw = gameObject.GetComponent<TweenScale> ();
 		if (tw != null) {
 			DestroyObject (tw);		

@@ -225,8 +225,7 @@ public class CharacterData
     {
         // Serialises every public field through JsonMapper, so the limit objects and the fallback
         // maxNumLimit are written out too.
-        string characterData = JsonMapper.ToJson(this);
-        return characterData;
+        return JsonMapper.ToJson(this);
     }
 
 

@@ -124,8 +124,7 @@ public class EvenTouch_AR : EvenTouch, IUICtrlBtnHandler {
 			return ;
 		}
 		// tempOffset keeps the grab point under the finger instead of snapping the center to it.
-		Vector3 v = eventCamera.ScreenToWorldPoint(touchPos) + tempOffset;
-		target.position = v;
+		target.position = eventCamera.ScreenToWorldPoint(touchPos) + tempOffset;
 		
 		currentEventState = EventTouchState.move;
 		target.GetComponent<CCharacter>().characterBounds.RequestUpdateBoundsAndCornerPosition();

@@ -35,20 +35,20 @@ namespace AR
 			// other int spawns nothing but still starts the timer. A non-int param throws on the
 			// cast.
 			if(param == null){
-				GameObject ge;
-				ge = Instantiate(mEffectPrefab , mEffectPos , Quaternion.identity) as GameObject;
-				ge.SetActive(true);
+				GameObject effect;
+				effect = Instantiate(mEffectPrefab , mEffectPos , Quaternion.identity) as GameObject;
+				effect.SetActive(true);
 			}
 			else if((int)param == 4){
-				GameObject ge;
+				GameObject effect;
 				// Offsets are in the target's local frame: one 0.3 forward, two 0.3 back and 0.1
 				// to each side.
-				ge = Instantiate(mEffectPrefab , mEffectPos + mTarget.rotation * Vector3.forward * 0.3f , Quaternion.identity) as GameObject;
-				ge.SetActive(true);
-				ge = Instantiate(mEffectPrefab , mEffectPos + mTarget.rotation * (Vector3.back * 0.3f+Vector3.left * 0.1f) , Quaternion.identity) as GameObject;
-				ge.SetActive(true);
-				ge = Instantiate(mEffectPrefab , mEffectPos + mTarget.rotation * (Vector3.back * 0.3f+Vector3.right * 0.1f) , Quaternion.identity) as GameObject;
-				ge.SetActive(true);
+				effect = Instantiate(mEffectPrefab , mEffectPos + mTarget.rotation * Vector3.forward * 0.3f , Quaternion.identity) as GameObject;
+				effect.SetActive(true);
+				effect = Instantiate(mEffectPrefab , mEffectPos + mTarget.rotation * (Vector3.back * 0.3f+Vector3.left * 0.1f) , Quaternion.identity) as GameObject;
+				effect.SetActive(true);
+				effect = Instantiate(mEffectPrefab , mEffectPos + mTarget.rotation * (Vector3.back * 0.3f+Vector3.right * 0.1f) , Quaternion.identity) as GameObject;
+				effect.SetActive(true);
 			}
 			IsChanging = true;
 		}
