@@ -268,8 +268,7 @@ public class CCharacter : MonoBehaviour
             // character layer.
             if (child.gameObject.layer != LayerMask.NameToLayer("floor"))
             {
-                int _layer = LayerMask.NameToLayer(_layerName);
-                child.gameObject.layer = _layer;
+                child.gameObject.layer = LayerMask.NameToLayer(_layerName);
             }
         }
         _character.characterLayerName = _layerName;

@@ -27,7 +27,7 @@ namespace AR
       Material mat = new Material(aji.mSimpleShadow.GetComponent<Renderer>().material);
       aji.mSimpleShadow.GetComponent<Renderer>().material = mat;
       mat.mainTexture = shadowTexture;
-      mat.color = new Color(0, 0, 0, 1.0f);
+      mat.color = Color.black;
       return aji;
     }
 
