@@ -1,4 +1,4 @@
-// Characters in the photo-edit scene (issue 5): load, clone, limits, select, delete, corner buttons,
+// Characters in the photo-edit scene: load, clone, limits, select, delete, corner buttons,
 // animation, head-look and the rotate handle, through the messages the native side sends.
 using System.IO;
 using System.Linq;

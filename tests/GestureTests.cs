@@ -1,4 +1,4 @@
-// Issue 6: touch gestures on characters, tap selection, the gesture hinter, the hand and erase
+// Touch gestures on characters, tap selection, the gesture hinter, the hand and erase
 // hints and their language, through the photo-edit scene and the start's touch commands.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The tool and test scenes (issue 14): each job through its level, its buttons and the messages it sends.
+// The tool and test scenes: each job through its level, its buttons and the messages it sends.
 using System.IO;
 using System.Linq;
 using Example;
