@@ -55,22 +55,22 @@ public class ArrowIndecator : MonoBehaviour {
       float y2 = 0.99f * Screen.height;
 
       Vector2 tp = new Vector2(targetCenterPos.x, targetCenterPos.y);
-      Vector2 point;
-      Vector2 point1, point2, point3;
+      Vector2 leftPoint;
+      Vector2 rightPoint, topPoint, bottomPoint;
       // The center-to-target segment is tested against each inset edge; left is preferred, then
       // right, top, bottom, which settles corner hits.
-      bool isLeft = Math3d.segmentsIntr(out point, tp, new Vector2(center.x, center.y), new Vector2(x1, y1), new Vector2(x1, y2));
-      bool isRight = Math3d.segmentsIntr(out point1, tp, new Vector2(center.x, center.y), new Vector2(x2, y1), new Vector2(x2, y2));
-      bool isTop = Math3d.segmentsIntr(out point2, tp, new Vector2(center.x, center.y), new Vector2(x1, y2), new Vector2(x2, y2));
-      bool isBottom = Math3d.segmentsIntr(out point3, tp, new Vector2(center.x, center.y), new Vector2(x1, y1), new Vector2(x2, y1));
+      bool isLeft = Math3d.segmentsIntr(out leftPoint, tp, new Vector2(center.x, center.y), new Vector2(x1, y1), new Vector2(x1, y2));
+      bool isRight = Math3d.segmentsIntr(out rightPoint, tp, new Vector2(center.x, center.y), new Vector2(x2, y1), new Vector2(x2, y2));
+      bool isTop = Math3d.segmentsIntr(out topPoint, tp, new Vector2(center.x, center.y), new Vector2(x1, y2), new Vector2(x2, y2));
+      bool isBottom = Math3d.segmentsIntr(out bottomPoint, tp, new Vector2(center.x, center.y), new Vector2(x1, y1), new Vector2(x2, y1));
       if (isLeft) {
-        this.point = point;
+        this.point = leftPoint;
       } else if (isRight) {
-        this.point = point1;
+        this.point = rightPoint;
       } else if (isTop) {
-        this.point = point2;
+        this.point = topPoint;
       } else if (isBottom) {
-        this.point = point3;
+        this.point = bottomPoint;
       }
 
       // If no edge intersects, the previous frame's point is reused.
