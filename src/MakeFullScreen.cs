@@ -9,7 +9,7 @@ public class MakeFullScreen : MonoBehaviour
 
 	}
 
-    public static void MakeFull(Camera relativeCamera, GameObject targetTransfrom, float depth)
+    public static void MakeFull(Camera relativeCamera, GameObject target, float depth)
     {
         // Three hidden helper spheres mark the corners. Parenting them converts the world corners
         // into the target parent's local space.
@@ -43,9 +43,9 @@ public class MakeFullScreen : MonoBehaviour
         bottomLeft.position = relativeCamera.ViewportToWorldPoint(new Vector3(xOffset, yOffsetBottom, depth));
         // Reparenting keeps world position, so localPosition below is relative to the target's
         // parent.
-        topLeft.parent = targetTransfrom.transform.parent;
-        topRight.parent = targetTransfrom.transform.parent;
-        bottomLeft.parent = targetTransfrom.transform.parent;
+        topLeft.parent = target.transform.parent;
+        topRight.parent = target.transform.parent;
+        bottomLeft.parent = target.transform.parent;
 
 
         // Both scale axes use the left edge length, so the backdrop is always square.
@@ -59,8 +59,8 @@ public class MakeFullScreen : MonoBehaviour
 
 
 
-        targetTransfrom.transform.localScale = pictureBGScale;
-        targetTransfrom.transform.localPosition = localPosition;
+        target.transform.localScale = pictureBGScale;
+        target.transform.localPosition = localPosition;
         // Destroy removes the spheres at the end of the frame, so they exist for the rest of this
         // frame.
         Destroy(topLeft.gameObject);
@@ -88,9 +88,7 @@ public class MakeFullScreen : MonoBehaviour
        
         int newWidth = Mathf.FloorToInt(Screen.width * 640.0f /widthFullScreen);
         // The same value is used for width and height, so the rect is always square.
-        Rect CamerRect = new Rect(offsetX, offsetY, newWidth, newWidth);
-
-        return CamerRect;
+        return new Rect(offsetX, offsetY, newWidth, newWidth);
     }
 
     void Update () {
