@@ -78,11 +78,11 @@ public class CapturePoseTool : MonoBehaviour
 
     void Invokeupdate()
     {
-		string str = 
+		string lightInfo = 
 			"mainLight: "+GameObject.Find("_MainLight").GetComponent<Light>().intensity.ToString("f2")
 			+" ;envir: "+RenderSettings.ambientIntensity.ToString("f2") 
 			+" ;exposure: "+RenderSettings.skybox.GetFloat("_Exposure").ToString("f2");
-		GameObject.Find("Label_info").GetComponent<UILabel>().text = str;
+		GameObject.Find("Label_info").GetComponent<UILabel>().text = lightInfo;
     }
 
 
@@ -93,9 +93,9 @@ public class CapturePoseTool : MonoBehaviour
             Debug.Log("OnClick_Btn_SendRequest");
             // A non-numeric character id throws here and the empty catch ignores it, so no request
             // is sent.
-            int value = int.Parse(uiInput.value);
+            int characterId = int.Parse(uiInput.value);
 
-            string path = "http://api.example:8001/index.php/Api_new/Index/get_upload_animations_json.html?character_id=" + value.ToString();
+            string path = "http://api.example:8001/index.php/Api_new/Index/get_upload_animations_json.html?character_id=" + characterId.ToString();
 
             // Started by name so the coroutine is found by its string name; renaming requestData
             // breaks this call.
@@ -126,7 +126,7 @@ public class CapturePoseTool : MonoBehaviour
 
         // Starts at 100 and drops 100 per pose, so the first button sits at y 0 and each later one
         // 100 lower.
-        float eachHight = 100f;
+        float btnY = 100f;
         // Face names are rebuilt from the clips whose name starts with "face". faceIndex is not
         // reset, so OnClick_Btn_face may skip a turn when the new list is shorter.
         faceNames.Clear();
@@ -136,12 +136,12 @@ public class CapturePoseTool : MonoBehaviour
             for (int i = 0; i < jd.Count; i++)
             {
                 Debug.Log("hereloop : " + jd[i]["id"].ToString());
-                eachHight -= 100f;
+                btnY -= 100f;
                 Debug.Log(jd[i]["id"].ToString());
                 GameObject btn = loadPoseBtn(jd[i]["id"].ToString(), jd[i]["animation_clip_name"].ToString(), jd[i]["animation_image_url"].ToString());
                 UIEventListener.Get(btn).onClick = OnClick_PoseBtn;
                 btn.transform.parent = poseBtnsScrollView.transform;
-                btn.transform.localPosition = new Vector3(-100, eachHight, 0);
+                btn.transform.localPosition = new Vector3(-100, btnY, 0);
                 btn.transform.localScale = Vector3.one * 1.4f;
 
                 string faceStr = jd[i]["animation_clip_name"].ToString();
@@ -277,7 +277,7 @@ public class CapturePoseTool : MonoBehaviour
         yield return new WaitForEndOfFrame();
         byte[] bytes = PhotoCompound.EncodeToPNG();
 
-        GetCompleteEvent(bytes, picName);
+        SaveToFile(bytes, picName);
         Debug.Log("save photo: " + GetPath(picName));
     }
 
@@ -390,10 +390,10 @@ public class CapturePoseTool : MonoBehaviour
     public void OnSliderValueChanged_Dir(float _value)
     {
         // Maps a 0..1 slider onto an x direction of -1..1; the y part stays fixed at -0.5.
-        float xAngle = _value * 2 - 1;
-        string light = xAngle.ToString() + "|-0.5";
+        float directionX = _value * 2 - 1;
+        string lightDirection = directionX.ToString() + "|-0.5";
 
-        PlantformInteractions.GetInstance.ShadowPickerValueChanged(light);
+        PlantformInteractions.GetInstance.ShadowPickerValueChanged(lightDirection);
     }
 
     public void OnSliderValueChanged(float _value)
@@ -495,7 +495,7 @@ public class CapturePoseTool : MonoBehaviour
         }
 
         // The sky bytes are written to disk and passed on as a file URL.
-        GetCompleteEvent(w.bytes, "screenshot.png");
+        SaveToFile(w.bytes, "screenshot.png");
 
         yield return new WaitForEndOfFrame();
 
@@ -503,7 +503,7 @@ public class CapturePoseTool : MonoBehaviour
         PlantformInteractions.GetInstance.SelectAPicture(tmpPath);
     }
 
-    void GetCompleteEvent(byte[] bytes, string saveName)
+    void SaveToFile(byte[] bytes, string saveName)
     {
         string fullPathName = GetPath(saveName);
         if (Application.platform == RuntimePlatform.IPhonePlayer)

@@ -106,8 +106,8 @@ public class ModelTestUIManager : MonoBehaviour {
 
 
 	void Invokeupdate(){
-		string str = "mainLight: " + GameObject.Find ("_MainLight").GetComponent<Light> ().intensity.ToString("f2") + " ;envir: " + RenderSettings.ambientIntensity.ToString("f2") + " ;exposure: " + RenderSettings.skybox.GetFloat ("_Exposure").ToString("f2") + "; \nreflection: " + RenderSettings.reflectionIntensity.ToString ("f2");
-		GameObject.Find ("Label_info").GetComponent<UILabel> ().text = str;
+		string lightInfo = "mainLight: " + GameObject.Find ("_MainLight").GetComponent<Light> ().intensity.ToString("f2") + " ;envir: " + RenderSettings.ambientIntensity.ToString("f2") + " ;exposure: " + RenderSettings.skybox.GetFloat ("_Exposure").ToString("f2") + "; \nreflection: " + RenderSettings.reflectionIntensity.ToString ("f2");
+		GameObject.Find ("Label_info").GetComponent<UILabel> ().text = lightInfo;
 	}
 
 
@@ -261,11 +261,11 @@ public class ModelTestUIManager : MonoBehaviour {
 	public void OnSliderValueChanged_Dir(float _value){
 
 		// Maps the 0..1 slider onto -1..1 (0.75 gives 0.5); the second field stays fixed at -0.5.
-		float value = _value * 2 - 1;
+		float directionX = _value * 2 - 1;
 
-		string str = value.ToString()+"|-0.5";
+		string lightDirection = directionX.ToString()+"|-0.5";
 
-		PlantformInteractions.GetInstance.ShadowPickerValueChanged (str);
+		PlantformInteractions.GetInstance.ShadowPickerValueChanged (lightDirection);
 	}
 
 	public void OnSliderValueChanged_intensity(float _value){
@@ -396,10 +396,10 @@ public class ModelTestUIManager : MonoBehaviour {
 			yield break;
 		}
 
-		GetCompleteEvent (w.bytes);
+		SaveToFile (w.bytes);
 		yield return new WaitForEndOfFrame ();
 
-		// The picture is handed over as a file URL to the copy just saved by GetCompleteEvent, so
+		// The picture is handed over as a file URL to the copy just saved by SaveToFile, so
 		// the write has to come first.
 		string path = "file://"+GetPath();
 
@@ -409,7 +409,7 @@ public class ModelTestUIManager : MonoBehaviour {
 
 
 
-	void GetCompleteEvent(byte[] bytes){
+	void SaveToFile(byte[] bytes){
 
 
 		string path = GetPath ();
