@@ -201,12 +201,12 @@ public class PlantformInteractions : MonoBehaviour
 		ScaleToFullScreen.InitValue_Scene(rect.x, rect.y, rect.width,rect.height);
 		// The NGUI virtual width is derived from the active height times the screen aspect. For
 		// example, 1334 × 750/1334 gives 750 at 750x1334.
-		ScaleToFullScreen.InitValue_NGUI((UIRoot.list[0].activeHeight*(float)Screen.width)/((float)Screen.height), 
+		ScaleToFullScreen.InitValue_NGUI((UIRoot.list[0].activeHeight*(float)Screen.width)/Screen.height, 
 			UIRoot.list[0].activeHeight);
 
-		ScaleToFullScreen[] ss = 
+		ScaleToFullScreen[] scalers = 
 			FindObjectsOfType(typeof(ScaleToFullScreen)) as ScaleToFullScreen[];
-		foreach(ScaleToFullScreen scale in ss)
+		foreach(ScaleToFullScreen scale in scalers)
 		{
 			scale.MakeFull();
 		}
@@ -897,30 +897,30 @@ public class PlantformInteractions : MonoBehaviour
 		{
 			
 			LightLimitValues data = new LightLimitValues();
-			JsonData value = JsonMapper.ToObject(_value);
+			JsonData json = JsonMapper.ToObject(_value);
 			// Missing keys keep the LightLimitValues defaults. Any parse error aborts before
 			// SetLightData is called.
-			if(value.Keys.Contains("environmentMin"))
-				data.environmentMin = float.Parse(value["environmentMin"].ToString());
+			if(json.Keys.Contains("environmentMin"))
+				data.environmentMin = float.Parse(json["environmentMin"].ToString());
 			
-			if(value.Keys.Contains("environmentMax"))
-				data.environmentMax = float.Parse(value["environmentMax"].ToString());
+			if(json.Keys.Contains("environmentMax"))
+				data.environmentMax = float.Parse(json["environmentMax"].ToString());
 			
 			
-			if(value.Keys.Contains("mainLightMin"))
-				data.mainLightMin = float.Parse(value["mainLightMin"].ToString());
+			if(json.Keys.Contains("mainLightMin"))
+				data.mainLightMin = float.Parse(json["mainLightMin"].ToString());
 			
-			if(value.Keys.Contains("mainLightMax"))
-				data.mainLightMax = float.Parse(value["mainLightMax"].ToString());
+			if(json.Keys.Contains("mainLightMax"))
+				data.mainLightMax = float.Parse(json["mainLightMax"].ToString());
 			
-			if(value.Keys.Contains("hdrAdd"))
-				data.hdrAdd = float.Parse(value["hdrAdd"].ToString());
+			if(json.Keys.Contains("hdrAdd"))
+				data.hdrAdd = float.Parse(json["hdrAdd"].ToString());
 			
-			if(value.Keys.Contains("addThread"))
-				data.addThread = float.Parse(value["addThread"].ToString());
+			if(json.Keys.Contains("addThread"))
+				data.addThread = float.Parse(json["addThread"].ToString());
 			
-			if(value.Keys.Contains("reflectionMax"))
-				data.reflectionMax = float.Parse(value["reflectionMax"].ToString());
+			if(json.Keys.Contains("reflectionMax"))
+				data.reflectionMax = float.Parse(json["reflectionMax"].ToString());
 			
 			LightAndShadowController.GetInstance.SetLightData(data);
 			
@@ -977,9 +977,9 @@ public class PlantformInteractions : MonoBehaviour
 		float environment = 0.7f;
 		float mainLight = 0.1f;
 		try{
-			JsonData temp = JsonMapper.ToObject(_value);
-			environment = float.Parse(temp["environment"].ToString());
-			mainLight = float.Parse(temp["mainLight"].ToString());
+			JsonData json = JsonMapper.ToObject(_value);
+			environment = float.Parse(json["environment"].ToString());
+			mainLight = float.Parse(json["mainLight"].ToString());
 			
 		}catch{
 			Debug.LogError("error value : _value = " + _value);
@@ -1000,15 +1000,15 @@ public class PlantformInteractions : MonoBehaviour
 		float y = 0f;
 		try
 		{
-			string[] temp = _value.Split(new char[]{'|'});
-			if(temp.Length != 2)
+			string[] values = _value.Split(new char[]{'|'});
+			if(values.Length != 2)
 			{
 				Debug.LogError("_value error: " + _value);
 				return;
 			}
 			
-			x = float.Parse(temp[0]);
-			y = float.Parse(temp[1]);
+			x = float.Parse(values[0]);
+			y = float.Parse(values[1]);
 			
 		}catch{
 			Debug.LogError("_value error: " + _value);
@@ -1034,7 +1034,7 @@ public class PlantformInteractions : MonoBehaviour
 		// The x component is the angle in degrees (0..360) and the y component is the distance
 		// from the origin.
 		Vector2 realPos = new Vector2(angle,Vector3.Magnitude(
-			new Vector3(fingerPos.x,fingerPos.y,0)-new Vector3(0,0,0)));
+			new Vector3(fingerPos.x,fingerPos.y,0)-Vector3.zero));
 		
 		LightAndShadowController.GetInstance.ShadowPickerValueChanged(realPos);
 	}
