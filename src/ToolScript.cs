@@ -48,8 +48,8 @@ public class ToolScript : MonoBehaviour {
 		jo.Call("showNativeView");
 	}
 
-	public void showCharaControlPop(object[] obj){
-		jo.Call("showCharaControlPop",obj);
+	public void showCharaControlPop(object[] args){
+		jo.Call("showCharaControlPop",args);
 	}
 	public void showCharaEditPop(string json){
 		jo.Call("showCharaEditPop",json);

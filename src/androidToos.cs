@@ -49,8 +49,7 @@ public class androidToos : MonoBehaviour {
     }
 
     public string initScreenConfig(){
-        string str = jo.Call<string>("screenConfig");
-        return str;
+        return jo.Call<string>("screenConfig");
     }
 
     //显示布局
@@ -92,11 +91,11 @@ public class androidToos : MonoBehaviour {
         whenChangeScene(true);
         Application.LoadLevel(0);
     }
-    public void showCharaControlPop(params object[] obj){
-        jo.Call("showCharaControlPop",obj);
+    public void showCharaControlPop(params object[] args){
+        jo.Call("showCharaControlPop",args);
     }
-    public void showCharaEditPop(params object[] obj){
-        jo.Call("showCharaEditPop",obj);
+    public void showCharaEditPop(params object[] args){
+        jo.Call("showCharaEditPop",args);
     }
     //滑动滚动条，使得光晕更模糊
     public void LslChangeShadowIntensity(string msg){
@@ -182,17 +181,17 @@ public class androidToos : MonoBehaviour {
     public string getPictureName(){
         return jo.Call<string>("getPictureName");
     }
-    public void loaddingDialog(bool flag){
-        jo.Call("loadSceneDialog",flag);
+    public void loaddingDialog(bool show){
+        jo.Call("loadSceneDialog",show);
     }
     public void isFristStart(){
         jo.Call ("isFristStart");
     }
-    public void whenChangeScene(bool flag){
-        jo.Call ("whenChangeScene",flag);
+    public void whenChangeScene(bool isChanging){
+        jo.Call ("whenChangeScene",isChanging);
     }
-    public void setIsSecondScene(bool flag){
-        jo.Call ("setIsSecondScene",flag);
+    public void setIsSecondScene(bool isSecondScene){
+        jo.Call ("setIsSecondScene",isSecondScene);
     }
     public void setSceneIndex(int curSceneIndex){
         jo.Call ("setSceneIndex",curSceneIndex);
