@@ -58,7 +58,7 @@ public class UIColorPicker : MonoBehaviour {
 		}
 
 		if (picker.GetComponent<Collider> () == null) {
-			BoxCollider _box = (picker).gameObject.AddComponent<BoxCollider> ();
+			BoxCollider _box = picker.gameObject.AddComponent<BoxCollider> ();
 			UISprite sprite = picker.GetComponent<UISprite>();
 			// The knob's collider is 1.5 times its sprite so it is easier to grab.
 			_box.size = new Vector3 (sprite.width*1.5f, sprite.height*1.5f, 1f);
@@ -83,10 +83,10 @@ public class UIColorPicker : MonoBehaviour {
 		if (!isEnable) {
 			return;
 		}
-		FixedUpdateLogic();
+		UpdateLogic();
 	}
 
-	protected virtual void FixedUpdateLogic(){
+	protected virtual void UpdateLogic(){
 		
 		Vector3 worldP = Vector3.zero;
 

@@ -82,7 +82,7 @@ public class UIColorPickerCircle : UIColorPicker {
     /// Picks up the touch or mouse each frame, starts dragging only from inside the circle,
     /// then moves the handle toward the pointer.
     /// </summary>
-    protected override void FixedUpdateLogic ()
+    protected override void UpdateLogic ()
     {
         Vector3 mousePositionInWorld = Vector3.zero;
         Vector3 mousePositionInLocal = Vector3.zero;
@@ -138,9 +138,9 @@ public class UIColorPickerCircle : UIColorPicker {
             // A pointer outside the circle is pulled onto the rim at the same angle, so the handle
             // never leaves the disc.
             if (Vector3.SqrMagnitude (centerPos - mousePositionInLocal) > radius * radius) {
-                float tmpAngle = angle * Mathf.Deg2Rad;
+                float angleRad = angle * Mathf.Deg2Rad;
                 mousePositionInLocal =
-                    new Vector3 (radius * Mathf.Cos (tmpAngle), radius * Mathf.Sin (tmpAngle), 0);
+                    new Vector3 (radius * Mathf.Cos (angleRad), radius * Mathf.Sin (angleRad), 0);
             }
             if (Vector3.SqrMagnitude (picker.localPosition - mousePositionInLocal) > 0.01f) {
                 // Eases the handle toward the target at Time.deltaTime * 30 per frame; it skips
@@ -188,9 +188,9 @@ public class UIColorPickerCircle : UIColorPicker {
         }
         pickedValue = _value;
         angle = _value.x;
-        float tmpAngle = _value.x * Mathf.Deg2Rad;
+        float angleRad = _value.x * Mathf.Deg2Rad;
         // For example (90, 0.5) with radius 100 puts the handle at (0, 50).
-        picker.localPosition = new Vector3 (_value.y * radius * Mathf.Cos (tmpAngle), _value.y * radius * Mathf.Sin (tmpAngle), 0);
+        picker.localPosition = new Vector3 (_value.y * radius * Mathf.Cos (angleRad), _value.y * radius * Mathf.Sin (angleRad), 0);
     }
 
     protected override Vector3 GetPickerPositionAccordingToValue (Vector2 _value)
