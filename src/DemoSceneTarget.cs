@@ -20,8 +20,7 @@ public class DemoSceneTarget : MonoBehaviour {
         hitEffect.Emit(30);
         yield return null;
 
-        Vector3 pos = new Vector3(Random.Range(minX, maxX), Random.Range(minY, maxY), 0);
-        transform.position = pos;
+        transform.position = new Vector3(Random.Range(minX, maxX), Random.Range(minY, maxY), 0);
 
     }
 

@@ -50,9 +50,9 @@ public class SliderRotate90 : MonoBehaviour {
 	/// </summary>
 	void ReInitSliderController(){
 		if(scr){
-			int b = Mathf.RoundToInt(this.transform.localRotation.eulerAngles.z);
-			scr.valueFrom = b+45;
-			scr.valueTo = b-45;
+			int zAngle = Mathf.RoundToInt(this.transform.localRotation.eulerAngles.z);
+			scr.valueFrom = zAngle+45;
+			scr.valueTo = zAngle-45;
 			
 			
 			scr.rotationFrom = new Vector3(0f,0f,scr.valueFrom);

@@ -91,7 +91,6 @@ public class UIDragScaleAndRotate : MonoBehaviour
     {
         if (mDragging && target != null)
         {
-            Vector3 pos = target.transform.position;
             float dist;
             Ray ray = UICamera.currentRay;
 

@@ -7,7 +7,7 @@ public class tester : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Requires a scene object named "Main Camera 1" and an EvenTouch_AR in the scene.
-		Camera cam = GameObject.Find("Main Camera 1").GetComponent<Camera>() as Camera;
+		Camera cam = GameObject.Find("Main Camera 1").GetComponent<Camera>();
 		cc.InitAR(data, cam);
 
 		EvenTouch_AR evenT = FindObjectOfType<EvenTouch_AR>();
