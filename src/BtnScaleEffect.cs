@@ -88,7 +88,7 @@ public class BtnScaleEffect : MonoBehaviour
         {
             TweenScale.Begin(gameObject, tweenTime, new Vector3(1.1f, 1.1f, 1.1f));
             yield return new WaitForSeconds(tweenTime);
-            TweenScale.Begin(gameObject, tweenTime, new Vector3(1f, 1f, 1f));
+            TweenScale.Begin(gameObject, tweenTime, Vector3.one);
             yield return new WaitForSeconds(tweenTime);
         }
         // Cleared only when the loop ends; a coroutine stopped early leaves the flag set and later

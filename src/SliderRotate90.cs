@@ -35,7 +35,7 @@ public class SliderRotate90 : MonoBehaviour {
     public void ResetRotate90() { 
         
         ResetSliderController ();
-        this.transform.localRotation =  Quaternion.Euler(0f, 0f, 0f);
+        this.transform.localRotation =  Quaternion.identity;
 		currentRotateion = this.transform.localRotation;
 		ReInitSliderController ();
 
