@@ -130,21 +130,21 @@ public class CapturePoseTool : MonoBehaviour
         // Face names are rebuilt from the clips whose name starts with "face". faceIndex is not
         // reset, so OnClick_Btn_face may skip a turn when the new list is shorter.
         faceNames.Clear();
-        JsonData jd = JsonMapper.ToObject(w.text);
-        if (jd.IsArray)
+        JsonData poses = JsonMapper.ToObject(w.text);
+        if (poses.IsArray)
         {
-            for (int i = 0; i < jd.Count; i++)
+            for (int i = 0; i < poses.Count; i++)
             {
-                Debug.Log("hereloop : " + jd[i]["id"].ToString());
+                Debug.Log("hereloop : " + poses[i]["id"].ToString());
                 btnY -= 100f;
-                Debug.Log(jd[i]["id"].ToString());
-                GameObject btn = loadPoseBtn(jd[i]["id"].ToString(), jd[i]["animation_clip_name"].ToString(), jd[i]["animation_image_url"].ToString());
+                Debug.Log(poses[i]["id"].ToString());
+                GameObject btn = loadPoseBtn(poses[i]["id"].ToString(), poses[i]["animation_clip_name"].ToString(), poses[i]["animation_image_url"].ToString());
                 UIEventListener.Get(btn).onClick = OnClick_PoseBtn;
                 btn.transform.parent = poseBtnsScrollView.transform;
                 btn.transform.localPosition = new Vector3(-100, btnY, 0);
                 btn.transform.localScale = Vector3.one * 1.4f;
 
-                string faceStr = jd[i]["animation_clip_name"].ToString();
+                string faceStr = poses[i]["animation_clip_name"].ToString();
                 if (faceStr.StartsWith("face"))
                 {
                     faceNames.Add(faceStr);

@@ -1273,12 +1273,12 @@ public class PlantformInteractions : MonoBehaviour
 		if(CCharacter.CurrentControlled != null && CCharacter.CurrentControlled.hasLookCameraFunction)
 		{
 
-			Vector2 v = CCharacter.CurrentControlled.ControlBarPos;
+			Vector2 barPos = CCharacter.CurrentControlled.ControlBarPos;
 
 			// ControlBarPos is in 0..1 and the native side uses -1..1, so this undoes
 			// SetLookScreenPosStr. For example, 0.75 becomes 0.5.
-			float x = v.x * 2 - 1;
-			float y = v.y * 2 - 1;
+			float x = barPos.x * 2 - 1;
+			float y = barPos.y * 2 - 1;
 
 			string result = MakeJsonStr(new string[]{"hasFunction","xPos","yPos" },
 		                           new string[]{"true",x.ToString(),y.ToString()});

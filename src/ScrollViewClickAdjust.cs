@@ -34,9 +34,9 @@ public class ScrollViewClickAdjust : MonoBehaviour {
     /// Finds the nearest ScrollViewClickAdjust above the item; items outside one are ignored.
     /// </summary>
     public static void OnClickItem(Transform _clickedItem){
-        ScrollViewClickAdjust tmpScrollView = _clickedItem.GetComponentInParent<ScrollViewClickAdjust>();
-        if(tmpScrollView != null){
-            tmpScrollView.SetMove(_clickedItem);
+        ScrollViewClickAdjust scrollView = _clickedItem.GetComponentInParent<ScrollViewClickAdjust>();
+        if(scrollView != null){
+            scrollView.SetMove(_clickedItem);
         }
     }
 
@@ -64,17 +64,17 @@ public class ScrollViewClickAdjust : MonoBehaviour {
     /// </summary>
     /// <param name="_offset">Offset.</param>
     private void UpdateTargetPos(float _offset){
-        Vector3 tmpPos = this.relativeCamera.WorldToViewportPoint(scrollViewFather.position);
+        Vector3 panelViewportPos = this.relativeCamera.WorldToViewportPoint(scrollViewFather.position);
         // Turns the screen rect's edges into viewport x at the panel's own height and depth, then
         // into panel-local space.
-        targetPos_Left = new Vector3( rect.x / Screen.width, tmpPos.y, tmpPos.z );
+        targetPos_Left = new Vector3( rect.x / Screen.width, panelViewportPos.y, panelViewportPos.z );
         targetPos_Left = relativeCamera.ViewportToWorldPoint(targetPos_Left);
         targetPos_Left = scrollViewFather.InverseTransformPoint( targetPos_Left );
         // Margin from the left edge is the offset plus offset_Left_cellWidthFromBoundary cells,
         // e.g. 0.7*158 + 0*158 = 110.6 units.
         targetPos_Left.x = targetPos_Left.x + _offset + offset_Left_cellWidthFromBoundary * cellWidth;
 
-        targetPos_Right = new Vector3( (rect.x+rect.width) / Screen.width, tmpPos.y, tmpPos.z );
+        targetPos_Right = new Vector3( (rect.x+rect.width) / Screen.width, panelViewportPos.y, panelViewportPos.z );
         targetPos_Right = relativeCamera.ViewportToWorldPoint(targetPos_Right);
         targetPos_Right = scrollViewFather.InverseTransformPoint( targetPos_Right );
         targetPos_Right.x = targetPos_Right.x - _offset - offset_Right_cellWidthFromBoundary * cellWidth;
