@@ -1,6 +1,6 @@
 // The start: the player of the example program. It sets up the engine stand-in (platform, screen,
 // data folder, level builder, prefabs, bundle assets, native activity), loads a level and runs the
-// command lines of DESIGN.md ("The start"). Tests use the same class to build the same scenes.
+// command lines the README lists (its "Start"). Tests use the same class to build the same scenes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
